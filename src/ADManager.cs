@@ -44,8 +44,27 @@ public class ADManager : MonoSingleton<ADManager>
         return DataManager.Player.GetPropCount(ConfigData.REMOVE_AD_ID) > 0;
     }
 
+    /// <summary>
+    /// Nothing for players with ad removal or before Init; an interstitial that is not loaded is
+    /// reported as failed.
+    /// </summary>
     public void ShowInterstitial()
     {
+        if (!mInitialized || HaveRemoveAdsProp())
+        {
+            return;
+        }
+
+        if (IsInterstitialReady())
+        {
+            tAndroidJavaObject.Call("showInterstitial", "complete");
+            BQAnalyReport.PutInterstitial(true);
+            FbManager.Instance.Interstitial();
+        }
+        else
+        {
+            BQAnalyReport.PutInterstitial(false);
+        }
     }
 
     private bool IsInterstitialReady()

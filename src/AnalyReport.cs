@@ -11,7 +11,7 @@ using UnityEngine.Events;
 using Newtonsoft.Json.Utilities;
 using ThirdParty.FbAPI;
 using System;
-using WordTown.Data.LevelData;
+using static WordTown.Data.LevelData;
 
 public class UserPayInfo
 {

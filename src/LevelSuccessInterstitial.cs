@@ -29,6 +29,7 @@ public class LevelSuccessInterstitial: Singleton<LevelSuccessInterstitial>
 		{
 			mLastShowInterstitialLevel = mConfigData[0].startLevel;
 		}
+		ThirdParty.Event.EventDispatcher.AddEventListener<int>(ThirdParty.Event.EventKey.E_LevelSuccess, OnLevelSuccess);
     }
 
     private InterstitialConfig[] LoadConfigData()

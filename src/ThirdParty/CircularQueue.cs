@@ -48,7 +48,7 @@ namespace ThirdParty
             if ( Count == Capacity )
             {
 
-                Debug.LogWarning ( $"Circular queue is full!" );
+                UnityEngine.Debug.LogWarning ( $"Circular queue is full!" );
 
                 // Copies the items in queue order so the oldest lands at index 0. With capacity 4
                 // and head 2, slots 2,3,0,1 go to 0..3, tail becomes 4 and capacity becomes 8.
@@ -86,7 +86,7 @@ namespace ThirdParty
             if ( 0 == Count )
             {
 
-                Debug.LogError ( $"Circular queue is empty!" );
+                UnityEngine.Debug.LogError ( $"Circular queue is empty!" );
 
                 // An empty queue logs an error and returns default(T) instead of throwing.
                 return default (T);

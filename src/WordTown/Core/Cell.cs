@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Framework.Tools;
-using Framework.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using WordTown.ResourcesAPI;

@@ -5,7 +5,6 @@ using Framework.Audio;
 using Framework.Reflection.Sync;
 using Framework.Tools;
 using SQLite3TableDataTmp;
-using WordTown.AdsAPI;
 using WordTown.Core;
 using WordTown.Manager;
 using WordTown.UI;

@@ -4,7 +4,6 @@ using DG.Tweening;
 using Framework.Audio;
 using Framework.Tools;
 using LitJson;
-using New.FeedbackUI;
 using ThirdParty;
 using ThirdParty.Debug;
 using ThirdParty.FbAPI;
@@ -100,6 +99,7 @@ namespace WordTown.Manager
 			Singleton<IAPManager>.Instance.Init();
 			//成就管理器
 			Singleton<AchievementData>.Instance.Init();
+			MonoSingleton<ShopManager>.Instance.Init();
 			// Raises DOTween's capacity to 500 tweeners and 50 sequences up front, so pools are
 			// not resized during play.
 			DOTween.SetTweensCapacity(500, 50);
@@ -122,7 +122,7 @@ namespace WordTown.Manager
 				}
 			};
 			RegisterGameSceneChanged(onGameSceneChanged);
-			onGameSceneChanged = (InPrevScene, InCurScene) =>
+			GameManager.OnGameSceneChanged onEverySceneChanged = (InPrevScene, InCurScene) =>
 			{
 				// Runs on every scene change: game music in the Game scene, main music everywhere
 				// else.
@@ -164,7 +164,7 @@ namespace WordTown.Manager
                 }
 				
             };
-			RegisterGameSceneChanged(onGameSceneChanged);
+			RegisterGameSceneChanged(onEverySceneChanged);
 			//开始游戏初始场景名
 			Log.Info("[Scene]    GameManager start with " + CurScene);
 		}
