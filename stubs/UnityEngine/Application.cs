@@ -31,6 +31,9 @@ namespace UnityEngine
             PlayerPrefs.Load();
         }
 
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static bool isEditor { get { return false; } }
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static string version { get { return "1.0.0"; } }
         public static string identifier { get { return "com.example.wordtown"; } }
         public static int targetFrameRate { get; set; } = -1;
@@ -39,7 +42,18 @@ namespace UnityEngine
         {
             Console.WriteLine("OpenURL " + InUrl);
         }
+
+        // The player would end here; the host decides when its loop stops.
+        public static void Quit()
+        {
+            Console.WriteLine("Application.Quit");
+            EngineHost.Quit();
+        }
     }
+
+    public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
+
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Debug
     {

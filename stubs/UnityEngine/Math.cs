@@ -56,8 +56,6 @@ namespace UnityEngine
         public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
         public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
@@ -153,12 +151,6 @@ namespace UnityEngine
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
-        public static Color Lerp(Color InA, Color InB, float InT)
-        {
-            InT = Mathf.Clamp01(InT);
-            return new Color(InA.r + (InB.r - InA.r) * InT, InA.g + (InB.g - InA.g) * InT, InA.b + (InB.b - InA.b) * InT, InA.a + (InB.a - InA.a) * InT);
-        }
-
         public static bool operator ==(Color InA, Color InB) { return InA.r == InB.r && InA.g == InB.g && InA.b == InB.b && InA.a == InB.a; }
         public static bool operator !=(Color InA, Color InB) { return !(InA == InB); }
         public override bool Equals(object InOther) { return InOther is Color c && this == c; }
@@ -212,13 +204,6 @@ namespace UnityEngine
 
         public Rect(float InX, float InY, float InWidth, float InHeight) { x = InX; y = InY; width = InWidth; height = InHeight; }
 
-        public float xMin { get { return x; } }
-        public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-        public Vector2 size { get { return new Vector2(width, height); } }
-
         public override string ToString()
         {
             return "(x:" + Mathf.Format(x) + ", y:" + Mathf.Format(y) + ", width:" + Mathf.Format(width) + ", height:" + Mathf.Format(height) + ")";
@@ -230,30 +215,22 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Epsilon = float.Epsilon;
 
         public static float Clamp(float InValue, float InMin, float InMax) { return InValue < InMin ? InMin : InValue > InMax ? InMax : InValue; }
         public static int Clamp(int InValue, int InMin, int InMax) { return InValue < InMin ? InMin : InValue > InMax ? InMax : InValue; }
         public static float Clamp01(float InValue) { return Clamp(InValue, 0f, 1f); }
         public static float Lerp(float InA, float InB, float InT) { return InA + (InB - InA) * Clamp01(InT); }
-        public static float LerpUnclamped(float InA, float InB, float InT) { return InA + (InB - InA) * InT; }
-        public static float Abs(float InValue) { return Math.Abs(InValue); }
-        public static float Min(float InA, float InB) { return InA < InB ? InA : InB; }
         public static float Max(float InA, float InB) { return InA > InB ? InA : InB; }
-        public static float Sin(float InValue) { return (float)Math.Sin(InValue); }
-        public static float Cos(float InValue) { return (float)Math.Cos(InValue); }
-        public static float Sqrt(float InValue) { return (float)Math.Sqrt(InValue); }
         public static float Repeat(float InT, float InLength) { return Clamp(InT - (float)Math.Floor(InT / InLength) * InLength, 0f, InLength); }
         public static int RoundToInt(float InValue) { return (int)Math.Round(InValue); }
         public static int CeilToInt(float InValue) { return (int)Math.Ceiling(InValue); }
-        public static int FloorToInt(float InValue) { return (int)Math.Floor(InValue); }
 
         internal static string Format(float InValue) { return InValue.ToString("F1", CultureInfo.InvariantCulture); }
     }
 
     public static class Random
     {
-        private static System.Random generator = new System.Random();
+        private static readonly System.Random generator = new System.Random();
 
         // Max exclusive for ints (unless min == max), inclusive for floats, like Unity.
         public static int Range(int InMin, int InMax)
@@ -268,7 +245,5 @@ namespace UnityEngine
         }
 
         public static float value { get { return (float)generator.NextDouble(); } }
-
-        public static void InitState(int InSeed) { generator = new System.Random(InSeed); }
     }
 }

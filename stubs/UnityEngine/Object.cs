@@ -169,11 +169,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type InType)
-        {
-            return new List<Object>(Engine.FindSceneObjects(InType)).ToArray();
-        }
-
         #endregion
     }
 

@@ -72,7 +72,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return m_Children.Count; } }
 
         public void SetParent(Transform InParent) { SetParent(InParent, true); }
@@ -148,15 +147,6 @@ namespace UnityEngine
         public void DetachChildren()
         {
             foreach (Transform child in m_Children.ToArray()) child.SetParent(null, true);
-        }
-
-        public bool IsChildOf(Transform InParent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-            {
-                if (t == InParent) return true;
-            }
-            return false;
         }
 
         public IEnumerator GetEnumerator()
