@@ -20,7 +20,7 @@ public class GeometricScaling : MonoBehaviour
         if (0 == scaler.matchWidthOrHeight)
         {
             var height = rectTrans.sizeDelta.y;
-            var ratio = GameManager.RealScreenWidth / 720;
+            var ratio = GameManager.RealScreenWidth / 720f;
             if (ratio < float.Epsilon) return;
 
             // With a screen width of 1440, the ratio is 2. A height of 800 becomes 1600, and a
@@ -35,7 +35,7 @@ public class GeometricScaling : MonoBehaviour
         else if (1 == scaler.matchWidthOrHeight)
         {
             var width = rectTrans.sizeDelta.x;
-            var ratio = GameManager.RealScreenHeight / 1280;
+            var ratio = GameManager.RealScreenHeight / 1280f;
             if (ratio < float.Epsilon) return;
 
             var screenWidth = width * ratio;

@@ -46,6 +46,7 @@ namespace UnityEngine
                 return;
             }
             playUntil = Time.time + clip.length;
+            Debug.Log("[Audio] play " + clip.name);
         }
 
         public void PlayOneShot(AudioClip InClip)

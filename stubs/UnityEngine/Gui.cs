@@ -16,7 +16,7 @@ namespace UnityEngine
 
     public class GUI
     {
-        public delegate void WindowFunction(int id);
+        public delegate void WindowFunction(int InId);
 
         internal static readonly List<string> Drawn = new List<string>();
         internal static readonly List<KeyValuePair<string, int>> QueuedButtons = new List<KeyValuePair<string, int>>();

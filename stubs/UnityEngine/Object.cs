@@ -2,7 +2,6 @@
 // A destroyed object compares equal to null, like Unity's.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {

@@ -134,7 +134,7 @@ namespace UnityEngine
                     Debug.LogWarning("[Resources] " + InPath + ": no component type " + entry["type"]);
                     continue;
                 }
-                Component component = typeof(Transform).IsAssignableFrom(type) ? go.transform : go.GetComponent(type) ?? go.AddComponentInternal(type);
+                Component component = typeof(Transform).IsAssignableFrom(type) ? go.transform : go.AddComponentInternal(type);
                 foreach (var pair in entry)
                 {
                     if (pair.Key == "type") continue;
@@ -183,6 +183,7 @@ namespace UnityEngine
         // A field (public or [SerializeField], base classes too) or a settable property.
         internal static void SetMember(object InTarget, string InName, JToken InValue, GameObject InRoot, string InPath)
         {
+            if (InTarget is UI.Toggle && InName == "onClick") InName = "onValueChanged";
             for (Type t = InTarget.GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
                 FieldInfo field = t.GetField(InName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
@@ -203,7 +204,7 @@ namespace UnityEngine
 
         private static GameObject FindPath(GameObject InRoot, string InPath, string InFile)
         {
-            Transform found = InPath == string.Empty ? InRoot.transform : InRoot.transform.Find(InPath);
+            Transform found = InRoot == null ? null : InPath == string.Empty ? InRoot.transform : InRoot.transform.Find(InPath);
             if (found == null) Debug.LogWarning("[Resources] " + InFile + ": no object at path \"" + InPath + "\"");
             return found != null ? found.gameObject : null;
         }
@@ -237,6 +238,7 @@ namespace UnityEngine
                     GameObject target = FindPath(InRoot, (string)call["target"] ?? string.Empty, InPath);
                     string componentName = (string)call["component"];
                     Object targetObject = componentName == null ? target : target?.GetComponent(FindType(componentName) ?? typeof(void));
+                    if (targetObject == null) Debug.LogWarning("[Resources] " + InPath + ": no call target " + call["target"] + " " + componentName);
                     ev.m_PersistentCalls.Add(new PersistentCall { Target = targetObject, MethodName = (string)call["method"], HasArgument = call["arg"] != null, Argument = (call["arg"] as JValue)?.Value });
                 }
                 return ev;

@@ -161,6 +161,8 @@ namespace UnityEngine
     {
         public enum Axis { Horizontal = 0, Vertical = 1 }
 
+        internal RectTransform() { }
+
         public Vector2 sizeDelta { get; set; }
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);

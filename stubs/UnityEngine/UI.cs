@@ -63,9 +63,9 @@ namespace UnityEngine.UI
         public virtual void SetVerticesDirty() { }
 
         [System.Obsolete("Use OnPopulateMesh instead.")]
-        protected virtual void OnFillVBO(List<UIVertex> vbo) { vbo.Clear(); }
+        protected virtual void OnFillVBO(List<UIVertex> InVbo) { InVbo.Clear(); }
 
-        protected virtual void OnPopulateMesh(VertexHelper vh) { vh.Clear(); }
+        protected virtual void OnPopulateMesh(VertexHelper InVh) { InVh.Clear(); }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -167,7 +167,7 @@ namespace UnityEngine.UI
             set { m_OnClick = value; }
         }
 
-        public virtual void OnPointerClick(PointerEventData eventData)
+        public virtual void OnPointerClick(PointerEventData InEventData)
         {
             if (IsActive() && IsInteractable()) m_OnClick.Invoke();
         }
@@ -191,7 +191,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void OnPointerClick(PointerEventData eventData)
+        public virtual void OnPointerClick(PointerEventData InEventData)
         {
             if (IsActive() && IsInteractable()) isOn = !isOn;
         }
@@ -252,18 +252,18 @@ namespace UnityEngine.UI
 
         public void StopMovement() { velocity = Vector2.zero; }
 
-        public virtual void OnBeginDrag(PointerEventData eventData) { StopMovement(); }
+        public virtual void OnBeginDrag(PointerEventData InEventData) { StopMovement(); }
 
-        public virtual void OnDrag(PointerEventData eventData)
+        public virtual void OnDrag(PointerEventData InEventData)
         {
             if (content == null) return;
             Vector2 position = content.anchoredPosition;
-            if (horizontal) position.x = Mathf.Clamp(position.x + eventData.delta.x, -HiddenWidth, 0f);
-            if (vertical) position.y = Mathf.Clamp(position.y + eventData.delta.y, 0f, HiddenHeight);
+            if (horizontal) position.x = Mathf.Clamp(position.x + InEventData.delta.x, -HiddenWidth, 0f);
+            if (vertical) position.y = Mathf.Clamp(position.y + InEventData.delta.y, 0f, HiddenHeight);
             content.anchoredPosition = position;
         }
 
-        public virtual void OnEndDrag(PointerEventData eventData) { }
+        public virtual void OnEndDrag(PointerEventData InEventData) { }
     }
 
     public class CanvasScaler : UIBehaviour
@@ -275,6 +275,6 @@ namespace UnityEngine.UI
     public static class LayoutRebuilder
     {
         // No layout engine: positions stay as the view and the game set them.
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+        public static void ForceRebuildLayoutImmediate(RectTransform InLayoutRoot) { }
     }
 }

@@ -152,6 +152,10 @@ namespace WordTown.Core
 				{
 					controller.OnMouseDown(this);
 				}
+				else
+				{
+					controller.OnMouseClicked(this);
+				}
 			}
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using Framework.Reflection.SQLite3Helper;
 using Framework.Tools;
+using ThirdParty.Debug;
 using WordTown.Data;
 
 namespace WordTown.Manager
@@ -18,6 +19,7 @@ namespace WordTown.Manager
         /// </summary>
         public void Init()
         {
+            Log.Info("AchievementData init.");
             DataManager dataMgr = DataManager.Instance;
             SQLite3Operate localOperate = dataMgr.LocalSQLite3Operate;
 

@@ -19,6 +19,7 @@ namespace WordTown.Manager
         /// </summary>
         public void Init()
         {
+            Log.Info("IAPManager init.");
             IapConfig[] configs = DataManager.Instance.SelectConfigArrayT<IapConfig>(
                 new string[] { "id" }, new string[] { ">" }, new object[] { 0 });
             if (configs == null)

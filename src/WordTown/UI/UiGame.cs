@@ -631,16 +631,16 @@ namespace WordTown.UI
             if (canGetExtraReward)
             {
                 mIsUpdatingExtraWordImg = true;
+                int gold = ExtraWordCfg.Gold;
                 DataManager.Player.ClearExtraWord();
                 DataManager.Player.OnSyncOne(SyncResType.EXTRA_REWARD_ID, ExtraWordCfg.Id + 1);
-                // Gold is taken from ExtraWordCfg when the timer fires. If the reward id change
-                // has already swapped in the next tier's config by then, the gold comes from that
-                // tier.
+                // The gold was read above: the reward id change swaps in the next tier's config
+                // before the timer fires.
                 new TimerTrigger(2.67f, () =>
                 {
                     UiController.Instance.FlyGold(
                         extraImg.transform.position,
-                        ExtraWordCfg.Gold,
+                        gold,
                         PropFrom.ExtraWord, false);
 
                     mIsUpdatingExtraWordImg = false;

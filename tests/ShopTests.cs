@@ -1,0 +1,296 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Framework.Tools;
+using ThirdParty.Event;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using WordTown.Manager;
+using WordTown.UI;
+using WordTown.UIController;
+using Xunit;
+
+// Jobs J12 (shop and purchases), J13 (rewarded video), J14 (interstitials), J18 (gift notice).
+public class ShopTests
+{
+    private static UiController Ui => MonoSingleton<UiController>.Instance;
+
+    private static int Gold => DataManager.Player.GetPropCount(10010);
+
+    private static UIShop OpenShop()
+    {
+        UIShop shop = (UIShop)Ui.OpenUI("Shop");
+        EngineHost.Step();
+        return shop;
+    }
+
+    private static UIShopItem Item(UIShop InShop, int InIndex)
+    {
+        return InShop.scrollViewContent.GetChild(InIndex).GetComponent<UIShopItem>();
+    }
+
+    private static void Buy(UIShop InShop, int InIndex)
+    {
+        EngineHost.Click(Item(InShop, InIndex).transform.Find("Buy").gameObject);
+    }
+
+    private static bool IsOpen(string InName)
+    {
+        EngineHost.Step();
+        return GameObject.Find(InName) != null;
+    }
+
+    private static int Interstitials()
+    {
+        return AndroidJavaObject.Calls.Count(InCall => InCall.EndsWith(".showInterstitial(complete)"));
+    }
+
+    // A return to the game after a pause that began two minutes ago.
+    private static void ResumeAfterLongPause()
+    {
+        EngineHost.Pause(true);
+        typeof(ADManager).GetField("mPauseTime", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ADManager.Instance, DateTime.Now.AddMinutes(-2));
+        EngineHost.Pause(false);
+    }
+
+    [Fact]
+    public void ShopListsPacksSortedByKindWithPricesAndRoundedOriginalPrices()
+    {
+        GameRun.Launch();
+        UIShop shop = OpenShop();
+        string s = IAPManager.Instance.CurrencySymbol;
+
+        Transform content = shop.scrollViewContent;
+        string[] kinds = Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).name.Replace("(Clone)", "")).ToArray();
+        Assert.Equal(new[] { "FourProp", "TwoProp", "TwoProp", "NoProp", "NoProp", "RemoveAds" }, kinds);
+        string[] golds = Enumerable.Range(0, 5).Select(i => Item(shop, i).goldCount.text).ToArray();
+        Assert.Equal(new[] { "2000", "700", "300", "200", "1200" }, golds);
+
+        // Sale prices from the store; markups 100 %, 50 % and 20 % round down to .99.
+        Assert.Equal("<color=#FFFD4AFF>" + s + " 9.99</color>", Item(shop, 0).price.text);
+        Assert.Equal(s + " 19.99", Item(shop, 0).originalPrice.text);
+        Assert.Equal(s + " 5.99", Item(shop, 1).originalPrice.text);
+        Assert.Equal(s + " 5.99", Item(shop, 4).originalPrice.text);
+        Assert.Equal(s + " 1.99", Item(shop, 2).price.text);
+        Assert.False(Item(shop, 2).originalPriceRoot.activeSelf);
+
+        UIShopItem mega = Item(shop, 0);
+        Assert.Equal(new[] { "Hint x6", "Shuffle x6", "Swap x3" }, mega.UIProps.Take(3).Select(p => p.propName.text + " " + p.count.text));
+        Assert.All(mega.UIProps.Take(3), p => Assert.Equal(1, p.iconRoot.childCount));
+        Assert.False(mega.UIProps[3].gameObject.activeSelf);
+        Assert.Equal("Mega Pack", mega.description.GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal(new[] { false, false, true }, mega.descriptionBGs.Select(b => b.activeSelf));
+
+        UIShopItem noAds = Item(shop, 5);
+        Assert.True(noAds.removeADRoot.activeSelf);
+        Assert.False(noAds.goldRoot.activeSelf);
+        Assert.Equal(s + " 2.99", noAds.price.text);
+        GameRun.AssertNoException();
+    }
+
+    [Fact]
+    public void BuyIsRefusedByTheStoreAndUnlocksTheShop()
+    {
+        GameRun.Launch();
+        Singleton<DataManager>.Instance.SetBool("GuideGoldNotEnough", false);
+        int gold = Gold;
+        Assert.False(DataManager.Player.DebitBalance(gold + 1));
+        EngineHost.Step();
+        UIShop shop = UnityEngine.Object.FindObjectOfType<UIShop>();
+        Assert.NotNull(shop);
+
+        Buy(shop, 0);
+        EngineHost.Step();
+
+        Assert.Contains("wordtown.pack.5", GameRun.Log.ToString());
+        Assert.Contains("unpaid", GameRun.Log.ToString());
+        Assert.False(shop.lockPanel.activeSelf);
+        Assert.False(Ui.transparentShadow.activeSelf);
+        Assert.False(IsOpen("GameReward"));
+        Assert.Equal(gold, Gold);
+        Assert.Equal(0, DataManager.Player.GetPropCount(10004));
+        GameRun.AssertNoException();
+    }
+
+    [Fact]
+    public void PaidPurchaseGrantsGoldThroughRewardPropsAndAdRemovalAndIsReported()
+    {
+        GameRun.Launch();
+        StoreStandIn.PaysForTests = true;
+        try
+        {
+            UIShop shop = OpenShop();
+            int gold = Gold;
+            int hints = DataManager.Player.GetPropCount(10002);
+
+            Buy(shop, 0);
+            Assert.False(shop.lockPanel.activeSelf);
+            Assert.Equal(hints + 6, DataManager.Player.GetPropCount(10002));
+            Assert.Equal(3, DataManager.Player.GetPropCount(10004));
+            UiGameReward reward = UnityEngine.Object.FindObjectOfType<UiGameReward>();
+            Assert.Equal("x2000", reward.prop.count.text);
+            Assert.Equal(gold, Gold);
+            EngineHost.Click(reward.claimButton.gameObject);
+            EngineHost.StepSeconds(1.5f);
+            Assert.Equal(gold + 2000, Gold);
+            Assert.Contains("UserPayment", GameRun.Log.ToString());
+
+            Buy(shop, 5);
+            Assert.True(ADManager.HaveRemoveAdsProp());
+            Assert.Equal(gold + 2000, Gold);
+
+            // An ad-free player is no longer offered the ad removal pack.
+            Ui.CloseUI("Shop", true);
+            EngineHost.Step();
+            shop = OpenShop();
+            Assert.Equal(5, shop.scrollViewContent.childCount);
+            Assert.DoesNotContain(Enumerable.Range(0, 5), i => Item(shop, i).removeADRoot.activeSelf);
+            GameRun.AssertNoException();
+        }
+        finally
+        {
+            StoreStandIn.PaysForTests = false;
+        }
+    }
+
+    [Fact]
+    public void ClosingTheShopOffersWatchAdsWhenAVideoIsReadyFewerThanTenTimesADay()
+    {
+        GameRun.Launch();
+        DataManager data = Singleton<DataManager>.Instance;
+        int today = DateTime.Today.Day;
+        try
+        {
+            data.SetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY, today * 100 + 9);
+            OpenShop();
+            EngineHost.Click(GameObject.Find("Shop/Close"));
+            Assert.True(IsOpen("WatchAds"));
+            Ui.CloseUI("WatchAds", true);
+
+            data.SetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY, today * 100 + 10);
+            OpenShop().Close();
+            Assert.False(IsOpen("WatchAds"));
+
+            // Another day's count starts over.
+            data.SetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY, (today % 28 + 1) * 100 + 50);
+            OpenShop().Close();
+            Assert.True(IsOpen("WatchAds"));
+            Assert.Equal(today * 100, data.GetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY));
+            Ui.CloseUI("WatchAds", true);
+
+            AndroidJavaObject.Answers["isRewardedVideoReady"] = false;
+            OpenShop().Close();
+            Assert.False(IsOpen("WatchAds"));
+        }
+        finally
+        {
+            AndroidJavaObject.Answers["isRewardedVideoReady"] = true;
+        }
+        GameRun.AssertNoException();
+    }
+
+    [Fact]
+    public void WatchingTheVideoCredits25GoldAfterTheRewardClaim()
+    {
+        GameRun.Launch();
+        int gold = Gold;
+        OpenShop().Close();
+        EngineHost.Step();
+        UIWatchAds watchAds = UnityEngine.Object.FindObjectOfType<UIWatchAds>();
+
+        EngineHost.Click(watchAds.transform.Find("Panel/Watch").gameObject);
+        Assert.Contains(AndroidJavaObject.Calls, InCall => InCall.EndsWith(".showRewardVideo()"));
+        Assert.False(IsOpen("WatchAds"));
+
+        // The reward message arrives on the next frame and opens the reward screen.
+        UiGameReward reward = UnityEngine.Object.FindObjectOfType<UiGameReward>();
+        Assert.Equal("x25", reward.prop.count.text);
+        Assert.Equal(DateTime.Today.Day * 100 + 1, Singleton<DataManager>.Instance.GetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY));
+        EngineHost.Click(reward.claimButton.gameObject);
+        EngineHost.StepSeconds(1.5f);
+        Assert.Equal(gold + 25, Gold);
+        Assert.False(IsOpen("GameReward"));
+        GameRun.AssertNoException();
+    }
+
+    [Fact]
+    public void InterstitialsFollowThePacingOfWonLevels()
+    {
+        GameRun.Launch();
+        AndroidJavaObject.Calls.Clear();
+        // Rows for non-paying players: from 40001 every 2 levels, from 40006 every 3.
+        int[] shownAt = new[] { 40002, 40003, 40004, 40005, 40006, 40007, 40008, 40004 }.Where(InLevel =>
+        {
+            int before = Interstitials();
+            EventDispatcher.DispatchEvent(EventKey.E_LevelSuccess, InLevel);
+            return Interstitials() > before;
+        }).ToArray();
+
+        Assert.Equal(new[] { 40003, 40005, 40008 }, shownAt);
+        Assert.Equal(40008, Singleton<DataManager>.Instance.GetInt("LastShowInterstitialLevel"));
+        Assert.Contains("Success", GameRun.Log.ToString());
+        GameRun.AssertNoException();
+    }
+
+    [Fact]
+    public void ResumingAfterAMinuteShowsOneInterstitialUnlessAVideoWasJustShown()
+    {
+        GameRun.Launch();
+        AndroidJavaObject.Calls.Clear();
+        EngineHost.Pause(true);
+        EngineHost.Pause(false);
+        Assert.Equal(0, Interstitials());
+
+        ResumeAfterLongPause();
+        Assert.Equal(1, Interstitials());
+
+        ADManager.Instance.ShowRewardVideo(() => { });
+        ResumeAfterLongPause();
+        Assert.Equal(1, Interstitials());
+        ResumeAfterLongPause();
+        Assert.Equal(2, Interstitials());
+
+        try
+        {
+            AndroidJavaObject.Answers["isInterstitialReady"] = false;
+            ResumeAfterLongPause();
+            Assert.Equal(2, Interstitials());
+            Assert.Contains("Fail", GameRun.Log.ToString());
+        }
+        finally
+        {
+            AndroidJavaObject.Answers["isInterstitialReady"] = true;
+        }
+        GameRun.AssertNoException();
+    }
+
+    [Fact]
+    public void AdFreePlayersNeverGetInterstitials()
+    {
+        GameRun.Launch();
+        DataManager.Player.AddProp(10024, 1, PropFrom.Shop);
+        AndroidJavaObject.Calls.Clear();
+
+        for (int level = 40002; level <= 40009; level++)
+        {
+            EventDispatcher.DispatchEvent(EventKey.E_LevelSuccess, level);
+        }
+        ResumeAfterLongPause();
+
+        Assert.DoesNotContain(AndroidJavaObject.Calls, InCall => InCall.Contains("Interstitial"));
+        GameRun.AssertNoException();
+    }
+
+    [Fact]
+    public void GiftEventOpensTheGiftNotice()
+    {
+        GameRun.Launch();
+        EventDispatcher.DispatchEvent(EventKey.E_ShowGift, 1);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<UIGiftNotify>());
+
+        ShopManager.Instance.ShowLimitGiftTip = true;
+        Assert.IsType<UIWordCrushShop>(Ui.OpenUI("UIWordCrushShop"));
+        Assert.False(ShopManager.Instance.ShowLimitGiftTip);
+        GameRun.AssertNoException();
+    }
+}
