@@ -77,10 +77,8 @@ public class UserType
     public void Init()
     {
         string behaviourJson = DataManager.Instance.GetString(PrefsKey.Tag_PlayerBehaiver);
-        if (!string.IsNullOrEmpty(behaviourJson))
-        {
-            playerBehaviour = JsonConvert.DeserializeObject<PlayerBehaviour>(behaviourJson);
-        }
+        playerBehaviour = string.IsNullOrEmpty(behaviourJson)
+            ? new PlayerBehaviour() : JsonConvert.DeserializeObject<PlayerBehaviour>(behaviourJson);
 
         string today = DateTime.Today.ToString("yyyy-MM-dd");
         if (playerBehaviour.lastLoginDay != today)

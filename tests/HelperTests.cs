@@ -80,7 +80,7 @@ public class HelperTests
         return GameObject.Find(UI_GAME + "BottomBar/" + InName + "/Count").GetComponent<Text>().text;
     }
 
-    private static GameObject Screen(string InPath)
+    private static GameObject UiScreen(string InPath)
     {
         return GameObject.Find("UiController/" + InPath);
     }
@@ -130,19 +130,19 @@ public class HelperTests
         ClickProp("Prompt");
         Assert.Equal(50, DataManager.Player.GetBalance());
         Assert.False(IsPrompted(CellAt(1, 0)));
-        Assert.Null(Screen("Layer0/Shop"));
+        Assert.Null(UiScreen("Layer0/Shop"));
         Assert.Equal("Not enough gold! Get more gold in the shop.",
-            Screen("Layer2/GuideCommon/Panel/Describe").GetComponent<Text>().text);
-        EngineHost.Click(Screen("Layer2/GuideCommon/Panel/Close"));
+            UiScreen("Layer2/GuideCommon/Panel/Describe").GetComponent<Text>().text);
+        EngineHost.Click(UiScreen("Layer2/GuideCommon/Panel/Close"));
         EngineHost.Step();
-        Assert.Null(Screen("Layer2/GuideCommon"));
-        Assert.NotNull(Screen("Layer0/Shop"));
+        Assert.Null(UiScreen("Layer2/GuideCommon"));
+        Assert.NotNull(UiScreen("Layer0/Shop"));
 
         MonoSingleton<WordTown.UIController.UiController>.Instance.CloseUI("Shop", true);
         EngineHost.Step();
         ClickProp("Prompt");
-        Assert.NotNull(Screen("Layer0/Shop"));
-        Assert.Null(Screen("Layer2/GuideCommon"));
+        Assert.NotNull(UiScreen("Layer0/Shop"));
+        Assert.Null(UiScreen("Layer2/GuideCommon"));
         Assert.False(IsPrompted(CellAt(1, 0)));
         GameRun.AssertNoException();
     }
@@ -248,23 +248,23 @@ public class HelperTests
         Assert.Equal("sea", Singleton<DataManager>.Instance.LocalSQLite3Operate.SelectTbyId<LevelLocalData>(40001).ExtraWord);
         Assert.Equal(0.5f, ExtraFill());
         Assert.Equal("Extra word found! Collect extra words to fill the bar and earn gold.",
-            Screen("Layer2/GuideCommon/Panel/Describe").GetComponent<Text>().text);
-        EngineHost.Click(Screen("Layer2/GuideCommon/Panel/Close"));
+            UiScreen("Layer2/GuideCommon/Panel/Describe").GetComponent<Text>().text);
+        EngineHost.Click(UiScreen("Layer2/GuideCommon/Panel/Close"));
         EngineHost.Step();
 
         EngineHost.Click(GameObject.Find(UI_GAME + "ExtraWord/root/ExtraWord_bg"));
         EngineHost.Step();
-        Transform list = Screen("Layer0/ExtraWord/Panel/Scroll/Viewport/Content").transform;
+        Transform list = UiScreen("Layer0/ExtraWord/Panel/Scroll/Viewport/Content").transform;
         Assert.Equal(new[] { "sea" }, Enumerable.Range(0, list.childCount).Select(list.GetChild)
             .Where(InItem => InItem.gameObject.activeSelf).Select(InItem => InItem.GetComponent<Text>().text));
-        Assert.Equal(0.5f, Screen("Layer0/ExtraWord/Panel/Progress").GetComponent<Slider>().value);
-        Assert.Equal("20", Screen("Layer0/ExtraWord/Panel/Progress/Gold/Count").GetComponent<Text>().text);
-        EngineHost.Click(Screen("Layer0/ExtraWord/Panel/Close"));
+        Assert.Equal(0.5f, UiScreen("Layer0/ExtraWord/Panel/Progress").GetComponent<Slider>().value);
+        Assert.Equal("20", UiScreen("Layer0/ExtraWord/Panel/Progress/Gold/Count").GetComponent<Text>().text);
+        EngineHost.Click(UiScreen("Layer0/ExtraWord/Panel/Close"));
         EngineHost.Step();
-        Assert.Null(Screen("Layer0/ExtraWord"));
+        Assert.Null(UiScreen("Layer0/ExtraWord"));
 
         Drag(1, 1, 2, 1, 3, 1);
-        Assert.Null(Screen("Layer2/GuideCommon"));
+        Assert.Null(UiScreen("Layer2/GuideCommon"));
         Assert.Equal(1f, ExtraFill());
         Assert.Equal(2, DataManager.Player.ExtraRewardId);
         Assert.Equal(0, DataManager.Player.GetBalance());

@@ -152,9 +152,16 @@ public class LevelTests : IDisposable
         Assert.Equal("LEVEL 1", Text("UiGame/Level/Text"));
         Assert.Equal("ANIMALS", Text("UiGame/Theme"));
         Assert.Equal(1, Singleton<ResourcesManager>.Instance.ThemeCfg.Id);
-        ColorUtility.TryParseHtmlString("#5B3A1A", out Color charColor);
-        Assert.Equal(charColor, Cells()[(0, 0)].transform.Find("Root/Character").GetComponent<Text>().color);
         Assert.Equal(new[] { 40000 }, begun);
+
+        // A level of chapter 2 takes that chapter's theme (the start loaded the current level's theme 1).
+        DataManager.Player.PlayLevel = 40005;
+        GameRun.EnterGame();
+        Assert.Equal("LEVEL 6", Text("UiGame/Level/Text"));
+        Assert.Equal(2, Singleton<ResourcesManager>.Instance.ThemeCfg.Id);
+        ColorUtility.TryParseHtmlString("#4A2C6B", out Color charColor);
+        Assert.Equal(charColor, Cells()[(0, 0)].transform.Find("Root/Character").GetComponent<Text>().color);
+        Assert.Equal(new[] { 40000, 40005 }, begun);
         GameRun.AssertNoException();
     }
 

@@ -182,4 +182,24 @@ public class StartTests
         Assert.Equal(installTime, Data.GetString("InstallApkTime"));
         GameRun.AssertNoException();
     }
+
+    [Fact]
+    public void PlayerPaysAndLoginDaysComeFromTheSavedDataOnly()
+    {
+        string folder = GameRun.Launch();
+        UserType.instance.playerBehaviour.UserPay();
+        Assert.Equal("Unknown|None|Payer", UserType.instance.PlayerTag);
+        Data.SetString(PrefsKey.Tag_PlayerBehaiver, "{\"payTimes\":1,\"lastLoginDay\":\"2000-01-01\"}");
+
+        GameRun.Relaunch(folder);
+        Assert.Equal(1, UserType.instance.PayTimes());
+        Assert.Equal(1, UserType.instance.playerBehaviour.playerLoginDays);
+        Assert.Equal("Unknown|None|Payer", UserType.instance.PlayerTag);
+
+        // A new install starts unpaid, whatever ran before in this process.
+        GameRun.Launch();
+        Assert.Equal(0, UserType.instance.PayTimes());
+        Assert.Equal("Unknown|None|Free", UserType.instance.PlayerTag);
+        GameRun.AssertNoException();
+    }
 }

@@ -64,7 +64,7 @@ namespace WordTown.SceneController
         {
             int level = DataManager.Player.PlayLevel;
             Data = InReread ? new LevelData(DataManager.Player, level) : DataManager.Player.GetLevelDataByLevelId(level);
-            
+            Singleton<ResourcesManager>.Instance.UpdateTheme(Data.ChapterCfg.ThemeId);
             DataManager.Player.CurrentLevelBegin();
 
             // GameController.Init clears the answer listeners, so UiGame registers its own after it.
