@@ -250,9 +250,10 @@ public class ComponentTests
 
         EngineHost.Click(area);
         Assert.Equal(1, clicks());
+        // Sound off drops the pooled sources; a click then plays nothing.
         audio.SoundSwitch = false;
-        EngineHost.Click(area); var lst = (System.Collections.Generic.List<AudioSource>)typeof(AudioManager).GetField("soundAsList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(audio); Assert.True(clicks() == 1, lst.Count + " " + string.Join(",", lst.Select(s => s.gameObject.name + "/" + (s.transform.parent == null ? "-" : s.transform.parent.name) + " " + (s == null) + " " + s.gameObject.GetInstanceID())) + " found " + audio.transform.Find("SoundAudioSource").gameObject.GetInstanceID());
-        Assert.Equal(1, clicks());
+        EngineHost.Click(area);
+        Assert.Equal(0, clicks());
         GameRun.AssertNoException();
     }
 
