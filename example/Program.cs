@@ -45,14 +45,19 @@ public static class Program
                 case "enter": EngineHost.PointerEnter(EngineHost.FindById(int.Parse(arg))); break;
                 case "up": EngineHost.PointerUp(); break;
                 case "click": EngineHost.Click(EngineHost.FindById(int.Parse(arg))); break;
-                case "touches": EngineHost.SetTouchCount(int.Parse(arg)); break;
+                case "touches":
+                    // The touches last one frame.
+                    EngineHost.SetTouchCount(int.Parse(arg));
+                    EngineHost.Step(FrameTime);
+                    EngineHost.SetTouchCount(0);
+                    break;
                 case "gui":
                     string[] gui = arg.Split(' ');
-                    EngineHost.GuiButton(gui[0], gui.Length > 1 ? int.Parse(gui[1]) : 0);
+                    EngineHost.GuiButton(gui[0], gui.Length > 1 ? int.Parse(gui[1]) - 1 : 0);
                     break;
                 case "type":
                     string[] typed = arg.Split(' ', 2);
-                    EngineHost.GuiType(int.Parse(typed[0]), typed.Length > 1 ? typed[1] : "");
+                    EngineHost.GuiType(int.Parse(typed[0]) - 1, typed.Length > 1 ? typed[1] : "");
                     break;
                 case "pause": EngineHost.Pause(true); break;
                 case "resume": EngineHost.Pause(false); break;
@@ -92,6 +97,10 @@ public static class Program
         foreach (GameObject root in EngineHost.Roots)
         {
             PrintObject(root.transform, 0);
+        }
+        if (EngineHost.GuiLabels.Count > 0)
+        {
+            Console.WriteLine("GUI: " + string.Join(" ", EngineHost.GuiLabels));
         }
     }
 

@@ -127,7 +127,7 @@ public class ComponentTests
     [Fact]
     public void ScalersFitA1080x2340ScreenFromTheRealScreenWidth()
     {
-        // The host's start on a taller, wider device.
+        // The host's start (as GameRun.Launch, which fixes 720x1280) on a taller, wider device.
         GameRun.Launch();
         EngineHost.Reset();
         EngineHost.SetScreen(1080, 2340);
