@@ -44,11 +44,6 @@ namespace WordTown.UIController
         /// </summary>
         private readonly List<UiEntry> openList = new List<UiEntry>();
 
-        /// <summary>
-        /// Screens closed without being destroyed; opening them again skips OnInitUI.
-        /// </summary>
-        private readonly Dictionary<string, UiEntry> hiddenDict = new Dictionary<string, UiEntry>();
-
         private Action onAllUiClosed;
 
         /// <summary>
@@ -58,13 +53,7 @@ namespace WordTown.UIController
         public UiBase OpenUI(string InUiName)
         {
             UiEntry entry = openList.Find(InEntry => InEntry.Config.Name == InUiName);
-            if (entry == null && hiddenDict.TryGetValue(InUiName, out entry))
-            {
-                hiddenDict.Remove(InUiName);
-                openList.Add(entry);
-                entry.View.transform.SetAsLastSibling();
-            }
-            else if (entry == null)
+            if (entry == null)
             {
                 UiLayerConfig config = GetConfig(InUiName);
                 if (config == null)
@@ -112,9 +101,10 @@ namespace WordTown.UIController
 
         /// <summary>
         /// Closes an open screen (a name not open is ignored). When no screen is left open, the
-        /// handlers registered with RegisterAllUiClosed run.
+        /// handlers registered with RegisterAllUiClosed run. InReserved is true at every caller; its
+        /// meaning is not in the tree.
         /// </summary>
-        public void CloseUI(string InUiName, bool InIsDestroy)
+        public void CloseUI(string InUiName, bool InReserved)
         {
             UiEntry entry = openList.Find(InEntry => InEntry.Config.Name == InUiName);
             if (entry == null)
@@ -123,16 +113,7 @@ namespace WordTown.UIController
             }
 
             openList.Remove(entry);
-            // Every caller passes true; false only hides the view.
-            if (InIsDestroy)
-            {
-                Destroy(entry.View);
-            }
-            else
-            {
-                entry.View.SetActive(false);
-                hiddenDict[InUiName] = entry;
-            }
+            Destroy(entry.View);
 
             // Runs after the removal, so a screen opened here (e.g. the shop's ad offer) counts as
             // open below.
