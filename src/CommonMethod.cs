@@ -23,7 +23,7 @@ public static class CommonMethod
         string[] counts = InPropCounts.Split(',');
         for (int i = 0; i < ids.Length; i++)
         {
-            props.Add(new PropLocalData(int.Parse(ids[i].Trim()), int.Parse(counts[i].Trim())));
+            props.Add(new PropLocalData(int.Parse(ids[i]), int.Parse(counts[i])));
         }
         return props;
     }

@@ -14,14 +14,7 @@ public static class NativeBridge
 
     private static AndroidJavaObject Activity
     {
-        get
-        {
-            if (activity == null)
-            {
-                activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-            }
-            return activity;
-        }
+        get { return activity ?? (activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity")); }
     }
 
     /// <summary>
@@ -38,8 +31,8 @@ public static class NativeBridge
             AndroidJavaObject locale = new AndroidJavaClass("java.util.Locale").CallStatic<AndroidJavaObject>("getDefault");
 
             dataMgr.SetString(PrefsKey.SCREEN_SIZE_S, Screen.width + "x" + Screen.height);
-            dataMgr.SetString(PrefsKey.DEVICE_BRAND_S, build.GetStatic<string>("BRAND") ?? string.Empty);
-            dataMgr.SetString(PrefsKey.DEVICE_MODEL_S, build.GetStatic<string>("MODEL") ?? string.Empty);
+            dataMgr.SetString(PrefsKey.DEVICE_BRAND_S, build.GetStatic<string>("BRAND"));
+            dataMgr.SetString(PrefsKey.DEVICE_MODEL_S, build.GetStatic<string>("MODEL"));
             dataMgr.SetString(PrefsKey.APP_VERSION_S, Application.version);
             dataMgr.SetString(PrefsKey.USER_COUNTRY_S, locale.Call<string>("getCountry") ?? string.Empty);
             dataMgr.SetString(PrefsKey.USER_LANGUAGE_S, locale.Call<string>("getLanguage") ?? string.Empty);

@@ -3,8 +3,6 @@
 /// </summary>
 public static class SyncResType
 {
-    public const int ID = 0;
-    public const int CURRENT_LEVEL = 1;
     public const int EXTRA_REWARD_ID = 2;
     public const int EXTRA_WORD_COUNT = 3;
 }

@@ -10,11 +10,6 @@ using WordTown.Manager;
 /// </summary>
 public class UserType
 {
-    /// <summary>
-    /// Days after the last payment when a payer counts as lapsed.
-    /// </summary>
-    private const int LAPSED_PAYER_DAYS = 30;
-
     public enum ActionType
     {
         Store_Open,
@@ -99,23 +94,14 @@ public class UserType
     }
 
     /// <summary>
-    /// Tag = channel group | channel | payer state (Free, Payer, LapsedPayer).
+    /// Tag = channel group | channel | payer state (Free, Payer).
     /// </summary>
     public void TaggingPlayer()
     {
         string group = DataManager.Instance.GetString(PrefsKey.Tag_ChannelGroupID, string.Empty);
         string channel = Tag_Channel;
-
-        string payer = "Free";
-        DateTime lastPayTime;
-        if (playerBehaviour.payTimes > 0)
-        {
-            payer = DateTime.TryParse(playerBehaviour.LastPayTime, out lastPayTime)
-                    && (DateTime.Now - lastPayTime).TotalDays > LAPSED_PAYER_DAYS ? "LapsedPayer" : "Payer";
-        }
-
         PlayerTag = (string.IsNullOrEmpty(group) ? "Unknown" : group) + "|"
-                    + (string.IsNullOrEmpty(channel) ? "None" : channel) + "|" + payer;
+                    + (string.IsNullOrEmpty(channel) ? "None" : channel) + "|" + (playerBehaviour.payTimes > 0 ? "Payer" : "Free");
         DataManager.Instance.SetString(PrefsKey.Tag_PlayerTag, PlayerTag);
     }
 

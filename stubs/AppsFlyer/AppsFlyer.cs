@@ -1,60 +1,54 @@
 // Stand-in for the AppsFlyer Unity plugin (attribution SDK, global namespace); plain, written from
-// what src/ calls. Each call is recorded in AppsFlyer.Calls and logged; conversion data reaches the
-// game only when the host or a test raises it through AppsFlyerTrackerCallbacks, as the native SDK would.
+// what src/ calls. Each call is logged; conversion data reaches the game only when the host or a
+// test raises it through AppsFlyerTrackerCallbacks, as the native SDK would.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class AppsFlyer
 {
-    // One line a call, e.g. "setAppID(com.example.game)".
-    public static readonly List<string> Calls = new List<string>();
-
     public static void setIsDebug(bool shouldEnable)
     {
-        Record("setIsDebug", shouldEnable.ToString());
+        Record("setIsDebug(" + shouldEnable + ")");
     }
 
     public static void setIsSandbox(bool isSandbox)
     {
-        Record("setIsSandbox", isSandbox.ToString());
+        Record("setIsSandbox(" + isSandbox + ")");
     }
 
     public static void setAppID(string appleAppId)
     {
-        Record("setAppID", appleAppId);
+        Record("setAppID(" + appleAppId + ")");
     }
 
     public static void init(string devKey)
     {
-        Record("init", devKey);
+        Record("init(" + devKey + ")");
     }
 
     public static void setImeiData(string imeiData)
     {
-        Record("setImeiData", imeiData);
+        Record("setImeiData(" + imeiData + ")");
     }
 
     public static void setAndroidIdData(string androidIdData)
     {
-        Record("setAndroidIdData", androidIdData);
+        Record("setAndroidIdData(" + androidIdData + ")");
     }
 
     public static void loadConversionData(string callbackObject)
     {
-        Record("loadConversionData", callbackObject);
+        Record("loadConversionData(" + callbackObject + ")");
     }
 
     public static void createValidateInAppListener(string aObject, string callbackMethod, string callbackFailedMethod)
     {
-        Record("createValidateInAppListener", aObject + ", " + callbackMethod + ", " + callbackFailedMethod);
+        Record("createValidateInAppListener(" + aObject + ", " + callbackMethod + ", " + callbackFailedMethod + ")");
     }
 
-    private static void Record(string InMethod, string InArgs)
+    private static void Record(string InCall)
     {
-        string line = InMethod + "(" + InArgs + ")";
-        Calls.Add(line);
-        Debug.Log("[AppsFlyer] " + line);
+        Debug.Log("[AppsFlyer] " + InCall);
     }
 }
 
@@ -63,7 +57,8 @@ public static class AppsFlyerTrackerCallbacks
 {
     public static event Action<string> ReceiveConversionDataEvent;
 
-    public static event Action<string> ReceiveConversionEventError;
+    // Nothing here fails, so no handler is kept.
+    public static event Action<string> ReceiveConversionEventError { add { } remove { } }
 
     // What the native SDK would deliver: the conversion data as JSON.
     public static void RaiseConversionData(string conversionData)
@@ -71,12 +66,5 @@ public static class AppsFlyerTrackerCallbacks
         Debug.Log("[AppsFlyer] conversion data: " + conversionData);
         if (ReceiveConversionDataEvent != null)
             ReceiveConversionDataEvent(conversionData);
-    }
-
-    public static void RaiseConversionError(string error)
-    {
-        Debug.Log("[AppsFlyer] conversion error: " + error);
-        if (ReceiveConversionEventError != null)
-            ReceiveConversionEventError(error);
     }
 }

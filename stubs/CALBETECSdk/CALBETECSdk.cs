@@ -1,5 +1,5 @@
 // Stand-in for the CALBETEC analytics SDK's C# wrapper and its listener interfaces (global namespace);
-// plain, written from what src/ calls. Every call is recorded in CALBETECSdk.Events and logged.
+// plain, written from what src/ calls. Every call is logged.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -16,9 +16,6 @@ public interface FtHttpCallback
 
 public class CALBETECSdk
 {
-    // One line a call, e.g. "logEventLogin(facebook, {})".
-    public static readonly List<string> Events = new List<string>();
-
     private static CALBETECSdk instance;
 
     public static void init(string appId, string appKey, string signWay)
@@ -75,8 +72,6 @@ public class CALBETECSdk
 
     private static void Record(string InMethod, params string[] InArgs)
     {
-        string line = InMethod + "(" + string.Join(", ", InArgs) + ")";
-        Events.Add(line);
-        Debug.Log("[CALBETECSdk] " + line);
+        Debug.Log("[CALBETECSdk] " + InMethod + "(" + string.Join(", ", InArgs) + ")");
     }
 }

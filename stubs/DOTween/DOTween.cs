@@ -6,9 +6,9 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Linear, OutQuad, InCubic, OutCubic, InQuart, OutBack, InOutElastic }
+    public enum Ease { Linear, InCubic, OutCubic, InQuart, OutBack, InOutElastic }
 
-    public enum RotateMode { Fast, FastBeyond360 }
+    public enum RotateMode { FastBeyond360 }
 
     public delegate void TweenCallback();
 
@@ -69,14 +69,11 @@ namespace DG.Tweening
         private readonly Func<Action<float>> startup;
         private Action<float> apply;
         private float elapsed;
-        private Ease ease = Ease.OutQuad;
-        private float amplitude = 1.70158f;
-        private float period;
         private TweenCallback onComplete;
         private bool active = true;
 
         // InStartup runs when the tween starts: it reads the start value and returns the setter
-        // for a progress (eased, 0..1).
+        // for a progress (0..1).
         internal Tweener(UnityEngine.Object InTarget, float InDuration, Func<Action<float>> InStartup)
         {
             target = InTarget;
@@ -86,17 +83,14 @@ namespace DG.Tweening
             DOTween.Add(this);
         }
 
+        // Every ease runs linearly here.
         public Tweener SetEase(Ease ease)
         {
-            this.ease = ease;
             return this;
         }
 
         public Tweener SetEase(Ease ease, float overshootOrAmplitude, float period)
         {
-            this.ease = ease;
-            amplitude = overshootOrAmplitude;
-            this.period = period;
             return this;
         }
 
@@ -118,14 +112,7 @@ namespace DG.Tweening
 
         public void Complete()
         {
-            if (!active)
-                return;
-            if (hasTarget && target == null)
-            {
-                active = false;
-                return;
-            }
-            Finish();
+            Step(float.PositiveInfinity);
         }
 
         internal void Step(float InDelta)
@@ -138,56 +125,16 @@ namespace DG.Tweening
                 active = false;
                 return;
             }
+            if (apply == null)
+                apply = startup();
             elapsed += InDelta;
-            if (elapsed >= duration)
+            bool done = elapsed >= duration;
+            apply(done ? 1f : elapsed / duration);
+            if (done)
             {
-                Finish();
-                return;
-            }
-            if (apply == null)
-                apply = startup();
-            apply(Evaluate(elapsed / duration));
-        }
-
-        private void Finish()
-        {
-            if (apply == null)
-                apply = startup();
-            apply(1f);
-            active = false;
-            if (onComplete != null)
-                onComplete();
-        }
-
-        private float Evaluate(float t)
-        {
-            switch (ease)
-            {
-                case Ease.OutQuad: return -t * (t - 2f);
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: t -= 1f; return t * t * t + 1f;
-                case Ease.InQuart: return t * t * t * t;
-                case Ease.OutBack: t -= 1f; return t * t * ((amplitude + 1f) * t + amplitude) + 1f;
-                case Ease.InOutElastic:
-                {
-                    // Penner's elastic, with the period in seconds as DOTween reads it.
-                    float p = period == 0f ? duration * 0.45f : period;
-                    float a = amplitude;
-                    float s;
-                    if (a < 1f)
-                    {
-                        a = 1f;
-                        s = p / 4f;
-                    }
-                    else
-                        s = p / (2f * (float)Math.PI) * (float)Math.Asin(1f / a);
-                    float x = t * 2f - 1f;
-                    float wave = (float)Math.Sin((x * duration - s) * 2f * Math.PI / p);
-                    if (x < 0f)
-                        return -0.5f * a * (float)Math.Pow(2, 10f * x) * wave;
-                    return a * (float)Math.Pow(2, -10f * x) * wave * 0.5f + 1f;
-                }
-                default: return t;
+                active = false;
+                if (onComplete != null)
+                    onComplete();
             }
         }
     }

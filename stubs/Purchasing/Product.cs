@@ -3,58 +3,28 @@
 // unless a test's own call has set StoreStandIn.PaysForTests.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable }
-
     public class ProductDefinition
     {
-        public string id { get; private set; }
-
-        public ProductType type { get; private set; }
-
-        public ProductDefinition(string id, ProductType type)
-        {
-            this.id = id;
-            this.type = type;
-        }
+        public string id { get; internal set; }
     }
 
     public class ProductMetadata
     {
-        public string localizedPriceString { get; private set; }
+        public string localizedTitle { get; internal set; }
 
-        public string localizedTitle { get; private set; }
+        public string isoCurrencyCode { get; internal set; }
 
-        public string isoCurrencyCode { get; private set; }
-
-        public decimal localizedPrice { get; private set; }
-
-        public ProductMetadata(string priceString, string title, string currencyCode, decimal price)
-        {
-            localizedPriceString = priceString;
-            localizedTitle = title;
-            isoCurrencyCode = currencyCode;
-            localizedPrice = price;
-        }
+        public decimal localizedPrice { get; internal set; }
     }
 
     public class Product
     {
-        public ProductDefinition definition { get; private set; }
+        public ProductDefinition definition { get; internal set; }
 
-        public ProductMetadata metadata { get; private set; }
-
-        // Set when a purchase succeeds.
-        public string transactionID { get; internal set; }
-
-        internal Product(ProductDefinition InDefinition, ProductMetadata InMetadata)
-        {
-            definition = InDefinition;
-            metadata = InMetadata;
-        }
+        public ProductMetadata metadata { get; internal set; }
     }
 
     public static class StoreStandIn
@@ -66,39 +36,27 @@ namespace UnityEngine.Purchasing
 
         public static bool Initialized { get { return products.Count > 0; } }
 
-        public static Product Register(string InProductId, ProductType InType, decimal InPrice, string InCurrency, string InTitle)
+        public static Product Register(string InProductId, decimal InPrice, string InCurrency, string InTitle)
         {
-            string priceString = InPrice.ToString("0.00", CultureInfo.InvariantCulture) + " " + InCurrency;
-            Product product = new Product(new ProductDefinition(InProductId, InType), new ProductMetadata(priceString, InTitle, InCurrency, InPrice));
+            Product product = new Product
+            {
+                definition = new ProductDefinition { id = InProductId },
+                metadata = new ProductMetadata { localizedTitle = InTitle, isoCurrencyCode = InCurrency, localizedPrice = InPrice },
+            };
             products[InProductId] = product;
             return product;
         }
 
         public static Product Find(string id)
         {
-            Product product;
-            return products.TryGetValue(id, out product) ? product : null;
+            return products[id];
         }
 
-        // Answers at once: InOnFailed(product, "unpaid") unless PaysForTests, then InOnSucceeded with a transaction id.
-        public static void Purchase(string InProductId, Action<Product> InOnSucceeded, Action<Product, string> InOnFailed)
+        // Answers at once: the product when paid, null when not.
+        public static void Purchase(string InProductId, Action<Product> InCallback)
         {
-            Product product = Find(InProductId);
-            if (product == null)
-            {
-                Debug.Log("[Store] Purchase " + InProductId + ": unavailable");
-                InOnFailed(null, "unavailable");
-                return;
-            }
-            if (!PaysForTests)
-            {
-                Debug.Log("[Store] Purchase " + InProductId + " (" + product.metadata.localizedPriceString + "): unpaid");
-                InOnFailed(product, "unpaid");
-                return;
-            }
-            product.transactionID = "GPA." + Guid.NewGuid().ToString("N");
-            Debug.Log("[Store] Purchase " + InProductId + " (" + product.metadata.localizedPriceString + "): paid, " + product.transactionID);
-            InOnSucceeded(product);
+            Debug.Log("[Store] Purchase " + InProductId + ": " + (PaysForTests ? "paid" : "unpaid"));
+            InCallback(PaysForTests ? products[InProductId] : null);
         }
     }
 }

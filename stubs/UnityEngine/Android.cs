@@ -5,11 +5,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public static readonly List<string> Calls = new List<string>();
 
@@ -19,10 +18,11 @@ namespace UnityEngine
             ["isInterstitialReady"] = true,
         };
 
+        // UnitySendMessage calls from the native side (object, method, argument), delivered next frame.
         private static readonly List<string[]> messages = new List<string[]>();
         private readonly string javaName;
 
-        public AndroidJavaObject(string InClassName, params object[] InArgs) { javaName = InClassName; }
+        public AndroidJavaObject(string InClassName) { javaName = InClassName; }
 
         public void Call(string InMethod, params object[] InArgs) { Call<object>(InMethod, InArgs); }
 
@@ -30,11 +30,9 @@ namespace UnityEngine
         {
             string call = Record(InMethod, InArgs);
             // The native side answers a shown rewarded video with its reward notice.
-            if (InMethod == "showRewardVideo") UnitySendMessage("ADManager", "onWordRewardedVideoAdRewarded", "reward");
+            if (InMethod == "showRewardVideo") messages.Add(new[] { "ADManager", "onWordRewardedVideoAdRewarded", "reward" });
             return Answer<T>(InMethod, call, default(T));
         }
-
-        public void CallStatic(string InMethod, params object[] InArgs) { Call<object>(InMethod, InArgs); }
 
         public T CallStatic<T>(string InMethod, params object[] InArgs) { return Call<T>(InMethod, InArgs); }
 
@@ -45,10 +43,7 @@ namespace UnityEngine
             return Answer<T>(InField, call, typeof(T) == typeof(string) ? (T)(object)InField : default(T));
         }
 
-        public void SetStatic<T>(string InField, T InValue) { Record(InField, new object[] { InValue }); }
-
-        public void Dispose() { }
-
+        // Its name stands for it in a recorded call.
         public override string ToString() { return javaName; }
 
         private string Record(string InMember, object[] InArgs)
@@ -69,40 +64,28 @@ namespace UnityEngine
         private static T Answer<T>(string InKey, string InCall, T InDefault)
         {
             object value;
-            if (!Answers.TryGetValue(InKey, out value))
-            {
-                return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(InCall) : InDefault;
-            }
-            if (value == null || value is T) return (T)value;
-            return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
+            if (Answers.TryGetValue(InKey, out value)) return (T)value;
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(InCall) : InDefault;
         }
 
-        // Unity's UnitySendMessage from native code: delivered at the start of the next frame.
-        public static void UnitySendMessage(string InObject, string InMethod, string InArg)
-        {
-            lock (messages) messages.Add(new[] { InObject, InMethod, InArg });
-        }
-
+        // At the start of a frame, each message goes to the scripts of the object of that name.
         internal static void DeliverMessages()
         {
-            string[][] due;
-            lock (messages)
-            {
-                due = messages.ToArray();
-                messages.Clear();
-            }
+            string[][] due = messages.ToArray();
+            messages.Clear();
             foreach (string[] message in due)
             {
                 GameObject target = GameObject.Find(message[0]);
-                if (target == null) Debug.LogWarning("UnitySendMessage: object " + message[0] + " not found");
-                else target.SendMessage(message[1], message[2]);
+                bool received = false;
+                foreach (Component c in target != null ? target.m_Components.ToArray() : new Component[0])
+                {
+                    if (c is MonoBehaviour && !c.m_Destroyed && Engine.Send(c, message[1], message[2])) received = true;
+                }
+                if (!received) Debug.LogError("UnitySendMessage: no " + message[1] + " on object " + message[0]);
             }
         }
 
-        internal static void ClearMessages()
-        {
-            lock (messages) messages.Clear();
-        }
+        internal static void ClearMessages() { messages.Clear(); }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
@@ -110,18 +93,9 @@ namespace UnityEngine
         public AndroidJavaClass(string InClassName) : base(InClassName) { }
     }
 
-    // Its subclass's methods are called by name, as Java calls the interface.
+    // Java would call its subclass's methods by name; nothing here calls them.
     public class AndroidJavaProxy
     {
-        public readonly AndroidJavaClass javaInterface;
-
-        public AndroidJavaProxy(string InJavaInterface) { javaInterface = new AndroidJavaClass(InJavaInterface); }
-
-        public virtual AndroidJavaObject Invoke(string InMethodName, object[] InArgs)
-        {
-            MethodInfo method = GetType().GetMethod(InMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (method == null) throw new MissingMethodException(GetType().Name, InMethodName);
-            return method.Invoke(this, InArgs) as AndroidJavaObject;
-        }
+        public AndroidJavaProxy(string InJavaInterface) { }
     }
 }

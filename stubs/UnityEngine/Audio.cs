@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
-        public float length { get; internal set; } = 1f;
+        public float length { get; private set; }
 
         internal AudioClip(string InName, float InLength)
         {
@@ -22,16 +22,9 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
-        [SerializeField] private float m_Volume = 1f;
+        public float volume = 1f;
         private float playUntil = -1f;
-
-        public float volume
-        {
-            get { return m_Volume; }
-            set { m_Volume = Mathf.Clamp01(value); }
-        }
 
         public bool isPlaying
         {
@@ -49,13 +42,7 @@ namespace UnityEngine
             Debug.Log("[Audio] play " + clip.name);
         }
 
-        public void PlayOneShot(AudioClip InClip)
-        {
-            if (InClip != null && !isPlaying) playUntil = Time.time + InClip.length;
-        }
-
         public void Stop() { playUntil = -1f; }
-        public void Pause() { playUntil = -1f; }
 
         internal override void OnEngineEnable()
         {
@@ -65,44 +52,29 @@ namespace UnityEngine
         internal override void OnEngineDisable() { Stop(); }
     }
 
-    // Keeps the parameters and the last trigger and state for a test to read.
+    // Keeps the parameters and the last trigger for a test to read.
     public class Animator : Behaviour
     {
-        public readonly Dictionary<string, object> Parameters = new Dictionary<string, object>();
+        private readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
         public string LastTrigger { get; private set; }
-        public string LastState { get; private set; }
-        public float speed { get; set; } = 1f;
 
         public void SetTrigger(string InName)
         {
-            Parameters[InName] = true;
+            parameters[InName] = true;
             LastTrigger = InName;
         }
 
-        public void ResetTrigger(string InName) { Parameters[InName] = false; }
-        public void SetBool(string InName, bool InValue) { Parameters[InName] = InValue; }
-        public void SetInteger(string InName, int InValue) { Parameters[InName] = InValue; }
-        public void SetFloat(string InName, float InValue) { Parameters[InName] = InValue; }
-
-        public bool GetBool(string InName)
-        {
-            object value;
-            return Parameters.TryGetValue(InName, out value) && value is bool b && b;
-        }
-
-        public void Play(string InStateName) { LastState = InStateName; }
+        public void SetBool(string InName, bool InValue) { parameters[InName] = InValue; }
     }
 
     // Its time runs at its speed while its Animation plays it.
     public sealed class AnimationState
     {
         private float m_Time, m_Stamp, m_Speed = 1f;
-        internal bool m_Playing;
-        public string name { get; internal set; }
-        public AnimationClip clip { get; internal set; }
-        public float length { get { return clip != null ? clip.length : 0f; } }
+        private bool m_Playing;
+        internal AnimationClip m_Clip;
 
-        public float time
+        private float time
         {
             get { return m_Playing ? m_Time + (Time.time - m_Stamp) * m_Speed : m_Time; }
             set
@@ -114,7 +86,6 @@ namespace UnityEngine
 
         public float speed
         {
-            get { return m_Speed; }
             set
             {
                 time = time;
@@ -124,79 +95,45 @@ namespace UnityEngine
 
         public float normalizedTime
         {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
+            get { return time / m_Clip.length; }
+            set { time = value * m_Clip.length; }
         }
 
-        internal bool Running { get { return m_Playing && (m_Speed == 0f || clip.wrapMode == WrapMode.Loop || normalizedTime < 1f); } }
-
-        internal void SetPlaying(bool InPlaying)
+        // Play: a state already running goes on without rewinding; one that has ended starts again.
+        internal void Play()
         {
+            if (normalizedTime >= 1f && !(m_Playing && m_Speed == 0f)) time = 0f;
             time = time;
-            m_Playing = InPlaying;
+            m_Playing = true;
         }
     }
 
-    // Plays one clip at a time; keeps the last clip's name for a test to read.
+    // Plays its one clip.
     public sealed class Animation : Behaviour
     {
-        [SerializeField] private AnimationClip m_Clip;
+        public AnimationClip clip;
         public bool playAutomatically = true;
-        private readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        private AnimationState playing;
-
-        public AnimationClip clip
-        {
-            get { return m_Clip; }
-            set { m_Clip = value; }
-        }
-
-        public string LastClip { get; private set; }
+        private AnimationState state;
 
         public AnimationState this[string InName]
         {
             get
             {
-                AnimationState state;
-                if (!states.TryGetValue(InName, out state) && m_Clip != null && m_Clip.name == InName)
-                {
-                    state = new AnimationState { name = InName, clip = m_Clip };
-                    states[InName] = state;
-                }
+                if (state == null && clip != null && clip.name == InName) state = new AnimationState { m_Clip = clip };
                 return state;
             }
         }
 
-        public bool isPlaying { get { return playing != null && isActiveAndEnabled && playing.Running; } }
-
-        public bool IsPlaying(string InName) { return isPlaying && playing.name == InName; }
-
-        public bool Play() { return m_Clip != null && Play(m_Clip.name); }
-
-        // A state already running goes on without rewinding; one that has ended starts again.
-        public bool Play(string InName)
+        public bool Play()
         {
-            AnimationState state = this[InName];
-            if (state == null) return false;
-            if (playing != null && playing != state) Stop();
-            if (!state.Running && state.normalizedTime >= 1f) state.time = 0f;
-            state.SetPlaying(true);
-            playing = state;
-            LastClip = InName;
+            if (clip == null) return false;
+            this[clip.name].Play();
             return true;
-        }
-
-        public void Stop()
-        {
-            if (playing == null) return;
-            playing.SetPlaying(false);
-            playing.time = 0f;
-            playing = null;
         }
 
         internal override void OnEngineEnable()
         {
-            if (playAutomatically && playing == null) Play();
+            if (playAutomatically) Play();
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour (UnityEngine); plain, written from
 // what src/ calls. Messages (Awake, Start, Update, ...) are found by reflection, private ones too.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -13,33 +12,33 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject.transform; } }
 
-        public string tag
+        public override string name
         {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
+            get { return m_GameObject.name; }
+            set { m_GameObject.name = value; }
         }
-
-        internal override string GetNameInternal() { return m_GameObject != null ? m_GameObject.name : base.GetNameInternal(); }
-
-        internal override void SetNameInternal(string InName)
-        {
-            if (m_GameObject != null) m_GameObject.name = InName;
-            else base.SetNameInternal(InName);
-        }
-
-        public bool CompareTag(string InTag) { return m_GameObject.CompareTag(InTag); }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type InType) { return m_GameObject.GetComponent(InType); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool InIncludeInactive) { return m_GameObject.GetComponentInChildren<T>(InIncludeInactive); }
-        public T[] GetComponentsInChildren<T>(bool InIncludeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(InIncludeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
 
-        public void SendMessage(string InMethodName, object InValue = null, SendMessageOptions InOptions = SendMessageOptions.RequireReceiver)
+        public T GetComponentInChildren<T>(bool InIncludeInactive = false)
         {
-            m_GameObject.SendMessage(InMethodName, InValue, InOptions);
+            foreach (GameObject go in Engine.Subtree(m_GameObject))
+            {
+                T found = InIncludeInactive || go.activeInHierarchy ? go.GetComponent<T>() : default(T);
+                if (found != null) return found;
+            }
+            return default(T);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.m_Parent)
+            {
+                T found = t.m_GameObject.activeInHierarchy ? t.m_GameObject.GetComponent<T>() : default(T);
+                if (found != null) return found;
+            }
+            return default(T);
         }
 
         // Engine hooks for built-in components (e.g. AudioSource.playOnAwake); scripts use messages.
@@ -72,11 +71,8 @@ namespace UnityEngine
         internal bool m_Started;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator InRoutine)
         {
-            if (InRoutine == null) return null;
             if (m_Destroyed || !m_GameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
@@ -85,24 +81,9 @@ namespace UnityEngine
             return CoroutineRunner.Start(this, InRoutine);
         }
 
-        public void StopCoroutine(IEnumerator InRoutine)
-        {
-            foreach (Coroutine c in m_Coroutines.ToArray())
-            {
-                if (c.m_Root == InRoutine) CoroutineRunner.Stop(c);
-            }
-        }
-
-        public void StopCoroutine(Coroutine InRoutine)
-        {
-            if (InRoutine != null && InRoutine.m_Owner == this) CoroutineRunner.Stop(InRoutine);
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in m_Coroutines.ToArray()) CoroutineRunner.Stop(c);
         }
-
-        public static void print(object InMessage) { Debug.Log(InMessage); }
     }
 }

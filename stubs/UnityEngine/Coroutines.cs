@@ -16,45 +16,23 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
     }
 
     public class AsyncOperation : YieldInstruction
     {
-        private Action<AsyncOperation> m_Completed;
-
         public bool isDone { get; private set; }
-        public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-
-        // Added after completion, a handler runs at once, as in Unity.
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (isDone) value(this);
-                else m_Completed += value;
-            }
-            remove { m_Completed -= value; }
-        }
+        public event Action<AsyncOperation> completed;
 
         internal void Complete()
         {
-            if (isDone) return;
             isDone = true;
-            progress = 1f;
-            Action<AsyncOperation> handlers = m_Completed;
-            m_Completed = null;
-            if (handlers == null) return;
             try
             {
-                handlers(this);
+                completed?.Invoke(this);
             }
             catch (Exception e)
             {
@@ -66,8 +44,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
-        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        internal IEnumerator m_Routine;
         internal object m_Wait;
         internal int m_WaitFrame;
         internal float m_WaitUntil;
@@ -80,8 +57,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour InOwner, IEnumerator InRoutine)
         {
-            Coroutine c = new Coroutine { m_Owner = InOwner, m_Root = InRoutine };
-            c.m_Stack.Push(InRoutine);
+            Coroutine c = new Coroutine { m_Owner = InOwner, m_Routine = InRoutine };
             running.Add(c);
             InOwner.m_Coroutines.Add(c);
             Advance(c);
@@ -100,45 +76,31 @@ namespace UnityEngine
             running.Clear();
         }
 
-        // Moves the coroutine on to its next yield; a yielded IEnumerator runs nested, at once.
+        // Moves the coroutine on to its next yield.
         private static void Advance(Coroutine InCoroutine)
         {
-            while (!InCoroutine.m_Done)
+            bool more;
+            try
             {
-                if (InCoroutine.m_Stack.Count == 0)
-                {
-                    Stop(InCoroutine);
-                    return;
-                }
-                IEnumerator top = InCoroutine.m_Stack.Peek();
-                bool more;
-                try
-                {
-                    more = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    Stop(InCoroutine);
-                    return;
-                }
-                if (InCoroutine.m_Done) return;
-                if (!more)
-                {
-                    InCoroutine.m_Stack.Pop();
-                    continue;
-                }
-                object current = top.Current;
-                if (current is IEnumerator nested && !(current is CustomYieldInstruction))
-                {
-                    InCoroutine.m_Stack.Push(nested);
-                    continue;
-                }
-                InCoroutine.m_Wait = current;
-                InCoroutine.m_WaitFrame = Time.frameCount;
-                if (current is WaitForSeconds wait) InCoroutine.m_WaitUntil = Time.time + wait.m_Seconds;
+                more = InCoroutine.m_Routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                more = false;
+            }
+            if (InCoroutine.m_Done) return;
+            if (!more)
+            {
+                Stop(InCoroutine);
                 return;
             }
+            object current = InCoroutine.m_Routine.Current;
+            // A nested routine runs as a coroutine of the same owner; this one waits for it.
+            if (current is IEnumerator nested) current = Start(InCoroutine.m_Owner, nested);
+            InCoroutine.m_Wait = current;
+            InCoroutine.m_WaitFrame = Time.frameCount;
+            if (current is WaitForSeconds wait) InCoroutine.m_WaitUntil = Time.time + wait.m_Seconds;
         }
 
         private static bool IsReady(Coroutine InCoroutine, bool InEndOfFrame)
@@ -149,7 +111,7 @@ namespace UnityEngine
             if (wait is WaitForSeconds) return Time.time >= InCoroutine.m_WaitUntil;
             if (wait is CustomYieldInstruction custom) return !custom.keepWaiting;
             if (wait is AsyncOperation operation) return operation.isDone;
-            if (wait is Coroutine other) return other.m_Done;
+            if (wait is Coroutine nested) return nested.m_Done;
             return true;
         }
 

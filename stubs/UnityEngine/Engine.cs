@@ -14,46 +14,35 @@ namespace UnityEngine
 
         #region Messages
 
-        // The most derived method of that name with those parameters, any access.
-        internal static MethodInfo FindMessage(Type InType, string InName, Type[] InParams)
+        // Calls the most derived method of that name taking the arguments' types, any access; false when
+        // there is none.
+        internal static bool Send(Object InTarget, string InName, params object[] InArgs)
         {
-            string key = InType.FullName + ":" + InName + ":" + InParams.Length;
+            Type[] types = Type.GetTypeArray(InArgs);
+            string key = InTarget.GetType().FullName + ":" + InName + ":" + string.Join<Type>(",", types);
             MethodInfo method;
-            if (messageCache.TryGetValue(key, out method)) return method;
-            for (Type t = InType; t != null && t != typeof(Object); t = t.BaseType)
+            if (!messageCache.TryGetValue(key, out method))
             {
-                method = t.GetMethod(InName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, InParams, null);
-                if (method != null) break;
+                for (Type t = InTarget.GetType(); method == null && t != typeof(Object); t = t.BaseType)
+                {
+                    method = t.GetMethod(InName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, types, null);
+                }
+                messageCache[key] = method;
             }
-            messageCache[key] = method;
-            return method;
-        }
-
-        internal static void Send(Object InTarget, string InName)
-        {
-            MethodInfo method = FindMessage(InTarget.GetType(), InName, Type.EmptyTypes);
-            if (method == null) return;
-            object result = Invoke(InTarget, method, null);
-            if (result is System.Collections.IEnumerator routine && InTarget is MonoBehaviour mb) mb.StartCoroutine(routine);
-        }
-
-        internal static void Send(Object InTarget, string InName, bool InArg)
-        {
-            MethodInfo method = FindMessage(InTarget.GetType(), InName, new[] { typeof(bool) });
-            if (method != null) Invoke(InTarget, method, new object[] { InArg });
+            if (method != null) Invoke(InTarget, method, InArgs);
+            return method != null;
         }
 
         // Like Unity, an exception in a script is logged and the frame goes on.
-        internal static object Invoke(object InTarget, MethodInfo InMethod, object[] InArgs)
+        internal static void Invoke(object InTarget, MethodInfo InMethod, object[] InArgs)
         {
             try
             {
-                return InMethod.Invoke(InTarget, InArgs);
+                InMethod.Invoke(InTarget, InArgs);
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e);
-                return null;
+                Debug.LogException(e.InnerException);
             }
         }
 
@@ -89,7 +78,6 @@ namespace UnityEngine
         {
             foreach (GameObject go in SceneObjects(true))
             {
-                if (InType.IsInstanceOfType(go)) yield return go;
                 foreach (Component c in go.m_Components.ToArray())
                 {
                     if (InType.IsInstanceOfType(c) && !c.m_Destroyed) yield return c;
@@ -173,10 +161,6 @@ namespace UnityEngine
                     foreach (Component c in g.m_Components) c.m_Destroyed = true;
                 }
             }
-            else if (InObj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-            }
             else if (InObj is Component component)
             {
                 DisableForDestroy(component);
@@ -201,7 +185,7 @@ namespace UnityEngine
 
         private static void SendOnDestroy(Component InComponent)
         {
-            if (!(InComponent is MonoBehaviour mb) || mb.m_Destroyed) return;
+            if (!(InComponent is MonoBehaviour mb)) return;
             mb.StopAllCoroutines();
             if (mb.m_Awoken) Send(mb, "OnDestroy");
         }
@@ -248,10 +232,8 @@ namespace UnityEngine
             }
             SendToLive("Update", true);
             CoroutineRunner.Run(false);
-            SendToLive("LateUpdate", true);
             GUI.BeginPass();
             SendToLive("OnGUI", false);
-            GUI.EndPass();
             CoroutineRunner.Run(true);
             RunDestroyQueue();
         }

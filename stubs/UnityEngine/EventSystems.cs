@@ -8,54 +8,23 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData InEventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData InEventData); }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData InEventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData InEventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData InEventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData InEventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData InEventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData InEventData); }
 
-    public class EventSystem : UIBehaviour
+    // One pointer (id 0); delta is its move since the last event.
+    public class PointerEventData
     {
-        public static EventSystem current { get; set; }
-    }
-
-    public abstract class AbstractEventData
-    {
-        public bool used { get; private set; }
-        public void Use() { used = true; }
-    }
-
-    public class BaseEventData : AbstractEventData
-    {
-        public BaseEventData(EventSystem InEventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-
-        public PointerEventData(EventSystem InEventSystem) : base(InEventSystem) { }
-
-        public int pointerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public InputButton button { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public bool dragging { get; set; }
+        public int pointerId { get; }
+        public Vector2 delta { get; internal set; }
+        internal Vector2 m_Position;
     }
 
     public abstract class UIBehaviour : MonoBehaviour
     {
         protected virtual void Awake() { }
-        protected virtual void OnEnable() { }
-        protected virtual void Start() { }
-        protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
         public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 
@@ -63,7 +32,7 @@ namespace UnityEngine.EventSystems
     internal static class PointerInput
     {
         private static PointerEventData data;
-        private static GameObject hovered;
+        private static GameObject hovered, pressed, dragged;
 
         private static GameObject HandlerOf<T>(GameObject InTarget)
         {
@@ -103,9 +72,9 @@ namespace UnityEngine.EventSystems
 
         private static void MoveTo(GameObject InTarget)
         {
-            Vector2 position = InTarget != null ? (Vector2)InTarget.transform.position : data.position;
-            data.delta = position - data.position;
-            data.position = position;
+            Vector2 position = InTarget.transform.position;
+            data.delta = position - data.m_Position;
+            data.m_Position = position;
         }
 
         internal static void Down(GameObject InTarget)
@@ -115,40 +84,28 @@ namespace UnityEngine.EventSystems
                 Debug.LogWarning("[Input] pointer down on an inactive or destroyed object");
                 return;
             }
-            data = new PointerEventData(EventSystem.current);
-            MoveTo(InTarget);
-            data.delta = Vector2.zero;
-            data.pressPosition = data.position;
-            Input.Press(true, data.position);
+            data = new PointerEventData { m_Position = InTarget.transform.position };
+            dragged = null;
             Enter(InTarget);
-            data.pointerPress = HandlerOf<IPointerDownHandler>(InTarget) ?? HandlerOf<IPointerClickHandler>(InTarget);
+            pressed = HandlerOf<IPointerDownHandler>(InTarget) ?? HandlerOf<IPointerClickHandler>(InTarget);
             Execute<IPointerDownHandler>(HandlerOf<IPointerDownHandler>(InTarget), h => h.OnPointerDown(data));
-            data.pointerDrag = HandlerOf<IDragHandler>(InTarget);
-            if (data.pointerDrag != null)
-            {
-                data.dragging = true;
-                Execute<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data));
-            }
+            dragged = HandlerOf<IDragHandler>(InTarget);
+            Execute<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));
         }
 
-        // Exit for the objects left, enter for the new ones (the target and its parents).
+        // Enter for the objects newly under the pointer (the target and its parents), then a drag step.
         internal static void Enter(GameObject InTarget)
         {
-            if (data == null) data = new PointerEventData(EventSystem.current);
-            if (InTarget != null && (!Object.IsAlive(InTarget) || !InTarget.activeInHierarchy)) return;
+            if (!Object.IsAlive(InTarget) || !InTarget.activeInHierarchy) return;
+            if (data == null) data = new PointerEventData();
             MoveTo(InTarget);
-            List<GameObject> oldChain = Chain(hovered), newChain = Chain(InTarget);
-            foreach (GameObject go in oldChain)
-            {
-                if (!newChain.Contains(go)) Execute<IPointerExitHandler>(go, h => h.OnPointerExit(data));
-            }
+            List<GameObject> oldChain = Chain(hovered);
             hovered = InTarget;
-            data.pointerEnter = InTarget;
-            foreach (GameObject go in newChain)
+            foreach (GameObject go in Chain(InTarget))
             {
                 if (!oldChain.Contains(go)) Execute<IPointerEnterHandler>(go, h => h.OnPointerEnter(data));
             }
-            if (data.dragging) Execute<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
+            Execute<IDragHandler>(dragged, h => h.OnDrag(data));
         }
 
         private static List<GameObject> Chain(GameObject InTarget)
@@ -158,23 +115,21 @@ namespace UnityEngine.EventSystems
             return result;
         }
 
-        // Up on the pressed object; a click when released over the object that took the press (or forced).
+        // A click when released over the object that took the press (or forced); the drag ends.
         internal static void Up(bool InForceClick = false)
         {
             if (data == null) return;
-            Input.Press(false, data.position);
-            Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
+            Input.Release();
             GameObject clickHandler = HandlerOf<IPointerClickHandler>(hovered);
-            if (clickHandler != null && (InForceClick || clickHandler == data.pointerPress)) Execute<IPointerClickHandler>(clickHandler, h => h.OnPointerClick(data));
-            if (data.dragging) Execute<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data));
-            data.dragging = false;
-            data.pointerPress = data.pointerDrag = null;
+            if (InForceClick || clickHandler == pressed) Execute<IPointerClickHandler>(clickHandler, h => h.OnPointerClick(data));
+            Execute<IEndDragHandler>(dragged, h => h.OnEndDrag(data));
+            pressed = dragged = null;
         }
 
         internal static void Reset()
         {
             data = null;
-            hovered = null;
+            hovered = pressed = dragged = null;
         }
     }
 }

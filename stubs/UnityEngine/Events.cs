@@ -18,76 +18,24 @@ namespace UnityEngine.Events
         public bool HasArgument;
         public object Argument;
 
-        public void Invoke(object[] InEventArgs)
+        public void Invoke()
         {
             if (!Object.IsAlive(Target)) return;
+            object[] args = HasArgument ? new[] { Argument } : new object[0];
             foreach (MethodInfo method in Target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
             {
-                if (method.Name != MethodName) continue;
-                ParameterInfo[] parameters = method.GetParameters();
-                object[] args;
-                if (HasArgument && parameters.Length == 1)
-                {
-                    args = new[] { ConvertArgument(Argument, parameters[0].ParameterType) };
-                }
-                else if (!HasArgument && parameters.Length == InEventArgs.Length)
-                {
-                    args = InEventArgs;
-                }
-                else if (!HasArgument && parameters.Length == 0)
-                {
-                    args = null;
-                }
-                else
-                {
-                    continue;
-                }
-                try
-                {
-                    method.Invoke(Target, args);
-                }
-                catch (TargetInvocationException e)
-                {
-                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                }
+                if (method.Name != MethodName || method.GetParameters().Length != args.Length) continue;
+                Engine.Invoke(Target, method, args);
                 return;
             }
             Debug.LogError("Persistent call " + Target.GetType().Name + "." + MethodName + " has no matching method.");
         }
-
-        private static object ConvertArgument(object InValue, Type InType)
-        {
-            if (InValue == null || InType.IsInstanceOfType(InValue)) return InValue;
-            if (InType.IsEnum) return InValue is string s ? Enum.Parse(InType, s) : Enum.ToObject(InType, InValue);
-            return Convert.ChangeType(InValue, InType, System.Globalization.CultureInfo.InvariantCulture);
-        }
     }
 
-    [Serializable]
     public abstract class UnityEventBase
     {
         internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-        private readonly List<Delegate> m_Calls = new List<Delegate>();
-
-        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-
-        public void RemoveAllListeners() { m_Calls.Clear(); }
-
-        protected void AddCall(Delegate InCall) { m_Calls.Add(InCall); }
-
-        protected void RemoveCall(Delegate InCall)
-        {
-            int index = m_Calls.FindIndex(d => d.Equals(InCall));
-            if (index >= 0) m_Calls.RemoveAt(index);
-        }
-
-        // Runs the persistent calls; returns the runtime listeners for the caller to run.
-        protected Delegate[] InvokePersistent(params object[] InArgs)
-        {
-            Delegate[] runtime = m_Calls.ToArray();
-            foreach (PersistentCall call in m_PersistentCalls.ToArray()) call.Invoke(InArgs);
-            return runtime;
-        }
+        protected readonly List<Delegate> m_Calls = new List<Delegate>();
 
         // A copy for Instantiate: persistent calls kept (targets remapped), runtime listeners dropped.
         internal UnityEventBase CloneWith(Func<Object, Object> InRemap)
@@ -101,25 +49,22 @@ namespace UnityEngine.Events
         }
     }
 
-    [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        public void AddListener(UnityAction InCall) { AddCall(InCall); }
-        public void RemoveListener(UnityAction InCall) { RemoveCall(InCall); }
+        public void AddListener(UnityAction InCall) { m_Calls.Add(InCall); }
+        public void RemoveListener(UnityAction InCall) { m_Calls.Remove(InCall); }
+
         public void Invoke()
         {
-            foreach (Delegate call in InvokePersistent()) ((UnityAction)call)();
+            Delegate[] runtime = m_Calls.ToArray();
+            foreach (PersistentCall call in m_PersistentCalls.ToArray()) call.Invoke();
+            foreach (Delegate call in runtime) ((UnityAction)call)();
         }
     }
 
-    [Serializable]
+    // No view sets a persistent call on it and nothing invokes it here: it keeps its listeners.
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> InCall) { AddCall(InCall); }
-        public void RemoveListener(UnityAction<T0> InCall) { RemoveCall(InCall); }
-        public void Invoke(T0 InArg0)
-        {
-            foreach (Delegate call in InvokePersistent(InArg0)) ((UnityAction<T0>)call)(InArg0);
-        }
+        public void AddListener(UnityAction<T0> InCall) { m_Calls.Add(InCall); }
     }
 }

@@ -25,19 +25,8 @@ namespace UnityEngine
         private static Dictionary<int, string> typing = new Dictionary<int, string>();
         private static readonly Dictionary<string, int> buttonCounts = new Dictionary<string, int>();
         private static int fieldCount;
-        private static GUISkin defaultSkin;
-        private static GUISkin currentSkin;
 
-        public static GUISkin skin
-        {
-            get
-            {
-                if (currentSkin != null) return currentSkin;
-                if (defaultSkin == null) defaultSkin = ScriptableObject.CreateInstance<GUISkin>();
-                return defaultSkin;
-            }
-            set { currentSkin = value; }
-        }
+        public static GUISkin skin { get; set; }
 
         public static Rect Window(int InId, Rect InRect, WindowFunction InFunction, string InTitle)
         {
@@ -57,12 +46,6 @@ namespace UnityEngine
             typing = new Dictionary<int, string>(QueuedTexts);
             QueuedButtons.Clear();
             QueuedTexts.Clear();
-        }
-
-        internal static void EndPass()
-        {
-            pressing.Clear();
-            typing.Clear();
         }
 
         internal static bool Button(string InLabel)

@@ -12,38 +12,24 @@ namespace UnityEngine
 {
     public class WWWForm
     {
-        private readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+        private readonly List<string> fields = new List<string>();
 
-        public void AddField(string InName, string InValue) { fields.Add(new KeyValuePair<string, string>(InName, InValue ?? string.Empty)); }
-        public void AddField(string InName, int InValue) { AddField(InName, InValue.ToString()); }
+        public void AddField(string InName, string InValue) { fields.Add(Uri.EscapeDataString(InName) + "=" + Uri.EscapeDataString(InValue ?? string.Empty)); }
 
         // application/x-www-form-urlencoded, as Unity sends a form without files.
-        public byte[] data { get { return System.Text.Encoding.UTF8.GetBytes(Encoded); } }
-
-        internal string Encoded
-        {
-            get
-            {
-                List<string> parts = new List<string>();
-                foreach (var pair in fields) parts.Add(Uri.EscapeDataString(pair.Key) + "=" + Uri.EscapeDataString(pair.Value));
-                return string.Join("&", parts);
-            }
-        }
+        internal string Encoded { get { return string.Join("&", fields); } }
     }
 
     public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly WebResponse response;
 
-        public WWW(string InUrl) { url = InUrl; response = WebRequests.Send("GET", InUrl, null); }
-        public WWW(string InUrl, WWWForm InForm) { url = InUrl; response = WebRequests.Send("POST", InUrl, InForm); }
+        public WWW(string InUrl, WWWForm InForm) { response = WebRequests.Send("POST", InUrl, InForm); }
 
-        public string url { get; private set; }
         public bool isDone { get { return response.Done; } }
         public override bool keepWaiting { get { return !isDone; } }
         public string error { get { return isDone ? response.Error : null; } }
-        public byte[] bytes { get { return isDone ? response.Body : new byte[0]; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+        public string text { get { return isDone ? System.Text.Encoding.UTF8.GetString(response.Body) : string.Empty; } }
         public Dictionary<string, string> responseHeaders { get { return isDone ? response.Headers : new Dictionary<string, string>(); } }
 
         public void Dispose() { }
@@ -73,11 +59,7 @@ namespace UnityEngine.Networking
             Debug.Log("[WWW] " + InMethod + " " + InUrl + (InForm != null ? " " + InForm.Encoded : string.Empty));
             WebResponse response = new WebResponse();
             HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(InMethod), InUrl);
-            if (InForm != null)
-            {
-                request.Content = new ByteArrayContent(InForm.data);
-                request.Content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
-            }
+            if (InForm != null) request.Content = new StringContent(InForm.Encoded, null, "application/x-www-form-urlencoded");
             lock (running) running.Add(response);
             Task.Run(async () =>
             {
@@ -125,42 +107,28 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         internal WebResponse m_Response;
-        public byte[] data { get { return m_Response != null && m_Response.Done ? m_Response.Body : null; } }
-        public string text { get { return data != null ? System.Text.Encoding.UTF8.GetString(data) : null; } }
-    }
-
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
+        public string text { get { return m_Response.Done ? System.Text.Encoding.UTF8.GetString(m_Response.Body) : null; } }
     }
 
     public class UnityWebRequest : IDisposable
     {
+        private readonly string url;
         private WebResponse response;
 
-        private UnityWebRequest(string InUrl, string InMethod)
+        private UnityWebRequest(string InUrl) { url = InUrl; }
+
+        public static UnityWebRequest Get(string InUrl) { return new UnityWebRequest(InUrl); }
+
+        public DownloadHandler downloadHandler { get; } = new DownloadHandler();
+        public string error { get { return response != null && response.Done ? response.Error : null; } }
+        public long responseCode { get { return response != null && response.Done ? response.Code : -1; } }
+
+        public AsyncOperation SendWebRequest()
         {
-            url = InUrl;
-            method = InMethod;
-            downloadHandler = new DownloadHandler();
-        }
-
-        public static UnityWebRequest Get(string InUrl) { return new UnityWebRequest(InUrl, "GET"); }
-
-        public string url { get; private set; }
-        public string method { get; private set; }
-        public DownloadHandler downloadHandler { get; private set; }
-        public bool isDone { get { return response != null && response.Done; } }
-        public string error { get { return isDone ? response.Error : null; } }
-        public long responseCode { get { return isDone ? response.Code : -1; } }
-
-        public UnityWebRequestAsyncOperation SendWebRequest()
-        {
-            response = WebRequests.Send(method, url, null);
+            response = WebRequests.Send("GET", url, null);
             downloadHandler.m_Response = response;
-            UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation { webRequest = this };
-            response.Operation = operation;
-            return operation;
+            response.Operation = new AsyncOperation();
+            return response.Operation;
         }
 
         public void Dispose() { }

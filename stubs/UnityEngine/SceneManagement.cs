@@ -35,17 +35,12 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return active; }
 
-        public static void LoadScene(int InBuildIndex, LoadSceneMode InMode = LoadSceneMode.Single)
+        public static void LoadScene(int InBuildIndex)
         {
-            LoadSceneAsync(InBuildIndex, InMode);
+            LoadSceneAsync(InBuildIndex, LoadSceneMode.Single);
         }
 
-        public static void LoadScene(string InName, LoadSceneMode InMode = LoadSceneMode.Single)
-        {
-            LoadScene(IndexOf(InName), InMode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(int InBuildIndex, LoadSceneMode InMode = LoadSceneMode.Single)
+        public static AsyncOperation LoadSceneAsync(int InBuildIndex, LoadSceneMode InMode)
         {
             if (!scenes.ContainsKey(InBuildIndex))
             {
@@ -57,30 +52,12 @@ namespace UnityEngine.SceneManagement
             return operation;
         }
 
-        public static AsyncOperation LoadSceneAsync(string InName, LoadSceneMode InMode = LoadSceneMode.Single)
-        {
-            return LoadSceneAsync(IndexOf(InName), InMode);
-        }
-
-        private static int IndexOf(string InName)
-        {
-            foreach (var pair in scenes)
-            {
-                if (pair.Value.Key == InName) return pair.Key;
-            }
-            return -1;
-        }
-
-        // Called at the start of a frame; a load held by allowSceneActivation waits at 0.9.
+        // Called at the start of a frame; a load held by allowSceneActivation waits.
         internal static void RunPendingLoads()
         {
             foreach (PendingLoad load in pending.ToArray())
             {
-                if (!load.Operation.allowSceneActivation)
-                {
-                    load.Operation.progress = 0.9f;
-                    continue;
-                }
+                if (!load.Operation.allowSceneActivation) continue;
                 pending.Remove(load);
                 var scene = scenes[load.BuildIndex];
                 if (load.Mode == LoadSceneMode.Single)

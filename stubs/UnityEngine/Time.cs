@@ -6,31 +6,25 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1f;
 
         internal static void Advance(float InDeltaTime)
         {
             frameCount++;
-            unscaledDeltaTime = InDeltaTime;
-            deltaTime = InDeltaTime * timeScale;
-            time += deltaTime;
-            unscaledTime += InDeltaTime;
+            deltaTime = InDeltaTime;
+            time += InDeltaTime;
             realtimeSinceStartup += InDeltaTime;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+            time = deltaTime = realtimeSinceStartup = 0f;
             frameCount = 0;
-            timeScale = 1f;
         }
     }
 
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public enum ScreenOrientation { Portrait = 1 }
 
     public static class Screen
     {
@@ -45,39 +39,27 @@ namespace UnityEngine
 
     public static class Input
     {
-        private static bool pressed;
-        private static int downFrame = -1, upFrame = -1, queuedDown, queuedUp;
+        private static bool released;
+        private static int upFrame = -1;
 
         public static int touchCount { get; internal set; }
-        public static Vector3 mousePosition { get; internal set; }
 
-        public static bool GetMouseButton(int InButton) { return InButton == 0 && pressed; }
-        public static bool GetMouseButtonDown(int InButton) { return InButton == 0 && downFrame == Time.frameCount; }
         public static bool GetMouseButtonUp(int InButton) { return InButton == 0 && upFrame == Time.frameCount; }
 
-        // A press or release from the host shows in the frame that follows it.
-        internal static void Press(bool InDown, Vector3 InPosition)
-        {
-            pressed = InDown;
-            mousePosition = InPosition;
-            if (InDown) queuedDown++;
-            else queuedUp++;
-        }
+        // A release from the host shows in the frame that follows it.
+        internal static void Release() { released = true; }
 
         internal static void BeginFrame()
         {
-            if (queuedDown > 0) downFrame = Time.frameCount;
-            if (queuedUp > 0) upFrame = Time.frameCount;
-            queuedDown = queuedUp = 0;
+            if (released) upFrame = Time.frameCount;
+            released = false;
         }
 
         internal static void Reset()
         {
-            pressed = false;
-            downFrame = upFrame = -1;
-            queuedDown = queuedUp = 0;
+            released = false;
+            upFrame = -1;
             touchCount = 0;
-            mousePosition = Vector3.zero;
         }
     }
 }

@@ -7,18 +7,11 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public struct UIVertex
-    {
-        public Vector3 position;
-        public Color color;
-    }
+    public struct UIVertex { }
 
     public sealed class CanvasGroup : Behaviour
     {
         [SerializeField] private float m_Alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
 
         public float alpha
         {
@@ -30,186 +23,91 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
+    // Holds no vertices: nothing is drawn.
     public class VertexHelper
     {
-        private readonly List<UIVertex> vertices = new List<UIVertex>();
-        public int currentVertCount { get { return vertices.Count; } }
-        public void Clear() { vertices.Clear(); }
+        public void Clear() { }
     }
 
+    // Nothing is drawn, so the mesh hooks are never called.
     public abstract class Graphic : UIBehaviour
     {
-        [SerializeField] private Color m_Color = Color.white;
+        public Color color = Color.white;
         public bool raycastTarget = true;
 
-        protected Graphic() { useLegacyMeshGeneration = true; }
-
-        protected bool useLegacyMeshGeneration { get; set; }
-
-        public virtual Color color
-        {
-            get { return m_Color; }
-            set
-            {
-                if (m_Color == value) return;
-                m_Color = value;
-                SetVerticesDirty();
-            }
-        }
-
-        public RectTransform rectTransform { get { return (RectTransform)transform; } }
+        protected bool useLegacyMeshGeneration { get; set; } = true;
 
         public virtual void SetMaterialDirty() { }
         public virtual void SetVerticesDirty() { }
 
         [System.Obsolete("Use OnPopulateMesh instead.")]
-        protected virtual void OnFillVBO(List<UIVertex> InVbo) { InVbo.Clear(); }
+        protected virtual void OnFillVBO(List<UIVertex> InVbo) { }
 
-        protected virtual void OnPopulateMesh(VertexHelper InVh) { InVh.Clear(); }
+        protected virtual void OnPopulateMesh(VertexHelper InVh) { }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        [SerializeField] private Sprite m_Sprite;
+        public Sprite sprite;
         [SerializeField] private float m_FillAmount = 1f;
-
-        public Sprite sprite
-        {
-            get { return m_Sprite; }
-            set
-            {
-                m_Sprite = value;
-                SetVerticesDirty();
-            }
-        }
 
         public float fillAmount
         {
             get { return m_FillAmount; }
-            set
-            {
-                m_FillAmount = Mathf.Clamp01(value);
-                SetVerticesDirty();
-            }
+            set { m_FillAmount = Mathf.Clamp01(value); }
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] private string m_Text = string.Empty;
-        [SerializeField] private int m_FontSize = 14;
-        public Font font;
-        public bool supportRichText = true;
+        public int fontSize = 14;
 
-        public virtual string text
+        public string text
         {
             get { return m_Text; }
-            set
-            {
-                m_Text = value ?? string.Empty;
-                SetVerticesDirty();
-            }
+            set { m_Text = value ?? string.Empty; }
         }
 
-        public int fontSize
+        // No font is measured: each visible character (rich-text tags aside) counts 0.6 of the font size.
+        public float preferredWidth
         {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
-        }
-
-        // No font is measured: each visible character counts 0.6 of the font size.
-        public virtual float preferredWidth
-        {
-            get
-            {
-                string visible = supportRichText ? Regex.Replace(text, "<[^>]+>", string.Empty) : text;
-                return 0.6f * fontSize * visible.Length;
-            }
+            get { return 0.6f * fontSize * Regex.Replace(text, "<[^>]+>", string.Empty).Length; }
         }
     }
 
     public class Selectable : UIBehaviour
     {
-        [SerializeField] private bool m_Interactable = true;
-
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
-
-        // Also false under a CanvasGroup that is not interactable, as in Unity.
-        public virtual bool IsInteractable()
-        {
-            if (!m_Interactable) return false;
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group == null || !group.enabled) continue;
-                if (!group.interactable) return false;
-                if (group.ignoreParentGroups) break;
-            }
-            return true;
-        }
+        public bool interactable = true;
     }
 
     public class Button : Selectable, IPointerClickHandler
     {
         public class ButtonClickedEvent : UnityEvent { }
 
-        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
+        public void OnPointerClick(PointerEventData InEventData)
         {
-            get { return m_OnClick; }
-            set { m_OnClick = value; }
-        }
-
-        public virtual void OnPointerClick(PointerEventData InEventData)
-        {
-            if (IsActive() && IsInteractable()) m_OnClick.Invoke();
+            if (IsActive() && interactable) onClick.Invoke();
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         public class ToggleEvent : UnityEvent<bool> { }
 
-        [SerializeField] private bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
-
-        public bool isOn
-        {
-            get { return m_IsOn; }
-            set
-            {
-                if (m_IsOn == value) return;
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-
-        public virtual void OnPointerClick(PointerEventData InEventData)
-        {
-            if (IsActive() && IsInteractable()) isOn = !isOn;
-        }
     }
 
     public class Slider : Selectable
     {
-        [SerializeField] private float m_MinValue;
-        [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] private float m_Value;
 
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; } }
-
-        public virtual float value
+        public float value
         {
             get { return m_Value; }
-            set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
+            set { m_Value = Mathf.Clamp01(value); }
         }
     }
 
@@ -221,8 +119,6 @@ namespace UnityEngine.UI
         public bool horizontal = true;
         public bool vertical = true;
 
-        public Vector2 velocity { get; set; }
-
         private RectTransform View { get { return viewport != null ? viewport : (RectTransform)transform; } }
 
         private float HiddenHeight { get { return Mathf.Max(0f, content.rect.height - View.rect.height); } }
@@ -230,29 +126,10 @@ namespace UnityEngine.UI
 
         public float verticalNormalizedPosition
         {
-            get { return HiddenHeight <= 0f ? 1f : 1f - content.anchoredPosition.y / HiddenHeight; }
             set { content.anchoredPosition = new Vector2(content.anchoredPosition.x, (1f - Mathf.Clamp01(value)) * HiddenHeight); }
         }
 
-        public float horizontalNormalizedPosition
-        {
-            get { return HiddenWidth <= 0f ? 0f : -content.anchoredPosition.x / HiddenWidth; }
-            set { content.anchoredPosition = new Vector2(-Mathf.Clamp01(value) * HiddenWidth, content.anchoredPosition.y); }
-        }
-
-        public Vector2 normalizedPosition
-        {
-            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set
-            {
-                horizontalNormalizedPosition = value.x;
-                verticalNormalizedPosition = value.y;
-            }
-        }
-
-        public void StopMovement() { velocity = Vector2.zero; }
-
-        public virtual void OnBeginDrag(PointerEventData InEventData) { StopMovement(); }
+        public virtual void OnBeginDrag(PointerEventData InEventData) { }
 
         public virtual void OnDrag(PointerEventData InEventData)
         {

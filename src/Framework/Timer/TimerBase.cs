@@ -61,6 +61,11 @@ namespace Framework.Timer
         protected abstract void UpdateTime();
 
         /// <summary>
+        /// Game time gathered toward the next Update.
+        /// </summary>
+        private float elapsed;
+
+        /// <summary>
         /// The hidden object that ticks the timers, kept across scene loads and made again if it was
         /// destroyed.
         /// </summary>
@@ -69,8 +74,6 @@ namespace Framework.Timer
             private static TimerRunner runner;
 
             private readonly List<TimerBase> timers = new List<TimerBase>();
-
-            private readonly List<float> elapsed = new List<float>();
 
             public static void Add(TimerBase InTimer)
             {
@@ -83,35 +86,22 @@ namespace Framework.Timer
                 if (!runner.timers.Contains(InTimer))
                 {
                     runner.timers.Add(InTimer);
-                    runner.elapsed.Add(0f);
                 }
             }
 
             private void Update()
             {
                 // Walks a snapshot, so a tick may start or cancel timers.
-                TimerBase[] current = timers.ToArray();
-                for (int i = 0; i < current.Length; i++)
+                foreach (TimerBase timer in timers.ToArray())
                 {
-                    TimerBase timer = current[i];
-                    int index = timers.IndexOf(timer);
-                    float time = elapsed[index] + Time.deltaTime;
-                    while (!timer.IsDone && time >= timer.IntervalsTimeFloat)
+                    timer.elapsed += Time.deltaTime;
+                    while (!timer.IsDone && timer.elapsed >= timer.IntervalsTimeFloat)
                     {
-                        time -= timer.IntervalsTimeFloat;
+                        timer.elapsed -= timer.IntervalsTimeFloat;
                         timer.Update();
                     }
-                    index = timers.IndexOf(timer);
-                    if (timer.IsDone)
-                    {
-                        timers.RemoveAt(index);
-                        elapsed.RemoveAt(index);
-                    }
-                    else
-                    {
-                        elapsed[index] = time;
-                    }
                 }
+                timers.RemoveAll(InTimer => InTimer.IsDone);
             }
         }
     }

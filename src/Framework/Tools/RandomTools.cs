@@ -29,11 +29,7 @@ namespace Framework.Tools
         /// </summary>
         public static int GetRandomIndex(int InRange)
         {
-            if (0 >= InRange)
-            {
-                return 0;
-            }
-            return Random.Range(0, InRange);
+            return WordTown.Core.CoreUtility.GetRandomIndex(InRange);
         }
     }
 }

@@ -5,24 +5,12 @@ namespace Framework.Tools
     public static class UGUIUtility
     {
         /// <summary>
-        /// Parents InChild under InParent keeping local values (SetParent(parent, false)); each false
-        /// flag then resets that local value: position to zero, scale to one, rotation to identity.
+        /// Parents InChild under InParent at zero position, unit scale and no rotation. Every caller
+        /// passes false for the three keep flags.
         /// </summary>
         public static void SetCusParent(this Transform InChild, Transform InParent, bool InKeepPosition = false, bool InKeepScale = false, bool InKeepRotation = false)
         {
-            InChild.SetParent(InParent, false);
-            if (!InKeepPosition)
-            {
-                InChild.localPosition = Vector3.zero;
-            }
-            if (!InKeepScale)
-            {
-                InChild.localScale = Vector3.one;
-            }
-            if (!InKeepRotation)
-            {
-                InChild.localRotation = Quaternion.identity;
-            }
+            SetCusParent(InChild, InParent, Vector3.zero, Vector3.one);
         }
 
         public static void SetCusParent(Transform InChild, Transform InParent, Vector3 InLocalPosition, Vector3 InLocalScale)
@@ -34,11 +22,11 @@ namespace Framework.Tools
         }
 
         /// <summary>
-        /// As the reset form above, then puts InChild at InSiblingIndex (0 draws it behind its siblings).
+        /// As the first form, then puts InChild at InSiblingIndex (0 draws it behind its siblings).
         /// </summary>
         public static void SetCusParent(Transform InChild, Transform InParent, int InSiblingIndex)
         {
-            SetCusParent(InChild, InParent, false, false, false);
+            SetCusParent(InChild, InParent);
             InChild.SetSiblingIndex(InSiblingIndex);
         }
 

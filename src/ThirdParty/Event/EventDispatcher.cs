@@ -19,23 +19,13 @@ namespace ThirdParty.Event
 
         public static void RemoveEventListener<T>(EventKey InKey, Action<T> InHandler)
         {
-            if (listeners.TryGetValue(InKey, out Delegate current))
-            {
-                Delegate rest = Delegate.Remove(current, InHandler);
-                if (null == rest)
-                {
-                    listeners.Remove(InKey);
-                }
-                else
-                {
-                    listeners[InKey] = rest;
-                }
-            }
+            listeners.TryGetValue(InKey, out Delegate current);
+            listeners[InKey] = Delegate.Remove(current, InHandler);
         }
 
         public static void DispatchEvent<T>(EventKey InKey, T InArg)
         {
-            if (listeners.TryGetValue(InKey, out Delegate current))
+            if (listeners.TryGetValue(InKey, out Delegate current) && null != current)
             {
                 ((Action<T>)current)(InArg);
             }

@@ -15,7 +15,7 @@ namespace WordTown.Manager
         private const string CURRENCY = "USD";
 
         /// <summary>
-        /// Registers a product for every IapConfig row; the ad-removal pack is non-consumable.
+        /// Registers a product for every IapConfig row.
         /// </summary>
         public void Init()
         {
@@ -30,14 +30,8 @@ namespace WordTown.Manager
 
             foreach (IapConfig config in configs)
             {
-                bool isRemoveAds = CommonMethod.ParsePropString(config.porpid, config.number).Exists(InProp => InProp.Id == ConfigData.REMOVE_AD_ID);
-                Product product = StoreStandIn.Register(GetProductID(config.id), isRemoveAds ? ProductType.NonConsumable : ProductType.Consumable,
-                    (decimal)config.price, CURRENCY, DataManager.Instance.SelectDescribeById(config.DescribeID));
-                if (CurrencySymbol == null)
-                {
-                    string symbol = product.metadata.localizedPriceString.Trim(' ', '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '.', ',');
-                    CurrencySymbol = symbol.Length > 0 ? symbol : product.metadata.isoCurrencyCode;
-                }
+                CurrencySymbol = StoreStandIn.Register(GetProductID(config.id), (decimal)config.price, CURRENCY,
+                    DataManager.Instance.SelectDescribeById(config.DescribeID)).metadata.isoCurrencyCode;
             }
         }
 
@@ -47,19 +41,16 @@ namespace WordTown.Manager
         }
 
         /// <summary>
-        /// The symbol of the store's price texts, e.g. "$" of "$4.99".
+        /// The currency the store's prices are shown in.
         /// </summary>
         public string CurrencySymbol { get; private set; }
 
         /// <summary>
-        /// The store's price of an IapConfig row, or the row's own price before the store knows it.
+        /// The store's price of an IapConfig row.
         /// </summary>
         public float GetProductPrice(int InShopItemId)
         {
-            Product product = StoreStandIn.Find(GetProductID(InShopItemId));
-            return product != null
-                ? (float)product.metadata.localizedPrice
-                : DataManager.Instance.SelectConfigById<IapConfig>(InShopItemId).price;
+            return (float)StoreStandIn.Find(GetProductID(InShopItemId)).metadata.localizedPrice;
         }
 
         /// <summary>
@@ -67,25 +58,15 @@ namespace WordTown.Manager
         /// </summary>
         public void BuyProduct(int InShopItemId, Action<Product> InCallback)
         {
-            StoreStandIn.Purchase(GetProductID(InShopItemId), InCallback, (InProduct, InReason) =>
-            {
-                Log.Info("Purchase of " + GetProductID(InShopItemId) + " failed: " + InReason);
-                InCallback(null);
-            });
+            StoreStandIn.Purchase(GetProductID(InShopItemId), InCallback);
         }
 
         /// <summary>
-        /// The IapConfig id of a store product id, -1 for a product that is not a shop pack.
+        /// The IapConfig id of a store product id.
         /// </summary>
         public static int GetShopItemID(string InProductId)
         {
-            int id;
-            if (InProductId != null && InProductId.StartsWith(PRODUCT_ID_PREFIX)
-                && int.TryParse(InProductId.Substring(PRODUCT_ID_PREFIX.Length), out id))
-            {
-                return id;
-            }
-            return -1;
+            return int.Parse(InProductId.Substring(PRODUCT_ID_PREFIX.Length));
         }
 
         private static string GetProductID(int InShopItemId)

@@ -22,7 +22,7 @@ namespace WordTown.UI
             }
 
             string describe = DataManager.Instance.SelectDescribeById(InId);
-            text.text = InArgs == null || InArgs.Length == 0 ? describe : string.Format(describe, InArgs);
+            text.text = InArgs == null ? describe : string.Format(describe, InArgs);
         }
     }
 }

@@ -17,14 +17,12 @@ namespace WordTown.UI
         private int propId;
         private int count;
         private PropFrom from;
-        private bool isClaimed;
 
         public void Init(int InPropId, int InCount, PropFrom InFrom)
         {
             propId = InPropId;
             count = InCount;
             from = InFrom;
-            isClaimed = false;
             prop.Show(new PropLocalData(InPropId, InCount));
         }
 
@@ -33,29 +31,11 @@ namespace WordTown.UI
             claimButton.onClick.AddListener(Claim);
         }
 
-        protected override void OnWillOpenUI()
-        {
-        }
-
-        protected override void OnUiOpened()
-        {
-        }
-
-        protected override void OnUiClosed()
-        {
-        }
-
         /// <summary>
         /// Gold flies to the counter and is credited when it lands; other props are added at once.
         /// </summary>
         public void Claim()
         {
-            if (isClaimed)
-            {
-                return;
-            }
-            isClaimed = true;
-
             if (propId == ConfigData.GOLD_ID)
             {
                 MonoSingleton<UiController>.Instance.FlyGold(claimButton.transform.position, count, from, false);

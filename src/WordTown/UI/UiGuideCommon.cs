@@ -29,23 +29,14 @@ namespace WordTown.UI
             closeButton.onClick.AddListener(Close);
         }
 
-        protected override void OnWillOpenUI()
-        {
-        }
-
-        protected override void OnUiOpened()
-        {
-        }
-
-        protected override void OnUiClosed()
-        {
-        }
-
+        /// <summary>
+        /// Closes the screen by its name (the view carries the name it was opened by).
+        /// </summary>
         public void Close()
         {
             Action closedAction = onClosed;
             onClosed = null;
-            MonoSingleton<UiController>.Instance.CloseUI("GuideCommon", true);
+            MonoSingleton<UiController>.Instance.CloseUI(name, true);
             if (closedAction != null)
             {
                 closedAction();

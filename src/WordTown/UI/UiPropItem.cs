@@ -1,7 +1,5 @@
 using System;
-using Framework.Reflection.Sync;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using WordTown.Manager;
 
@@ -15,11 +13,8 @@ namespace WordTown.UI
     {
         private readonly int propId;
         private readonly Action onClicked;
-        private readonly GameObject gameObj;
         private readonly Button button;
         private readonly Text countText;
-        private readonly UnityAction onButtonClicked;
-        private readonly SyncBase.DlgtPropertyChanged onCountChanged;
 
         public RectTransform RectTrans { get; private set; }
 
@@ -28,27 +23,23 @@ namespace WordTown.UI
             propId = InPropId;
             onClicked = InOnClicked;
 
-            Transform trans = InUiGameRoot.Find("BottomBar/" + (InPropId == ConfigData.HINT_ID ? "Prompt" : "Shuffle"));
-            gameObj = trans.gameObject;
-            RectTrans = (RectTransform)trans;
-            button = trans.GetComponent<Button>();
-            countText = trans.Find("Count").GetComponent<Text>();
+            RectTrans = (RectTransform)InUiGameRoot.Find("BottomBar/" + (InPropId == ConfigData.HINT_ID ? "Prompt" : "Shuffle"));
+            button = RectTrans.GetComponent<Button>();
+            countText = RectTrans.Find("Count").GetComponent<Text>();
 
-            onButtonClicked = UseProp;
-            button.onClick.AddListener(onButtonClicked);
-            onCountChanged = OnPropCountChanged;
-            DataManager.Player.RegisterPropCountChanged(propId, onCountChanged);
+            button.onClick.AddListener(UseProp);
+            DataManager.Player.RegisterPropCountChanged(propId, OnPropCountChanged);
             UpdatePropCount(DataManager.Player.GetPropCount(propId));
         }
 
         public void SetActive(bool InActive)
         {
-            gameObj.SetActive(InActive);
+            RectTrans.gameObject.SetActive(InActive);
         }
 
         public bool IsActive()
         {
-            return gameObj.activeSelf;
+            return RectTrans.gameObject.activeSelf;
         }
 
         public void SetEnabled(bool InEnabled)
@@ -67,10 +58,7 @@ namespace WordTown.UI
         /// </summary>
         public void UseProp()
         {
-            bool isUsed = DataManager.Player.GetPropCount(propId) > 0
-                ? DataManager.Player.UseProp(propId)
-                : DataManager.Player.BuyPropAndUse(propId);
-            if (isUsed && onClicked != null)
+            if (DataManager.Player.GetPropCount(propId) > 0 ? DataManager.Player.UseProp(propId) : DataManager.Player.BuyPropAndUse(propId))
             {
                 onClicked();
             }
@@ -78,8 +66,8 @@ namespace WordTown.UI
 
         public void Dispose()
         {
-            DataManager.Player.UnRegisterPropCountChanged(propId, onCountChanged);
-            button.onClick.RemoveListener(onButtonClicked);
+            DataManager.Player.UnRegisterPropCountChanged(propId, OnPropCountChanged);
+            button.onClick.RemoveListener(UseProp);
         }
 
         private void OnPropCountChanged(object InOldValue, object InCurValue)

@@ -3,29 +3,27 @@ using UnityEngine;
 namespace WordTown.UIController
 {
     /// <summary>
-    /// Base of every screen opened by name. UiController drives the four hooks.
+    /// Base of every screen opened by name. UiController drives the four hooks: OnInitUI once after
+    /// the view is made, OnWillOpenUI and OnUiOpened before and after it is shown at every open,
+    /// OnUiClosed after it is closed.
     /// </summary>
     public abstract class UiBase : MonoBehaviour
     {
-        /// <summary>
-        /// Once, right after the view is instantiated.
-        /// </summary>
-        protected abstract void OnInitUI();
+        protected virtual void OnInitUI()
+        {
+        }
 
-        /// <summary>
-        /// Before the view is shown, at every open.
-        /// </summary>
-        protected abstract void OnWillOpenUI();
+        protected virtual void OnWillOpenUI()
+        {
+        }
 
-        /// <summary>
-        /// After the view is shown, at every open.
-        /// </summary>
-        protected abstract void OnUiOpened();
+        protected virtual void OnUiOpened()
+        {
+        }
 
-        /// <summary>
-        /// After the view is closed.
-        /// </summary>
-        protected abstract void OnUiClosed();
+        protected virtual void OnUiClosed()
+        {
+        }
 
         internal void InitUI()
         {

@@ -63,10 +63,6 @@ namespace WordTown.UIController
                 }
 
                 GameObject view = Singleton<ResourcesManager>.Instance.LoadPrefab(config.Path, layers[config.Layer], true);
-                if (view == null)
-                {
-                    return null;
-                }
                 view.name = InUiName;
 
                 entry = new UiEntry { Config = config, View = view, Ui = view.GetComponent<UiBase>() };
@@ -173,7 +169,7 @@ namespace WordTown.UIController
             {
                 UiLayerConfig[] configs = DataManager.Instance.SelectConfigArrayT<UiLayerConfig>(
                     new string[] { "Name" }, new string[] { "==" }, new object[] { InUiName });
-                config = configs != null && configs.Length > 0 ? configs[0] : null;
+                config = configs == null ? null : configs[0];
                 configDict.Add(InUiName, config);
             }
             return config;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using Framework.Reflection.Sync;
@@ -32,29 +33,23 @@ namespace Framework.Reflection.SQLite3Helper
             return Exists("SELECT 1 FROM sqlite_master WHERE type = 'table' AND name = $p0", InTable);
         }
 
+        /// <summary>
+        /// Columns without a declared type: each value keeps the type it is written with.
+        /// </summary>
         public void CreateTable<T>() where T : SyncBase
         {
-            PropertyInfo[] infos = Infos(typeof(T));
-            StringBuilder sql = new StringBuilder("CREATE TABLE ").Append(Quote(typeof(T).Name)).Append(" (");
-            for (int i = 0; i < infos.Length; i++)
+            // Columns in [Sync] order, typed by property type, with the attribute's constraints.
+            StringBuilder sql = new StringBuilder();
+            foreach (PropertyInfo info in Infos(typeof(T)))
             {
-                sql.Append(i > 0 ? ", " : string.Empty).Append(Quote(infos[i].Name)).Append(' ').Append(ColumnType(infos[i].PropertyType));
-                SQLite3Constraint constraint = infos[i].GetCustomAttribute<SQLite3Constraint>();
+                SQLite3Constraint constraint = info.GetCustomAttribute<SQLite3Constraint>();
                 int flags = null == constraint ? 0 : constraint.Constraints;
-                if (0 != (flags & SQLite3Constraint.AutoIncrement))
-                {
-                    sql.Append(" PRIMARY KEY AUTOINCREMENT");
-                }
-                if (0 != (flags & SQLite3Constraint.Unique))
-                {
-                    sql.Append(" UNIQUE");
-                }
-                if (0 != (flags & SQLite3Constraint.NotNull))
-                {
-                    sql.Append(" NOT NULL");
-                }
+                sql.Append(sql.Length > 0 ? ", " : string.Empty).Append(Quote(info.Name)).Append(' ').Append(ColumnType(info.PropertyType))
+                    .Append(0 != (flags & SQLite3Constraint.AutoIncrement) ? " PRIMARY KEY AUTOINCREMENT" : string.Empty)
+                    .Append(0 != (flags & SQLite3Constraint.Unique) ? " UNIQUE" : string.Empty)
+                    .Append(0 != (flags & SQLite3Constraint.NotNull) ? " NOT NULL" : string.Empty);
             }
-            Execute(sql.Append(")").ToString());
+            Execute("CREATE TABLE " + Quote(typeof(T).Name) + " (" + sql + ")");
         }
 
         /// <summary>
@@ -62,12 +57,12 @@ namespace Framework.Reflection.SQLite3Helper
         /// </summary>
         public T SelectTbyId<T>(object InKey) where T : SyncBase, new()
         {
-            return First(Select<T>(" WHERE " + Quote(Infos(typeof(T))[0].Name) + " = $p0", InKey));
+            return Select<T>(" WHERE " + Quote(Infos(typeof(T))[0].Name) + " = $p0", InKey).FirstOrDefault();
         }
 
         public T SelectTByKeyValue<T>(string InPropertyName, object InValue) where T : SyncBase, new()
         {
-            return First(Select<T>(" WHERE " + Quote(Column(typeof(T), InPropertyName)) + " = $p0", InValue));
+            return Select<T>(" WHERE " + Column(typeof(T), InPropertyName) + " = $p0", InValue).FirstOrDefault();
         }
 
         /// <summary>
@@ -76,17 +71,12 @@ namespace Framework.Reflection.SQLite3Helper
         public Dictionary<int, T> SelectDictT<T>() where T : SyncBase, new()
         {
             PropertyInfo key = Infos(typeof(T))[0];
-            Dictionary<int, T> rows = new Dictionary<int, T>();
-            foreach (T row in Select<T>(string.Empty))
-            {
-                rows[Convert.ToInt32(key.GetValue(row))] = row;
-            }
-            return rows;
+            return Select<T>(string.Empty).ToDictionary(InRow => Convert.ToInt32(key.GetValue(InRow)));
         }
 
         /// <summary>
-        /// Rows matching "property operator value" conditions joined by "AND"/"OR" (AND when none is
-        /// given), in key order; null when none match. "==" is SQL's "=".
+        /// Rows matching "property operator value" conditions joined by the given connectors (AND
+        /// when none are given), in key order; null when none match. "==" is SQL's "=".
         /// </summary>
         public T[] SelectArrayT<T>(string[] InPropertyNames, string[] InOperators, object[] InExpectedValues, string[] InConnectOperators = null) where T : SyncBase, new()
         {
@@ -95,34 +85,18 @@ namespace Framework.Reflection.SQLite3Helper
             {
                 if (i > 0)
                 {
-                    string connector = null == InConnectOperators ? "AND" : InConnectOperators[i - 1].Trim().ToUpperInvariant();
-                    if ("AND" != connector && "OR" != connector)
-                    {
-                        throw new ArgumentException("Unknown connector " + connector);
-                    }
-                    where.Append(' ').Append(connector).Append(' ');
+                    where.Append(' ').Append(null == InConnectOperators ? "AND" : InConnectOperators[i - 1]).Append(' ');
                 }
-                where.Append(Quote(Column(typeof(T), InPropertyNames[i]))).Append(' ').Append(Operator(InOperators[i])).Append(" $p").Append(i);
+                where.Append(Column(typeof(T), InPropertyNames[i])).Append(' ').Append("==" == InOperators[i] ? "=" : InOperators[i]).Append(" $p").Append(i);
             }
             List<T> rows = Select<T>(where.ToString(), InExpectedValues);
             return 0 == rows.Count ? null : rows.ToArray();
         }
 
-        /// <summary>
-        /// Inserts InRow; an AutoIncrement column is left for SQLite to fill.
-        /// </summary>
         public void InsertT<T>(T InRow) where T : SyncBase
         {
-            List<PropertyInfo> infos = new List<PropertyInfo>(Infos(typeof(T)));
-            infos.RemoveAll(InInfo => 0 != ((InInfo.GetCustomAttribute<SQLite3Constraint>()?.Constraints ?? 0) & SQLite3Constraint.AutoIncrement));
-            StringBuilder columns = new StringBuilder();
-            StringBuilder values = new StringBuilder();
-            for (int i = 0; i < infos.Count; i++)
-            {
-                columns.Append(i > 0 ? ", " : string.Empty).Append(Quote(infos[i].Name));
-                values.Append(i > 0 ? ", " : string.Empty).Append("$p").Append(i);
-            }
-            Execute("INSERT INTO " + Quote(typeof(T).Name) + " (" + columns + ") VALUES (" + values + ")", Values(InRow, infos.ToArray()));
+            PropertyInfo[] infos = Infos(typeof(T));
+            Execute("INSERT INTO " + Quote(typeof(T).Name) + " (" + List(infos, "{0}") + ") VALUES (" + List(infos, "$p{1}") + ")", Values(InRow, infos));
         }
 
         /// <summary>
@@ -169,16 +143,13 @@ namespace Framework.Reflection.SQLite3Helper
         }
 
         /// <summary>
-        /// Runs the given SQL as it is.
+        /// Insert and Update run the given SQL as it is.
         /// </summary>
         public void Insert(string InSql)
         {
             Execute(InSql);
         }
 
-        /// <summary>
-        /// Runs the given SQL as it is.
-        /// </summary>
         public void Update(string InSql)
         {
             Execute(InSql);
@@ -189,34 +160,21 @@ namespace Framework.Reflection.SQLite3Helper
         /// </summary>
         public void CloseDb()
         {
-            connection.Close();
             connection.Dispose();
         }
 
         private int UpdateRow<T>(T InRow, object InKey) where T : SyncBase
         {
             PropertyInfo[] infos = Infos(typeof(T));
-            StringBuilder sets = new StringBuilder();
-            for (int i = 0; i < infos.Length; i++)
-            {
-                sets.Append(i > 0 ? ", " : string.Empty).Append(Quote(infos[i].Name)).Append(" = $p").Append(i);
-            }
-            object[] values = Values(InRow, infos);
-            Array.Resize(ref values, infos.Length + 1);
-            values[infos.Length] = InKey;
-            return Execute("UPDATE " + Quote(typeof(T).Name) + " SET " + sets + " WHERE " + Quote(infos[0].Name) + " = $p" + infos.Length, values);
+            return Execute("UPDATE " + Quote(typeof(T).Name) + " SET " + List(infos, "{0} = $p{1}") + " WHERE " + Quote(infos[0].Name) + " = $p" + infos.Length,
+                Values(InRow, infos).Append(InKey).ToArray());
         }
 
         private List<T> Select<T>(string InWhere, params object[] InValues) where T : SyncBase, new()
         {
             PropertyInfo[] infos = Infos(typeof(T));
-            StringBuilder columns = new StringBuilder();
-            for (int i = 0; i < infos.Length; i++)
-            {
-                columns.Append(i > 0 ? ", " : string.Empty).Append(Quote(infos[i].Name));
-            }
             List<T> rows = new List<T>();
-            using (SqliteCommand command = Command("SELECT " + columns + " FROM " + Quote(typeof(T).Name) + InWhere + " ORDER BY " + Quote(infos[0].Name), InValues))
+            using (SqliteCommand command = Command("SELECT " + List(infos, "{0}") + " FROM " + Quote(typeof(T).Name) + InWhere + " ORDER BY " + Quote(infos[0].Name), InValues))
             using (SqliteDataReader reader = command.ExecuteReader())
             {
                 while (reader.Read())
@@ -253,26 +211,24 @@ namespace Framework.Reflection.SQLite3Helper
         {
             SqliteCommand command = connection.CreateCommand();
             command.CommandText = InSql;
-            for (int i = 0; null != InValues && i < InValues.Length; i++)
+            for (int i = 0; i < InValues.Length; i++)
             {
                 command.Parameters.AddWithValue("$p" + i, InValues[i] ?? DBNull.Value);
             }
             return command;
         }
 
-        private static T First<T>(List<T> InRows) where T : class
-        {
-            return 0 == InRows.Count ? null : InRows[0];
-        }
-
         private static object[] Values(SyncBase InRow, PropertyInfo[] InInfos)
         {
-            object[] values = new object[InInfos.Length];
-            for (int i = 0; i < InInfos.Length; i++)
-            {
-                values[i] = InInfos[i].GetValue(InRow);
-            }
-            return values;
+            return InInfos.Select(InInfo => InInfo.GetValue(InRow)).ToArray();
+        }
+
+        /// <summary>
+        /// The columns of InInfos through InFormat ({0} the quoted name, {1} the index), comma-separated.
+        /// </summary>
+        private static string List(PropertyInfo[] InInfos, string InFormat)
+        {
+            return string.Join(", ", InInfos.Select((InInfo, i) => string.Format(InFormat, Quote(InInfo.Name), i)));
         }
 
         private static PropertyInfo[] Infos(Type InType)
@@ -281,35 +237,11 @@ namespace Framework.Reflection.SQLite3Helper
         }
 
         /// <summary>
-        /// The [Sync] property name matching InName regardless of case.
+        /// The quoted [Sync] property name matching InName regardless of case.
         /// </summary>
         private static string Column(Type InType, string InName)
         {
-            if (!SyncBase.GetSyncProperty(InType).InfoDict.TryGetValue(InName, out PropertyInfo info))
-            {
-                throw new ArgumentException(InType.Name + " has no [Sync] property " + InName);
-            }
-            return info.Name;
-        }
-
-        private static string Operator(string InOperator)
-        {
-            switch (InOperator.Trim())
-            {
-                case "==":
-                case "=":
-                    return "=";
-                case "!=":
-                case "<>":
-                    return "<>";
-                case ">":
-                case "<":
-                case ">=":
-                case "<=":
-                    return InOperator.Trim();
-                default:
-                    throw new ArgumentException("Unknown operator " + InOperator);
-            }
+            return Quote(SyncBase.GetSyncProperty(InType).InfoDict[InName].Name);
         }
 
         private static string ColumnType(Type InType)
@@ -318,16 +250,12 @@ namespace Framework.Reflection.SQLite3Helper
             {
                 return "INTEGER";
             }
-            if (InType == typeof(float) || InType == typeof(double))
-            {
-                return "REAL";
-            }
-            return "TEXT";
+            return InType == typeof(float) || InType == typeof(double) ? "REAL" : "TEXT";
         }
 
         private static string Quote(string InName)
         {
-            return "\"" + InName.Replace("\"", "\"\"") + "\"";
+            return "\"" + InName + "\"";
         }
     }
 }

@@ -18,10 +18,6 @@ namespace Framework.Reflection.Sync
         // One multicast delegate per name, so a handler may remove itself while it is dispatched.
         private readonly Dictionary<string, DlgtPropertyChanged> propertyChangedHandlers = new Dictionary<string, DlgtPropertyChanged>();
 
-        public SyncBase()
-        {
-        }
-
         public void RegisterPropertyChanged(string InPropertyName, DlgtPropertyChanged InHandler)
         {
             propertyChangedHandlers.TryGetValue(InPropertyName, out DlgtPropertyChanged current);
@@ -30,23 +26,13 @@ namespace Framework.Reflection.Sync
 
         public void UnRegisterPropertyChanged(string InPropertyName, DlgtPropertyChanged InHandler)
         {
-            if (propertyChangedHandlers.TryGetValue(InPropertyName, out DlgtPropertyChanged current))
-            {
-                current -= InHandler;
-                if (null == current)
-                {
-                    propertyChangedHandlers.Remove(InPropertyName);
-                }
-                else
-                {
-                    propertyChangedHandlers[InPropertyName] = current;
-                }
-            }
+            propertyChangedHandlers.TryGetValue(InPropertyName, out DlgtPropertyChanged current);
+            propertyChangedHandlers[InPropertyName] = current - InHandler;
         }
 
         public void OnPropertyChanged(string InPropertyName, object InOldValue, object InCurValue)
         {
-            if (propertyChangedHandlers.TryGetValue(InPropertyName, out DlgtPropertyChanged handler))
+            if (propertyChangedHandlers.TryGetValue(InPropertyName, out DlgtPropertyChanged handler) && null != handler)
             {
                 handler(InOldValue, InCurValue);
             }
@@ -93,7 +79,7 @@ namespace Framework.Reflection.Sync
             return syncProperty;
         }
 
-        internal static int GetSyncId(PropertyInfo InInfo)
+        private static int GetSyncId(PropertyInfo InInfo)
         {
             return InInfo.GetCustomAttribute<SyncAttribute>().SyncID;
         }
@@ -111,18 +97,13 @@ namespace Framework.Reflection.Sync
         }
 
         /// <summary>
-        /// InValue as InType (int, bool, long, short, float, double, string); null or DBNull gives the
-        /// type's default.
+        /// InValue as InType; null or DBNull gives the type's default.
         /// </summary>
         internal static object ConvertValue(object InValue, Type InType)
         {
             if (null == InValue || InValue is DBNull)
             {
                 return InType.IsValueType ? Activator.CreateInstance(InType) : null;
-            }
-            if (InType == typeof(bool) && !(InValue is bool))
-            {
-                return Convert.ToInt64(InValue, CultureInfo.InvariantCulture) != 0;
             }
             return Convert.ChangeType(InValue, InType, CultureInfo.InvariantCulture);
         }
