@@ -87,14 +87,12 @@ public class UIShop : UiBase
             return false;
         }
 
-        // Stored as day*100 + count, e.g. 1507 means day 15 with 7 views; the count must stay
-        // below 100.
+        // Stored as day*100 + count, the day counted from year 1 so that every date differs; the
+        // count must stay below 100.
         int showTimes = DataManager.Instance.GetInt(SHOP_WATCH_AD_TIMES_KEY, 0);
         int recordedDay = showTimes / 100;
         int times = showTimes % 100;
-        // Only the day of the month is kept, so the same day in the next month does not reset the
-        // count.
-        int curDay = DateTime.Today.Day;
+        int curDay = (int)(DateTime.Today.Ticks / TimeSpan.TicksPerDay);
         if (curDay != recordedDay)
         {
             recordedDay = curDay;
@@ -224,8 +222,8 @@ public class UIShop : UiBase
         UserType.instance.UserBuy(pProduct.definition.id, itemData.USDPrice);
         FbManager.Instance.LogPurchase(itemData.USDPrice, pProduct.metadata.isoCurrencyCode, null);
         FbManager.Instance.UserPayment(itemData.USDPrice, pProduct.definition.id, productID);
-        // Prices are sent in cents, e.g. 4.99 becomes 499; the cast truncates.
-        CALBETECSdkManager.Instance.LogPurchase("GooglePlay", pProduct.definition.id, pProduct.metadata.localizedTitle, (int)(itemData.USDPrice * 100),(int)(pProduct.metadata.localizedPrice * 100), pProduct.metadata.isoCurrencyCode, null);
+        // Prices are sent in whole cents, e.g. 4.99 becomes 499.
+        CALBETECSdkManager.Instance.LogPurchase("GooglePlay", pProduct.definition.id, pProduct.metadata.localizedTitle, (int)Math.Round(itemData.USDPrice * 100),(int)(pProduct.metadata.localizedPrice * 100), pProduct.metadata.isoCurrencyCode, null);
 
         // Gold (prop 10010) is granted through the reward screen; other props go straight to the
         // player.

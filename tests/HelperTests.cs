@@ -176,6 +176,7 @@ public class HelperTests
         Assert.Equal(10, before.Count);
 
         ClickProp("Shuffle");
+        Assert.True(MonoSingleton<WordTown.UIController.UiController>.Instance.transparentShadow.activeSelf);
         EngineHost.StepSeconds(3f);
 
         Assert.Equal("0", PropCountText("Shuffle"));
@@ -197,6 +198,10 @@ public class HelperTests
         Vector3 dPos = d.RectTrans.localPosition;
 
         board.SwitchSwapState();
+        // A second click on the selected cell cancels it, marker and all.
+        board.OnMouseClicked(s);
+        board.OnMouseClicked(s);
+        Assert.False(IsPrompted(s));
         EngineHost.PointerDown(s.gameObject);
         EngineHost.PointerUp();
         EngineHost.PointerDown(d.gameObject);

@@ -2,6 +2,7 @@ using System.IO;
 using Facebook.Unity;
 using Framework.Audio;
 using Framework.Tools;
+using ThirdParty;
 using UnityEngine;
 using UnityEngine.UI;
 using WordTown.Manager;
@@ -86,13 +87,13 @@ public class SettingsTests
         Audio.PlaySound(AudioName.hint);
         Assert.Single(Sounds);
 
-        // With music off a new track is not taken; turning it on replays the last one.
+        // With music off a new track is only recorded; turning it on plays it.
         Audio.MusicSwitch = false;
         Assert.Null(Music.clip);
         Audio.PlayMusic(MusicName.game_bgm);
         Assert.False(Music.isPlaying);
         Audio.MusicSwitch = true;
-        Assert.Equal("main_bgm", Music.clip.name);
+        Assert.Equal("game_bgm", Music.clip.name);
         Assert.True(Music.isPlaying);
         GameRun.AssertNoException();
     }
@@ -133,6 +134,7 @@ public class SettingsTests
         Assert.False(Data.GetBool("IsFbReward", true));
         Assert.Equal(AccessToken.CurrentAccessToken.TokenString, Data.GetString("FbToken"));
         Assert.Equal(AccessToken.CurrentAccessToken.UserId, Data.GetString("FbId"));
+        Assert.True(UPlayerPrefs.GetBool("IsFbLogin"));
         string picture = Path.Combine(folder, "FbPic.jpg");
         Assert.True(File.Exists(picture));
         Assert.False(fb.enabled);

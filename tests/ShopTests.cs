@@ -17,6 +17,9 @@ public class ShopTests
 
     private static int Gold => DataManager.Player.GetPropCount(10010);
 
+    // The day number of the shop's WatchAds count.
+    private static int Today => (int)(DateTime.Today.Ticks / TimeSpan.TicksPerDay);
+
     private static UIShop OpenShop()
     {
         UIShop shop = (UIShop)Ui.OpenUI("Shop");
@@ -58,7 +61,8 @@ public class ShopTests
     {
         GameRun.Launch();
         UIShop shop = OpenShop();
-        string s = IAPManager.Instance.CurrencySymbol;
+        const string s = "USD";
+        Assert.Equal(s, IAPManager.Instance.CurrencySymbol);
 
         Transform content = shop.scrollViewContent;
         string[] kinds = Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).name.Replace("(Clone)", "")).ToArray();
@@ -66,7 +70,7 @@ public class ShopTests
         string[] golds = Enumerable.Range(0, 5).Select(i => Item(shop, i).goldCount.text).ToArray();
         Assert.Equal(new[] { "2000", "700", "300", "200", "1200" }, golds);
 
-        // Sale prices from the store; markups 100 %, 50 % and 20 % round down to .99.
+        // No store here: IapConfig's USD prices; markups 100 %, 50 % and 20 % round down to .99.
         Assert.Equal("<color=#FFFD4AFF>" + s + " 9.99</color>", Item(shop, 0).price.text);
         Assert.Equal(s + " 19.99", Item(shop, 0).originalPrice.text);
         Assert.Equal(s + " 5.99", Item(shop, 1).originalPrice.text);
@@ -102,8 +106,7 @@ public class ShopTests
         Buy(shop, 0);
         EngineHost.Step();
 
-        Assert.Contains("wordtown.pack.5", GameRun.Log.ToString());
-        Assert.Contains("unpaid", GameRun.Log.ToString());
+        Assert.Contains("IAPManager init failed: PurchasingUnavailable", GameRun.Log.ToString());
         Assert.False(shop.lockPanel.activeSelf);
         Assert.False(Ui.transparentShadow.activeSelf);
         Assert.False(IsOpen("GameReward"));
@@ -115,15 +118,22 @@ public class ShopTests
     [Fact]
     public void PaidPurchaseGrantsGoldThroughRewardPropsAndAdRemovalAndIsReported()
     {
-        GameRun.Launch();
-        StoreStandIn.PaysForTests = true;
+        // The store's own catalogue, in euros, and a store that pays.
+        for (int id = 1; id <= 6; id++)
+        {
+            TestStore.Stock("wordtown.pack." + id, id + 0.49m, "EUR", "Pack " + id);
+        }
+        TestStore.Pays = true;
         try
         {
+            GameRun.Launch();
             UIShop shop = OpenShop();
             int gold = Gold;
             int hints = DataManager.Player.GetPropCount(10002);
+            Assert.Equal("<color=#FFFD4AFF>EUR 5.49</color>", Item(shop, 0).price.text);
 
             Buy(shop, 0);
+            Assert.Contains("logEventPurchase(GooglePlay, wordtown.pack.5, Pack 5, 999, 549, EUR", GameRun.Log.ToString());
             Assert.False(shop.lockPanel.activeSelf);
             Assert.Equal(hints + 6, DataManager.Player.GetPropCount(10002));
             Assert.Equal(3, DataManager.Player.GetPropCount(10004));
@@ -149,7 +159,8 @@ public class ShopTests
         }
         finally
         {
-            StoreStandIn.PaysForTests = false;
+            TestStore.Clear();
+            typeof(IAPManager).GetField("controller", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(IAPManager.Instance, null);
         }
     }
 
@@ -158,7 +169,7 @@ public class ShopTests
     {
         GameRun.Launch();
         DataManager data = Singleton<DataManager>.Instance;
-        int today = DateTime.Today.Day;
+        int today = Today;
         try
         {
             data.SetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY, today * 100 + 9);
@@ -171,8 +182,8 @@ public class ShopTests
             OpenShop().Close();
             Assert.False(IsOpen("WatchAds"));
 
-            // Another day's count starts over.
-            data.SetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY, (today % 28 + 1) * 100 + 50);
+            // Another date's count starts over, the same day of last month's too.
+            data.SetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY, (int)(DateTime.Today.AddMonths(-1).Ticks / TimeSpan.TicksPerDay) * 100 + 50);
             OpenShop().Close();
             Assert.True(IsOpen("WatchAds"));
             Assert.Equal(today * 100, data.GetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY));
@@ -205,7 +216,7 @@ public class ShopTests
         // The reward message arrives on the next frame and opens the reward screen.
         UiGameReward reward = UnityEngine.Object.FindObjectOfType<UiGameReward>();
         Assert.Equal("x25", reward.prop.count.text);
-        Assert.Equal(DateTime.Today.Day * 100 + 1, Singleton<DataManager>.Instance.GetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY));
+        Assert.Equal(Today * 100 + 1, Singleton<DataManager>.Instance.GetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY));
         EngineHost.Click(reward.claimButton.gameObject);
         EngineHost.StepSeconds(1.5f);
         Assert.Equal(gold + 25, Gold);

@@ -28,7 +28,7 @@ public class StartTests
         Assert.Contains("GameManager start with Launch", log);
         Assert.Contains("Go from Launch to Login", log);
         Assert.True(File.Exists(Path.Combine(folder, "Dynamic.db")));
-        Assert.True(Singleton<IAPManager>.Instance.Initialized);
+        Assert.Contains("IAPManager init failed: PurchasingUnavailable", log);
         Assert.NotNull(Singleton<AchievementData>.Instance.LocalData);
         Assert.NotNull(GameObject.Find("AppsflyerManager"));
         Assert.NotNull(GameObject.Find("GmCommand"));
@@ -70,8 +70,8 @@ public class StartTests
         GameRun.Relaunch(folder);
         Assert.NotNull(GameObject.Find("DailyReward"));
 
-        // Taken, but signed a whole day before today: a new day's gift.
-        Data.SetString("LastSignTime", DateTime.Today.AddDays(-1).ToString());
+        // Taken, but signed yesterday morning: a new day's gift.
+        Data.SetString("LastSignTime", DateTime.Today.AddDays(-1).AddHours(8).ToString());
         Data.SetInt("GiftIsGet", 1);
         GameRun.Relaunch(folder);
         Assert.NotNull(GameObject.Find("DailyReward"));

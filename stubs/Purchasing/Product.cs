@@ -1,11 +1,21 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): billing, plain, written from what src/ calls.
-// StoreStandIn is the store the game's IAPManager talks to; it answers unpaid (every purchase fails)
-// unless a test's own call has set StoreStandIn.PaysForTests.
-using System;
+// There is no store on this machine and the stand-in has no catalogue of its own: UnityPurchasing.Initialize
+// answers OnInitializeFailed(PurchasingUnavailable). Only a test's own call gives it products and makes it pay
+// (TestStore); then Initialize answers OnInitialized, and InitiatePurchase answers ProcessPurchase when
+// paying, else OnPurchaseFailed.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
+    public enum ProductType { Consumable }
+
+    public enum InitializationFailureReason { PurchasingUnavailable }
+
+    public enum PurchaseFailureReason { PaymentDeclined }
+
+    public enum PurchaseProcessingResult { Complete }
+
     public class ProductDefinition
     {
         public string id { get; internal set; }
@@ -27,36 +37,125 @@ namespace UnityEngine.Purchasing
         public ProductMetadata metadata { get; internal set; }
     }
 
-    public static class StoreStandIn
+    public class ProductCollection
     {
-        // Only a test sets this; nothing in stubs/, src/ or example/ does.
-        public static bool PaysForTests = false;
+        public Product[] all { get; internal set; }
 
-        private static readonly Dictionary<string, Product> products = new Dictionary<string, Product>();
-
-        public static bool Initialized { get { return products.Count > 0; } }
-
-        public static Product Register(string InProductId, decimal InPrice, string InCurrency, string InTitle)
+        public Product WithID(string id)
         {
-            Product product = new Product
+            return all.FirstOrDefault(p => p.definition.id == id);
+        }
+    }
+
+    public class PurchaseEventArgs
+    {
+        public Product purchasedProduct { get; internal set; }
+    }
+
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+
+        void InitiatePurchase(string productId);
+    }
+
+    public interface IExtensionProvider { }
+
+    public interface IStoreListener
+    {
+        void OnInitializeFailed(InitializationFailureReason error);
+
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+
+        void OnPurchaseFailed(Product i, PurchaseFailureReason p);
+
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+    }
+
+    public interface IPurchasingModule { }
+
+    public class StandardPurchasingModule : IPurchasingModule
+    {
+        public static StandardPurchasingModule Instance()
+        {
+            return new StandardPurchasingModule();
+        }
+    }
+
+    public class ConfigurationBuilder
+    {
+        internal readonly List<string> ids = new List<string>();
+
+        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        {
+            return new ConfigurationBuilder();
+        }
+
+        public ConfigurationBuilder AddProduct(string id, ProductType type)
+        {
+            ids.Add(id);
+            return this;
+        }
+    }
+
+    public static class UnityPurchasing
+    {
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            if (TestStore.Products.Count == 0)
+            {
+                listener.OnInitializeFailed(InitializationFailureReason.PurchasingUnavailable);
+                return;
+            }
+            Product[] all = builder.ids.Where(TestStore.Products.ContainsKey).Select(id => TestStore.Products[id]).ToArray();
+            listener.OnInitialized(new Controller(listener, new ProductCollection { all = all }), new Extensions());
+        }
+
+        private class Extensions : IExtensionProvider { }
+
+        private class Controller : IStoreController
+        {
+            private readonly IStoreListener listener;
+
+            public ProductCollection products { get; }
+
+            public Controller(IStoreListener InListener, ProductCollection InProducts)
+            {
+                listener = InListener;
+                products = InProducts;
+            }
+
+            // Answers at once: paid when the test has made the store pay, else declined.
+            public void InitiatePurchase(string productId)
+            {
+                Product product = products.WithID(productId);
+                Debug.Log("[Store] Purchase " + productId + ": " + (TestStore.Pays ? "paid" : "unpaid"));
+                if (TestStore.Pays) listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
+                else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+            }
+        }
+    }
+
+    // For tests only (nothing in stubs/, src/ or example/ calls it): the store's products and whether it pays.
+    public static class TestStore
+    {
+        internal static readonly Dictionary<string, Product> Products = new Dictionary<string, Product>();
+
+        public static bool Pays;
+
+        public static void Stock(string InProductId, decimal InPrice, string InCurrency, string InTitle)
+        {
+            Products[InProductId] = new Product
             {
                 definition = new ProductDefinition { id = InProductId },
                 metadata = new ProductMetadata { localizedTitle = InTitle, isoCurrencyCode = InCurrency, localizedPrice = InPrice },
             };
-            products[InProductId] = product;
-            return product;
         }
 
-        public static Product Find(string id)
+        public static void Clear()
         {
-            return products[id];
-        }
-
-        // Answers at once: the product when paid, null when not.
-        public static void Purchase(string InProductId, Action<Product> InCallback)
-        {
-            Debug.Log("[Store] Purchase " + InProductId + ": " + (PaysForTests ? "paid" : "unpaid"));
-            InCallback(PaysForTests ? products[InProductId] : null);
+            Products.Clear();
+            Pays = false;
         }
     }
 }

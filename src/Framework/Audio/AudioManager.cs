@@ -226,8 +226,12 @@ namespace Framework.Audio
         /// <param name="InName"></param>
         public void PlayMusic(MusicName InName)
         {
-            // Does nothing while music is off, and currentMusicClip is left unchanged.
-            if (MusicSwitch)
+            // While music is off, only the asked track is recorded, so turning music on plays it.
+            if (!MusicSwitch)
+            {
+                currentMusicClip = InName;
+            }
+            else
             {
                 AudioClip ac;
 

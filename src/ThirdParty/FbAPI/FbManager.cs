@@ -114,18 +114,6 @@ namespace ThirdParty.FbAPI
                     {
                         LoginFb(InLoginCallback);
                     }
-
-                    // LoginFb returns before the login dialog finishes. The stored flag is
-                    // therefore IsLoggedIn at the moment init completes, not the result of this
-                    // login.
-                    if (FB.IsLoggedIn)
-                    {
-                        UPlayerPrefs.SetBool("IsFbLogin", true);
-                    }
-                    else
-                    {
-                        UPlayerPrefs.SetBool("IsFbLogin", false);
-                    }
                 });
             }
         }
@@ -135,6 +123,8 @@ namespace ThirdParty.FbAPI
             var permissions = new List<string>() { "public_profile", "email" };
             // The callback must not be null: it is invoked on both branches without a check.
             FB.LogInWithReadPermissions(permissions, (InLoginResult) => {
+                // The login's own result, sent in every UserActiveNew row.
+                UPlayerPrefs.SetBool("IsFbLogin", FB.IsLoggedIn);
                 if (FB.IsLoggedIn)
                 {
                     var accessToken = AccessToken.CurrentAccessToken.TokenString;

@@ -512,6 +512,7 @@ namespace WordTown.Core {
             return;
          }
          if (this.swapCell.Equals(InCell)) {
+            UnityEngine.Object.DestroyImmediate(this.swapCellGameObj);
             this.swapCell.CancelSelect();
             this.swapCell = null;
             return;

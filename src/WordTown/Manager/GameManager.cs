@@ -151,9 +151,8 @@ namespace WordTown.Manager
                         lastSignDate = Convert.ToDateTime(lastSignTime);
 
                     }
-                    // Whole days only. A sign at 23:00 yesterday gives 1 hour before today's
-                    // midnight, so Days is 0 and the gift stays taken.
-                    if ((DateTime.Today - lastSignDate).Days >= 1)
+                    // A sign on any earlier calendar day resets the gift.
+                    if ((DateTime.Today - lastSignDate.Date).Days >= 1)
                     {
                         Singleton<DataManager>.Instance.SetInt("GiftIsGet", 0);
                     }
@@ -273,8 +272,7 @@ namespace WordTown.Manager
         public DateTime ServerTime
         {
             get { 
-            // lastTime stays 0 here, so this adds all real time since startup. Server time 1000 s
-            // after launch, read at 1030 s, gives 1030 s later than the server value.
+            // The server's (or local) time plus the real time since it was read.
             float dt = Time.realtimeSinceStartup - lastTime;
             return serverTime.AddSeconds(dt);
             }
@@ -291,6 +289,7 @@ namespace WordTown.Manager
                     Debug.Log(www.error);
                     // On a network error, device local time is used instead.
                     serverTime = DateTime.Now;
+                    lastTime = Time.realtimeSinceStartup;
                 }
                 else if (www.responseCode == 200)
                 {
@@ -306,6 +305,7 @@ namespace WordTown.Manager
         void SetServerTick(int tick)
         {
             this.serverTime = GameManager.Zero.AddSeconds(tick);
+            lastTime = Time.realtimeSinceStartup;
         }
     }
 }

@@ -7,15 +7,19 @@ using UnityEngine.Purchasing;
 namespace WordTown.Manager
 {
     /// <summary>
-    /// The shop's billing: one store product per IapConfig row.
+    /// The shop's billing, a Unity IAP client: one consumable store product per IapConfig row.
     /// </summary>
-    public class IAPManager : Singleton<IAPManager>
+    public class IAPManager : Singleton<IAPManager>, IStoreListener
     {
         private const string PRODUCT_ID_PREFIX = "wordtown.pack.";
         private const string CURRENCY = "USD";
 
+        private IStoreController controller;
+
+        private Action<Product> buyCallback;
+
         /// <summary>
-        /// Registers a product for every IapConfig row.
+        /// Asks the store for a product for every IapConfig row.
         /// </summary>
         public void Init()
         {
@@ -28,29 +32,33 @@ namespace WordTown.Manager
                 return;
             }
 
+            ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
             foreach (IapConfig config in configs)
             {
-                CurrencySymbol = StoreStandIn.Register(GetProductID(config.id), (decimal)config.price, CURRENCY,
-                    DataManager.Instance.SelectDescribeById(config.DescribeID)).metadata.isoCurrencyCode;
+                builder.AddProduct(GetProductID(config.id), ProductType.Consumable);
             }
+            UnityPurchasing.Initialize(this, builder);
         }
 
         public bool Initialized
         {
-            get { return StoreStandIn.Initialized; }
+            get { return controller != null; }
         }
 
         /// <summary>
-        /// The currency the store's prices are shown in.
+        /// The currency the store's prices are shown in; IapConfig's until the store answers.
         /// </summary>
-        public string CurrencySymbol { get; private set; }
+        public string CurrencySymbol
+        {
+            get { return Initialized ? controller.products.all[0].metadata.isoCurrencyCode : CURRENCY; }
+        }
 
         /// <summary>
         /// The store's price of an IapConfig row.
         /// </summary>
         public float GetProductPrice(int InShopItemId)
         {
-            return (float)StoreStandIn.Find(GetProductID(InShopItemId)).metadata.localizedPrice;
+            return (float)controller.products.WithID(GetProductID(InShopItemId)).metadata.localizedPrice;
         }
 
         /// <summary>
@@ -58,7 +66,14 @@ namespace WordTown.Manager
         /// </summary>
         public void BuyProduct(int InShopItemId, Action<Product> InCallback)
         {
-            StoreStandIn.Purchase(GetProductID(InShopItemId), InCallback);
+            if (!Initialized)
+            {
+                InCallback(null);
+                return;
+            }
+
+            buyCallback = InCallback;
+            controller.InitiatePurchase(GetProductID(InShopItemId));
         }
 
         /// <summary>
@@ -72,6 +87,27 @@ namespace WordTown.Manager
         private static string GetProductID(int InShopItemId)
         {
             return PRODUCT_ID_PREFIX + InShopItemId;
+        }
+
+        public void OnInitialized(IStoreController InController, IExtensionProvider InExtensions)
+        {
+            controller = InController;
+        }
+
+        public void OnInitializeFailed(InitializationFailureReason InError)
+        {
+            Log.Info("IAPManager init failed: " + InError);
+        }
+
+        public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs InArgs)
+        {
+            buyCallback(InArgs.purchasedProduct);
+            return PurchaseProcessingResult.Complete;
+        }
+
+        public void OnPurchaseFailed(Product InProduct, PurchaseFailureReason InReason)
+        {
+            buyCallback(null);
         }
     }
 }

@@ -489,12 +489,9 @@ namespace WordTown.UI
         {
             InvokeOnUseProp();
             AnalyzeData.UseShuffle();
-            // The shadow is turned off straight after StartCoroutine returns. It only blocks input
-            // until the coroutine's first yield, not for the whole shuffle.
             UiController.Instance.SetTransparentShadowActive(true);
             ClearPromptState();
             StartCoroutine(controller.Shuffle());
-            UiController.Instance.SetTransparentShadowActive(false);
         }
 
         #endregion
