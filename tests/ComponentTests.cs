@@ -198,6 +198,10 @@ public class ComponentTests
         list.content = NewRect("Content", list.transform, 400, 1000);
         DragScrollRect handle = NewRect("Handle", null, 100, 100).gameObject.AddComponent<DragScrollRect>();
         ImageDrageComponent image = NewRect("Image", null, 100, 100).gameObject.AddComponent<ImageDrageComponent>();
+        // Each takes the pointer through its own image, side by side.
+        handle.gameObject.AddComponent<Image>();
+        image.gameObject.AddComponent<Image>();
+        image.transform.localPosition = new Vector3(200f, 0f, 0f);
         RectTransform above = NewRect("Above", null, 10, 10, 150);
 
         Drag(handle, above);
@@ -227,6 +231,7 @@ public class ComponentTests
         inner.vertical = false;
         inner.content = NewRect("Row", inner.transform, 1000, 200);
         RectTransform item = NewRect("Item", inner.content, 100, 100);
+        item.gameObject.AddComponent<Image>();
         RectTransform target = NewRect("Target", null, 10, 10);
         target.localPosition = new Vector3(-300f, 120f, 0f);
 

@@ -60,13 +60,18 @@ public class HelperTests
     // A straight drag over the cells (x, y) pairs, released on the next frame.
     private static void Drag(params int[] InXY)
     {
-        EngineHost.PointerDown(CellAt(InXY[0], InXY[1]).gameObject);
-        for (int i = 2; i < InXY.Length; i += 2)
+        Swipe(Enumerable.Range(0, InXY.Length / 2).Select(i => CellAt(InXY[2 * i], InXY[2 * i + 1])).ToArray());
+        EngineHost.StepSeconds(1.5f);
+    }
+
+    private static void Swipe(params Cell[] InCells)
+    {
+        EngineHost.PointerDown(InCells[0].gameObject);
+        foreach (Cell cell in InCells.Skip(1))
         {
-            EngineHost.PointerEnter(CellAt(InXY[i], InXY[i + 1]).gameObject);
+            EngineHost.PointerEnter(cell.gameObject);
         }
         EngineHost.PointerUp();
-        EngineHost.StepSeconds(1.5f);
     }
 
     private static void ClickProp(string InName)
@@ -138,7 +143,9 @@ public class HelperTests
         Assert.Null(UiScreen("Layer2/GuideCommon"));
         Assert.NotNull(UiScreen("Layer0/Shop"));
 
+        // Closing the shop offers WatchAds over the game; it is closed too.
         MonoSingleton<WordTown.UIController.UiController>.Instance.CloseUI("Shop", true);
+        MonoSingleton<WordTown.UIController.UiController>.Instance.CloseUI("WatchAds", true);
         EngineHost.Step();
         ClickProp("Prompt");
         Assert.NotNull(UiScreen("Layer0/Shop"));
@@ -185,6 +192,34 @@ public class HelperTests
         Assert.Equal(new string("goatdogcat".OrderBy(InChar => InChar).ToArray()), letters);
         Assert.Contains(board.NextAnswer.Answer, new[] { "goat", "dog", "cat" });
         Assert.False(board.IsShufflePlaying);
+        GameRun.AssertNoException();
+    }
+
+    [Fact]
+    public void BoardInputIsRefusedWhileTheTransparentShadowIsUpAndTakenAfter()
+    {
+        StartLevel40001();
+        DataManager.Player.AddProp(10003, 2, PropFrom.Shop);
+
+        // seal blocks input for 0.4 s while its cells drop: goat dragged 0.1 s later is refused.
+        Cell[] seal = Enumerable.Range(0, 4).Select(x => CellAt(x, 0)).ToArray();
+        Cell[] goat = Enumerable.Range(0, 4).Select(x => CellAt(x, 1)).ToArray();
+        Swipe(seal);
+        EngineHost.StepSeconds(0.1f);
+        Swipe(goat);
+        EngineHost.StepSeconds(1.5f);
+        Assert.Equal(10, Cells().Count);
+        Assert.Contains("[Input] TransparentShadow took the pointer aimed at Cell(Clone)", GameRun.Log.ToString());
+        Drag(0, 0, 1, 0, 2, 0, 3, 0);
+        Assert.Equal(6, Cells().Count);
+
+        // A second shuffle click during the shuffle is refused; one after it ends is taken.
+        EngineHost.Click(GameObject.Find(UI_GAME + "BottomBar/Shuffle"));
+        ClickProp("Shuffle");
+        Assert.Equal("1", PropCountText("Shuffle"));
+        EngineHost.StepSeconds(3f);
+        ClickProp("Shuffle");
+        Assert.Equal("0", PropCountText("Shuffle"));
         GameRun.AssertNoException();
     }
 

@@ -1,8 +1,10 @@
 // Stand-in for the Unity engine's event system (UnityEngine.EventSystems); plain, written from what src/ calls.
-// There is no raycasting: the host names the object under the pointer and the events go to it as Unity's
-// ExecuteEvents would send them (to the first object up the hierarchy that handles them).
+// The host names the object the pointer aims at; as a GraphicRaycaster would, the pointer goes to the screen
+// point at that object's centre and the graphic drawn last there takes it. The events go to that object as
+// Unity's ExecuteEvents would send them (to the first object up the hierarchy that handles them).
 using System;
 using System.Collections.Generic;
+using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
 {
@@ -70,6 +72,37 @@ namespace UnityEngine.EventSystems
             }
         }
 
+        // Of the active raycast targets whose rect holds the point at the object's centre, the one drawn last
+        // (canvas sort order, then hierarchy order); null when none. Logs when it is neither the object aimed at
+        // nor one of its children.
+        private static GameObject Raycast(GameObject InTarget)
+        {
+            Vector3 point = InTarget.transform.position;
+            GameObject hit = null;
+            int hitOrder = int.MinValue;
+            foreach (Graphic graphic in Engine.FindSceneObjects(typeof(Graphic)))
+            {
+                if (!graphic.raycastTarget || !graphic.isActiveAndEnabled || !Holds(graphic.transform, point)) continue;
+                Canvas canvas = graphic.GetComponentInParent<Canvas>();
+                int order = canvas != null ? canvas.sortingOrder : 0;
+                if (order < hitOrder) continue;
+                hit = graphic.gameObject;
+                hitOrder = order;
+            }
+            if (!Chain(hit).Contains(InTarget)) Debug.Log("[Input] " + (hit != null ? hit.name : "nothing") + " took the pointer aimed at " + InTarget.name);
+            return hit;
+        }
+
+        private static bool Holds(Transform InTransform, Vector3 InPoint)
+        {
+            Vector3 scale = InTransform.lossyScale;
+            if (scale.x == 0f || scale.y == 0f) return false;
+            Vector3 local = Quaternion.Inverse(InTransform.rotation) * (InPoint - InTransform.position);
+            Rect rect = ((RectTransform)InTransform).rect;
+            float x = local.x / scale.x - rect.x, y = local.y / scale.y - rect.y;
+            return x >= 0f && x < rect.width && y >= 0f && y < rect.height;
+        }
+
         private static void MoveTo(GameObject InTarget)
         {
             Vector2 position = InTarget.transform.position;
@@ -87,21 +120,22 @@ namespace UnityEngine.EventSystems
             data = new PointerEventData { m_Position = InTarget.transform.position };
             dragged = null;
             Enter(InTarget);
+            InTarget = hovered;
             pressed = HandlerOf<IPointerDownHandler>(InTarget) ?? HandlerOf<IPointerClickHandler>(InTarget);
             Execute<IPointerDownHandler>(HandlerOf<IPointerDownHandler>(InTarget), h => h.OnPointerDown(data));
             dragged = HandlerOf<IDragHandler>(InTarget);
             Execute<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));
         }
 
-        // Enter for the objects newly under the pointer (the target and its parents), then a drag step.
+        // Enter for the objects newly under the pointer (what took it and its parents), then a drag step.
         internal static void Enter(GameObject InTarget)
         {
             if (!Object.IsAlive(InTarget) || !InTarget.activeInHierarchy) return;
             if (data == null) data = new PointerEventData();
             MoveTo(InTarget);
             List<GameObject> oldChain = Chain(hovered);
-            hovered = InTarget;
-            foreach (GameObject go in Chain(InTarget))
+            hovered = Raycast(InTarget);
+            foreach (GameObject go in Chain(hovered))
             {
                 if (!oldChain.Contains(go)) Execute<IPointerEnterHandler>(go, h => h.OnPointerEnter(data));
             }

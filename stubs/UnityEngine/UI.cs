@@ -9,6 +9,12 @@ namespace UnityEngine
 {
     public struct UIVertex { }
 
+    // Nothing is drawn: the sort order decides only which canvas's graphics take the pointer first.
+    public sealed class Canvas : Behaviour
+    {
+        public int sortingOrder;
+    }
+
     public sealed class CanvasGroup : Behaviour
     {
         [SerializeField] private float m_Alpha = 1f;
@@ -149,9 +155,24 @@ namespace UnityEngine.UI
         public float matchWidthOrHeight;
     }
 
+    // Stacks the active children from the top of the rect down, each centred.
+    public class VerticalLayoutGroup : UIBehaviour { }
+
     public static class LayoutRebuilder
     {
-        // No layout engine: positions stay as the view and the game set them.
-        public static void ForceRebuildLayoutImmediate(RectTransform InLayoutRoot) { }
+        // Only a VerticalLayoutGroup is laid out; elsewhere positions stay as the view and the game set them.
+        public static void ForceRebuildLayoutImmediate(RectTransform InLayoutRoot)
+        {
+            VerticalLayoutGroup group = InLayoutRoot.GetComponent<VerticalLayoutGroup>();
+            if (group == null) return;
+            float top = InLayoutRoot.rect.y + InLayoutRoot.rect.height;
+            for (int i = 0; i < InLayoutRoot.childCount; i++)
+            {
+                RectTransform child = (RectTransform)InLayoutRoot.GetChild(i);
+                if (!child.gameObject.activeSelf) continue;
+                child.anchoredPosition = new Vector2(0f, top - 0.5f * child.sizeDelta.y);
+                top -= child.sizeDelta.y;
+            }
+        }
     }
 }
