@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's UI (UnityEngine.UI, CanvasGroup); plain, written from what src/ calls.
-// Nothing is drawn and there is no layout engine: components keep their values for the game and the host.
+// Stand-in for the Unity engine's UI (UnityEngine.UI, Canvas, CanvasGroup); plain, written from what src/ calls.
+// Nothing is drawn and there is no layout engine (a VerticalLayoutGroup only stacks its children): components keep
+// their values for the game and the host.
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine.Events;
