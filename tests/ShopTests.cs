@@ -18,7 +18,7 @@ public class ShopTests
     private static int Gold => DataManager.Player.GetPropCount(10010);
 
     // The day number of the shop's WatchAds count.
-    private static int Today => (int)(DateTime.Today.Ticks / TimeSpan.TicksPerDay);
+    private static int Day(DateTime InDate) => (int)(InDate.Ticks / TimeSpan.TicksPerDay);
 
     private static UIShop OpenShop()
     {
@@ -169,7 +169,7 @@ public class ShopTests
     {
         GameRun.Launch();
         DataManager data = Singleton<DataManager>.Instance;
-        int today = Today;
+        int today = Day(DateTime.Today);
         try
         {
             data.SetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY, today * 100 + 9);
@@ -183,7 +183,7 @@ public class ShopTests
             Assert.False(IsOpen("WatchAds"));
 
             // Another date's count starts over, the same day of last month's too.
-            data.SetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY, (int)(DateTime.Today.AddMonths(-1).Ticks / TimeSpan.TicksPerDay) * 100 + 50);
+            data.SetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY, Day(DateTime.Today.AddMonths(-1)) * 100 + 50);
             OpenShop().Close();
             Assert.True(IsOpen("WatchAds"));
             Assert.Equal(today * 100, data.GetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY));
@@ -216,7 +216,7 @@ public class ShopTests
         // The reward message arrives on the next frame and opens the reward screen.
         UiGameReward reward = UnityEngine.Object.FindObjectOfType<UiGameReward>();
         Assert.Equal("x25", reward.prop.count.text);
-        Assert.Equal(Today * 100 + 1, Singleton<DataManager>.Instance.GetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY));
+        Assert.Equal(Day(DateTime.Today) * 100 + 1, Singleton<DataManager>.Instance.GetInt(UIShop.SHOP_WATCH_AD_TIMES_KEY));
         EngineHost.Click(reward.claimButton.gameObject);
         EngineHost.StepSeconds(1.5f);
         Assert.Equal(gold + 25, Gold);

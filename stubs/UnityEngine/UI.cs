@@ -164,8 +164,7 @@ namespace UnityEngine.UI
         // Only a VerticalLayoutGroup is laid out; elsewhere positions stay as the view and the game set them.
         public static void ForceRebuildLayoutImmediate(RectTransform InLayoutRoot)
         {
-            VerticalLayoutGroup group = InLayoutRoot.GetComponent<VerticalLayoutGroup>();
-            if (group == null) return;
+            if (InLayoutRoot.GetComponent<VerticalLayoutGroup>() == null) return;
             float top = InLayoutRoot.rect.y + InLayoutRoot.rect.height;
             for (int i = 0; i < InLayoutRoot.childCount; i++)
             {
