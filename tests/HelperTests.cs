@@ -183,9 +183,14 @@ public class HelperTests
         Assert.Equal(10, before.Count);
 
         ClickProp("Shuffle");
-        Assert.True(MonoSingleton<WordTown.UIController.UiController>.Instance.transparentShadow.activeSelf);
+        GameObject shadow = MonoSingleton<WordTown.UIController.UiController>.Instance.transparentShadow;
+        Assert.True(shadow.activeSelf);
+        EngineHost.StepSeconds(0.7f); // the new board is laid out and drops in
+        Assert.False(board.IsShufflePlaying);
+        Assert.True(shadow.activeSelf);
         EngineHost.StepSeconds(3f);
 
+        Assert.False(shadow.activeSelf);
         Assert.Equal("0", PropCountText("Shuffle"));
         Assert.All(before, InCell => Assert.True(InCell == null));
         string letters = new string(Cells().Select(InCell => InCell.Character).OrderBy(InChar => InChar).ToArray());

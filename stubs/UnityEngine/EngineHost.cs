@@ -48,8 +48,7 @@ namespace UnityEngine
 
         public static void Click(GameObject InTarget)
         {
-            PointerInput.Down(InTarget);
-            PointerInput.Up(true);
+            if (PointerInput.Down(InTarget)) PointerInput.Up(true);
         }
 
         public static void SetTouchCount(int InCount) { Input.touchCount = InCount; }

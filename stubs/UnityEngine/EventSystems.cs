@@ -110,12 +110,12 @@ namespace UnityEngine.EventSystems
             data.m_Position = position;
         }
 
-        internal static void Down(GameObject InTarget)
+        internal static bool Down(GameObject InTarget)
         {
             if (!Object.IsAlive(InTarget) || !InTarget.activeInHierarchy)
             {
                 Debug.LogWarning("[Input] pointer down on an inactive or destroyed object");
-                return;
+                return false;
             }
             data = new PointerEventData { m_Position = InTarget.transform.position };
             dragged = null;
@@ -125,6 +125,7 @@ namespace UnityEngine.EventSystems
             Execute<IPointerDownHandler>(HandlerOf<IPointerDownHandler>(InTarget), h => h.OnPointerDown(data));
             dragged = HandlerOf<IDragHandler>(InTarget);
             Execute<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));
+            return true;
         }
 
         // Enter for the objects newly under the pointer (what took it and its parents), then a drag step.

@@ -493,7 +493,6 @@ namespace WordTown.Core {
          this.sceneController.Data.UpdateLevel(this.answerList);
          this.InitMap(this.sceneController.Data.MapCells.Map);
          this.StartCoroutine(this.PlayStartAnim(true));
-         MonoSingleton<UiController>.Instance.SetTransparentShadowActive(false);
          yield break;
       }
 
