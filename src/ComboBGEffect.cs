@@ -76,6 +76,8 @@ public class ComboBGEffect : MonoBehaviour
             StartCoroutine(ChangeToHighCombo());
         else
         {
+            // A hide still running would switch the background off again when it ends.
+            BG_Combo.DOKill();
             bgComboGameObj.SetActive(true);
             BG_Combo.DOScale(originLocalScale, 0.8f);
         }

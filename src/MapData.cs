@@ -84,7 +84,8 @@ public sealed class MapData
             return new MapData
             {
                 LastRow = LastRow,
-                LastColumn = LastColumn
+                LastColumn = LastColumn,
+                Answer = Answer == null ? null : new List<string>(Answer)
             };
         }
         else

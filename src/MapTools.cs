@@ -34,8 +34,8 @@ public static class MapTools
         string[] wWords = new string[wWordNum];
         if (InMapConfig.IsLowFrequency) //使用低频词汇
         {
-            int[] wWordPriority = new int[wWordNum]; //每个单词的优先级 value越大表示越低频
-            for (int i = 0; i < wWordNum; ++i)
+            int[] wWordPriority = new int[wArrayLength]; //每个单词的优先级 value越大表示越低频
+            for (int i = 0; i < wArrayLength; ++i)
             {
                 Lexicon wLexicon = DataManager.Instance.LexiconSQLite3Operate.SelectTByKeyValue<Lexicon>("Word", wWordList[i].ToLower());
                 wWordPriority[i] = wLexicon == null ? 0 : wLexicon.Coca;
@@ -63,7 +63,7 @@ public static class MapTools
         }
         else
         {
-            int[] wIndex = RandomTools.GetIndexes(wWordNum, wWordNum);
+            int[] wIndex = RandomTools.GetIndexes(wWordNum, wArrayLength);
             for (int i = 0; i < wWordNum; ++i)
             {
                 wWords[i] = wWordList[wIndex[i]];
@@ -125,7 +125,7 @@ public static class MapTools
                 int wSpaceIndex = 0;
                 for (int j = 0; j < XNum; ++j)
                 {
-                    if (wCols[j].Count + wStrLen < YNum)
+                    if (wCols[j].Count + wStrLen <= YNum)
                     {
                         break;
                     }
@@ -278,6 +278,12 @@ public static class MapTools
                         }
                         break;
                     }
+                }
+
+                //Neither orientation has room: the word is left out of the map and the answers
+                if (wRepeat == 2)
+                {
+                    continue;
                 }
             }
 

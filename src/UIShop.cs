@@ -304,11 +304,11 @@ public class UIShopData
     /// </summary>
     private int SortShopItemData(UIShopItemData pLeft, UIShopItemData pRight)
     {
-        if (pLeft.goldCount == 0)
+        if (pLeft.goldCount == 0 && pRight.goldCount != 0)
         {
             return 1;
         }
-        if (pRight.goldCount == 0)
+        if (pRight.goldCount == 0 && pLeft.goldCount != 0)
         {
             return -1;
         }

@@ -8,6 +8,7 @@ using Framework.Tools;
 using SQLite3TableDataTmp;
 using WordTown.Data;
 using WordTown.Manager;
+using WordTown.ResourcesAPI;
 using Xunit;
 
 // Issue 3: the data layer (Dynamic.db saved across launches, config selects, the lexicon).
@@ -148,5 +149,25 @@ public class DataTests
         Assert.False(local.ValueExists<PlayerData>(40001, 1));
         Assert.True(local.ValueExists("PlayerPrefsData", "PrefsKey", "aa"));
         Assert.False(local.ValueExists("PlayerPrefsData", "PrefsKey", "ab"));
+    }
+
+    [Fact]
+    public void DescribeRowsGiveTheColourOfEachOfTheirThemes()
+    {
+        Assert.Equal(new UnityEngine.Color(0f, 1f, 0f, 1f), new DescribeConfigEN { Theme15 = "#00FF00" }.GetTheme(15));
+    }
+
+    [Fact]
+    public void SpritesComeFromAnAtlasInResourcesLoadedOnItsFirstUse()
+    {
+        string folder = GameRun.Launch();
+        string data = GameRun.NewDataFolder();
+        Directory.CreateDirectory(Path.Combine(data, "Resources", "UI"));
+        File.WriteAllText(Path.Combine(data, "Resources", "UI", "Atlas.json"), "{\"sprites\": [\"gold\"]}");
+        UnityEngine.EngineHost.SetFolders(data, folder);
+
+        Assert.Equal("gold", ResourcesManager.Instance.LoadSprite("UI/Atlas", "gold").name);
+        Assert.Null(ResourcesManager.Instance.LoadSprite("UI/NoAtlas", "gold"));
+        Assert.Contains("Please init first!", GameRun.Log.ToString());
     }
 }

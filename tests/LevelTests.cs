@@ -278,6 +278,31 @@ public class LevelTests : IDisposable
     }
 
     [Fact]
+    public void RandomMapsTakeTheRarestOrAnyCandidatesAndOnlyAnswersThatFit()
+    {
+        GameRun.Launch();
+        LevelMapData config = ScriptableObject.CreateInstance<LevelMapData>();
+        config.Words = new[] { "the", "and", "you", "that", "was", "for" };
+        config.WordMinNum = config.WordMaxNum = 2;
+        config.WordMinLen = 3;
+        config.WordMaxLen = 4;
+        config.IsLowFrequency = true;
+        // The two rarest (largest Coca) of all six.
+        Assert.Equal(new[] { "for", "was" }, MapTools.CreateMap(config).Answer);
+
+        config.IsLowFrequency = false;
+        HashSet<string> drawn = new HashSet<string>();
+        for (int i = 0; i < 50; i++) drawn.UnionWith(MapTools.CreateMap(config).Answer);
+        Assert.Equal(6, drawn.Count);
+
+        // Nine 12-letter words fill every column; a word left with no room is no answer.
+        string[] words = Enumerable.Repeat("abcdefghijkl", 9).Append("cat").ToArray();
+        MapData map = MapTools.RandomMapCell(words, new bool[10], new bool[10]);
+        Assert.Equal(108, map.MapEleList.Count);
+        Assert.Equal(words.Take(9), map.Answer);
+    }
+
+    [Fact]
     public void ReplayedLevelGetsAFreshMapAndLeavesCurrentLevel()
     {
         GameRun.Launch();

@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Framework.Tools;
+using Microsoft.Data.Sqlite;
 using ThirdParty.Event;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -90,6 +92,28 @@ public class ShopTests
         Assert.False(noAds.goldRoot.activeSelf);
         Assert.Equal(s + " 2.99", noAds.price.text);
         GameRun.AssertNoException();
+    }
+
+    [Fact]
+    public void PacksWithoutGoldAreSortedAmongThemselvesByProps()
+    {
+        GameRun.Launch();
+        using (SqliteConnection db = new SqliteConnection("Data Source=" + Path.Combine(Application.streamingAssetsPath, "Static.db")))
+        {
+            db.Open();
+            SqliteCommand command = db.CreateCommand();
+            command.CommandText = "INSERT INTO IapConfig VALUES (7, 4.99, '10002', '1', 0, 0, 0, 0)";
+            command.ExecuteNonQuery();
+            try
+            {
+                Assert.Equal(new[] { 5, 4, 3, 1, 2, 7, 6 }, new UIShopData().shopItemDatas.Select(InItem => InItem.id));
+            }
+            finally
+            {
+                command.CommandText = "DELETE FROM IapConfig WHERE id = 7";
+                command.ExecuteNonQuery();
+            }
+        }
     }
 
     [Fact]

@@ -108,8 +108,8 @@ namespace SQLite3TableDataTmp
         public string Theme19 { get; set; }
 
         /// <summary>
-        /// Only ids 1 to 10 pick a theme string. Any other id, including 11 to 19, leaves the
-        /// string empty and the parse fails.
+        /// Ids 1 to 19 pick a theme string. Any other id leaves the string empty and the parse
+        /// fails.
         /// </summary>
         public Color GetTheme(int InThemeId)
         {
@@ -157,6 +157,42 @@ namespace SQLite3TableDataTmp
 
                 case 10:
                     tHtmlSting = Theme10;
+                    break;
+
+                case 11:
+                    tHtmlSting = Theme11;
+                    break;
+
+                case 12:
+                    tHtmlSting = Theme12;
+                    break;
+
+                case 13:
+                    tHtmlSting = Theme13;
+                    break;
+
+                case 14:
+                    tHtmlSting = Theme14;
+                    break;
+
+                case 15:
+                    tHtmlSting = Theme15;
+                    break;
+
+                case 16:
+                    tHtmlSting = Theme16;
+                    break;
+
+                case 17:
+                    tHtmlSting = Theme17;
+                    break;
+
+                case 18:
+                    tHtmlSting = Theme18;
+                    break;
+
+                case 19:
+                    tHtmlSting = Theme19;
                     break;
             }
             // Accepts forms such as "#RRGGBB", "#RRGGBBAA" and Unity color names; the bool result

@@ -30,6 +30,14 @@ namespace DG.Tweening
             return new Tweener(null, duration, () => p => setter(startValue + (endValue - startValue) * p));
         }
 
+        // Kills the live tweens on the target; their OnComplete is not called.
+        public static int Kill(object targetOrId)
+        {
+            List<Tweener> killed = tweens.FindAll(t => t.IsActive() && ReferenceEquals(t.Target, targetOrId));
+            killed.ForEach(t => t.Kill());
+            return killed.Count;
+        }
+
         internal static void Add(Tweener InTweener)
         {
             // The updater lives with DontDestroyOnLoad; when it is gone the engine was reset, and
@@ -98,6 +106,13 @@ namespace DG.Tweening
         {
             onComplete = action;
             return this;
+        }
+
+        internal UnityEngine.Object Target { get { return target; } }
+
+        public void Kill()
+        {
+            active = false;
         }
 
         public bool IsActive()

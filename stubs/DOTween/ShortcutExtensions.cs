@@ -9,6 +9,11 @@ namespace DG.Tweening
     // Every caller passes snapping false, so no value is snapped.
     public static class ShortcutExtensions
     {
+        public static int DOKill(this Component target)
+        {
+            return DOTween.Kill(target);
+        }
+
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
             return target.DOScale(new Vector3(endValue, endValue, endValue), duration);

@@ -31,7 +31,7 @@ namespace WordTown.Core
                 case 100:
                     return false;
                 default:
-                    return Random.Range(1, 100) > InProbability;
+                    return Random.Range(1, 101) > InProbability;
             }
         }
     }

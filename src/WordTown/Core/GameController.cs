@@ -205,9 +205,9 @@ namespace WordTown.Core {
          // LastColumn 7 gives 7/2 = 3. Columns 0..middleX close rightward and the rest close
          // leftward.
          this.middleX = InMapData.LastColumn / 2 - ((InMapData.LastColumn % 2 == 0) ? 1 : 0);
+         this.IsShufflePlaying = false;
          // Runs after every cell is placed. If no answer can be traced, it starts a shuffle.
          this.FindNextAnswer();
-         this.IsShufflePlaying = false;
       }
 
       public IEnumerator PlayStartAnim(bool useShuffle) {

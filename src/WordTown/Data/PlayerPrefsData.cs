@@ -78,7 +78,7 @@ namespace WordTown.Data
 		{
 			return Convert.ToInt64 (NumValue);
 		}
-		public PlayerPrefsData SetLong (int InValue)
+		public PlayerPrefsData SetLong (long InValue)
 		{
 			NumValue = InValue;
 			return this;
@@ -105,8 +105,7 @@ namespace WordTown.Data
 		{
 			// Seven zeros turn seconds into ticks, e.g. "60" becomes 600000000 ticks, 60 s. With
 			// no text the result is the epoch.
-			return TimeZone.CurrentTimeZone.ToLocalTime (
-				new DateTime (1970, 1, 1, 0, 0, 0, 0)).Add (new TimeSpan (long.Parse (TextValue + "0000000")));
+			return new DateTime (1970, 1, 1, 0, 0, 0, 0).Add (new TimeSpan (long.Parse (TextValue + "0000000")));
 		}
 		public PlayerPrefsData SetDateTime (DateTime InValue)
 		{

@@ -308,6 +308,7 @@ namespace WordTown.Manager
 		{
 			LocalSQLite3Operate.CloseDb();
 			ConfigSQLite3Operate.CloseDb();
+			LexiconSQLite3Operate.CloseDb();
 		}
 	}
 }

@@ -262,8 +262,14 @@ namespace WordTown.ResourcesAPI
         {
             SpriteAtlas spriteAtlas;
 
+            // An atlas found in Resources goes into the pool on its first use.
+            if (!atlasPools.ContainsKey(InAtlasPath) && null != (spriteAtlas = GetSpriteAtlas(InAtlasPath)))
+            {
+                atlasPools.Add(InAtlasPath, spriteAtlas);
+            }
+
             // A present key with a null value means the atlas object was destroyed. A missing key
-            // means it was never stored.
+            // means no such atlas is in Resources.
             if (atlasPools.TryGetValue(InAtlasPath, out spriteAtlas))
             {
                 if (null == spriteAtlas)

@@ -101,7 +101,7 @@ namespace WordTown.UI
                     AdapteAnswers();
                     return;
                 }
-                RectTransform root = curLength < ANSWER_ROOT_LENGHT ? answerUpRoot : (curLength < 1360 ? answerMiddleRoot : answerDownRoot);
+                RectTransform root = curLength <= ANSWER_ROOT_LENGHT ? answerUpRoot : (curLength <= 1360 ? answerMiddleRoot : answerDownRoot);
                 UGUIUtility.SetCusParent(answerText.transform, root, false, false, false);
                 answerText.Show();
             }

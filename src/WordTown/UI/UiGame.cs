@@ -257,7 +257,7 @@ namespace WordTown.UI
                 startText.DOFade(0.1f, START_MOVE_END_TIME);
                 // Slides down while fading. When done, the title is put back at the origin with
                 // zero scale, ready to scale in again next time.
-                startTrans.DOLocalMoveY(startTrans.position.y - START_MOVE_END_DISY, START_MOVE_END_TIME).OnComplete(() =>
+                startTrans.DOLocalMoveY(startTrans.localPosition.y - START_MOVE_END_DISY, START_MOVE_END_TIME).OnComplete(() =>
                 {
                     startTrans.localPosition = Vector3.zero;
                     startTrans.localScale = Vector3.zero;
