@@ -60,14 +60,14 @@ public static class BQAnalyReport
 
         string lastTime = DataManager.Instance.GetString("LoginDay");
         if (string.IsNullOrEmpty(lastTime))
-            lastTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            lastTime = DateTime.MinValue.ToString("yyyy-MM-dd HH:mm:ss");
         // Whole days between the stored login time and now. When no login time is stored, it falls
-        // back to now, so the span is 0 and nothing is written.
+        // back to the earliest date, so now is written.
         var span = DateTime.Now.Subtract(Convert.ToDateTime(lastTime));
-        // LoginDay is only rewritten once at least one full day has passed. Any shorter gap leaves
-        // the stored value unchanged.
+        // LoginDay is only rewritten, with now, once at least one full day has passed. Any shorter
+        // gap leaves the stored value unchanged.
         if (span.Days > 0)
-            DataManager.Instance.SetString("LoginDay", lastTime);
+            DataManager.Instance.SetString("LoginDay", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 
         // This runs last because the activity row reads the fields loaded above.
         PutUserActiveNew();
@@ -244,7 +244,9 @@ public static class BQAnalyReport
         // Adds goldCount from this purchase to the coins already held.
         jd["PayLeftCoins"] = DataManager.Player.GetPropCount(10010) + goldCount;
         jd["PayTimes"] = UserType.instance.PayTimes();
-        jd["PayFrom"] = AnalyzeData.GetNoMoneyTime() == 0 ? "Shop" : "Items";
+        // Only a source the caller does not know ("Unknown") is told from the no-money count.
+        if (from == "Unknown")
+            jd["PayFrom"] = AnalyzeData.GetNoMoneyTime() == 0 ? "Shop" : "Items";
         jd["Platform"] = "Android";
         jd["Fbid"] = FbManager.Instance.FbId;
         jd["Price"] = (double)InPrice;

@@ -24,7 +24,7 @@ public class AppsflyerManager : MonoBehaviour
 
         AppsFlyer.setIsDebug(true);
         AppsFlyer.setIsSandbox(true);
-        AppsFlyer.setAppID(Application.identifier);
+        AppsFlyer.setAppID(appsId);
         AppsFlyer.init(appsflyerDevkey);
         AppsFlyer.setImeiData(NativeBridge.GetImeiData());
         AppsFlyer.setAndroidIdData(NativeBridge.GetAndroidID());

@@ -10,6 +10,7 @@ public class GmCommand : MonoBehaviour
 
     private static readonly float contentWidth = 380f;
     private bool isShow;
+    private bool isTouched;
     private Rect dragRect = new Rect(0, 0, contentWidth, 333);
 
     private string level = "40000";
@@ -80,9 +81,11 @@ public class GmCommand : MonoBehaviour
 
     private void Update()
     {
-        if (Input.touchCount > 3)
+        // Toggles once when four fingers come down, not on every frame they are held.
+        if (Input.touchCount > 3 && !isTouched)
         {
             isShow = !isShow;
         }
+        isTouched = Input.touchCount > 3;
     }
 }

@@ -28,6 +28,7 @@ public class UISet : UiBase
     public GameObject noticeOffButton;
 
     private Button HowToPlayBtn;
+    private bool isFbListened;
 
     public UISet()
     {
@@ -84,10 +85,10 @@ public class UISet : UiBase
                 });
             }
         }
-        else
+        else if (!isFbListened)
         {
-            // A listener is added every time the panel is about to open, so repeated openings
-            // stack handlers on the same button.
+            // The listener is added once per view, so repeated openings do not stack handlers.
+            isFbListened = true;
             fbBtn.onClick.AddListener(() =>
             {
                 FbManager.Instance.Login((InFbToken) =>

@@ -157,6 +157,7 @@ public class AnalyticsTests
     public void OnlyTheFirstConversionPayloadSetsChannelAndGroupAndTagsThePlayer()
     {
         string folder = GameRun.Launch();
+        Assert.Contains("[AppsFlyer] setAppID(APP_STORE_APP_ID)", GameRun.Log.ToString());
         Assert.Equal("Unknown|None|Free", UserType.instance.PlayerTag);
 
         // An empty campaign is stored as "campaign".
@@ -220,8 +221,9 @@ public class AnalyticsTests
 
         DataManager.Player.OnSyncOne(1, 40003);
         UserType.instance.playerBehaviour.LastPayTime = DateTime.Now.AddDays(-3).ToString(DATE);
-        BQAnalyReport.PutUserPayment("wordtown.pack.5", 499, 4.99f, "USD", 0, "Unknown");
+        BQAnalyReport.PutUserPayment("wordtown.pack.5", 499, 4.99f, "USD", 0, "Offer");
         JsonData second = Rows("UserPayment")[1];
+        Assert.Equal("Offer", (string)second["PayFrom"]);
         Assert.Equal(3, (int)second["PayLevelsInterval"]);
         Assert.Equal(4, (int)second["PayDays"]);
         Assert.Equal(1, (int)second["PayTimes"]);

@@ -83,7 +83,9 @@ public class ComponentTests
         int gold = DataManager.Player.GetBalance(), hints = DataManager.Player.GetPropCount(10002);
         Action toggle = () =>
         {
+            // Held over two frames: one toggle.
             EngineHost.SetTouchCount(4);
+            EngineHost.Step();
             EngineHost.Step();
             EngineHost.SetTouchCount(0);
             EngineHost.Step();
@@ -238,6 +240,15 @@ public class ComponentTests
         Drag(item, target);
         Assert.Equal(120f, outer.content.anchoredPosition.y);
         Assert.Equal(-300f, inner.content.anchoredPosition.x);
+
+        // Without an enclosing view it scrolls alone.
+        UnityEngine.Object.Destroy(outer.gameObject);
+        CustomScrollRect alone = NewRect("Alone", null, 400, 200).gameObject.AddComponent<CustomScrollRect>();
+        alone.vertical = false;
+        alone.content = NewRect("Row", alone.transform, 1000, 200);
+        NewRect("Item", alone.content, 100, 100).gameObject.AddComponent<Image>();
+        Drag(alone.content.GetChild(0), target);
+        Assert.Equal(-300f, alone.content.anchoredPosition.x);
         GameRun.AssertNoException();
     }
 
@@ -292,11 +303,12 @@ public class ComponentTests
         Assert.Equal(reports, left.Count);
 
         MonoBehaviour owner = new GameObject("Owner").AddComponent<ImageDrageComponent>();
-        int ownedDone = 0;
-        new TimerTrigger(0.5f, () => ownedDone++, owner).Run();
+        int ownedDone = 0, ownedReports = 0;
+        new TimerTrigger(0.5f, () => ownedDone++, InLeft => ownedReports++, owner).Run();
         UnityEngine.Object.Destroy(owner.gameObject);
         EngineHost.StepSeconds(1f);
         Assert.Equal(0, ownedDone);
+        Assert.Equal(0, ownedReports);
         Assert.Contains("owner has been destroyed", GameRun.Log.ToString());
     }
 

@@ -86,6 +86,13 @@ public class SettingsTests
         Audio.SoundSwitch = true;
         Audio.PlaySound(AudioName.hint);
         Assert.Single(Sounds);
+        // A sound whose bundle file is missing is logged, kept as missing and plays nothing.
+        string file = Path.Combine(Application.streamingAssetsPath, "Audio", "gold_fly");
+        File.Move(file, file + ".off");
+        try { Audio.PlaySound(AudioName.gold_fly); Audio.PlaySound(AudioName.gold_fly); }
+        finally { File.Move(file + ".off", file); }
+        Assert.Single(GameRun.Log.ToString().Split('\n'), InLine => InLine.Contains("gold_fly Not Found!"));
+        Assert.Single(Sounds);
 
         // With music off a new track is only recorded; turning it on plays it.
         Audio.MusicSwitch = false;
@@ -126,8 +133,10 @@ public class SettingsTests
         UiController ui = MonoSingleton<UiController>.Instance;
         int gold = DataManager.Player.GetBalance();
         ui.OpenUI("Set");
+        ui.OpenUI("Set");
         Button fb = SetPart("Middle/FaceBook").GetComponent<Button>();
         EngineHost.Click(fb.gameObject);
+        Assert.Single(GameRun.Log.ToString().Split('\n'), InLine => InLine.Contains("LogInWithReadPermissions"));
 
         UiGameReward reward = GameObject.Find("UiController/Layer1/GameReward").GetComponent<UiGameReward>();
         Assert.Equal("x300", reward.transform.Find("Panel/Prop/Count").GetComponent<Text>().text);

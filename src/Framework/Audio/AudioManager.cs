@@ -328,8 +328,12 @@ namespace Framework.Audio
             // The bundle file, the asset inside it and the enum name must all match. Unload(false)
             // frees the bundle but keeps the loaded clip.
             var ab = AssetBundle.LoadFromFile(AudioPath + InAudioName);
-            var ac = ab.LoadAsset<AudioClip>(InAudioName);
-            ab.Unload(false);
+            // A missing file gives no bundle, so the clip is null.
+            var ac = null == ab ? null : ab.LoadAsset<AudioClip>(InAudioName);
+            if (null != ab)
+            {
+                ab.Unload(false);
+            }
 
             if (null == ac)
             {

@@ -49,6 +49,8 @@ namespace Framework.Timer
 
                 IsAutoKilled = true;
 
+                return;
+
             }
 
             if ( null != onUpdate )

@@ -34,8 +34,11 @@ namespace Framework.Tools
         public override void OnBeginDrag ( PointerEventData InEventData )
         {
 
-            // The outer view receives each drag phase before this view does.
-            parentScrollRect.OnBeginDrag ( InEventData );
+            // The outer view, if there is one, receives each drag phase before this view does.
+            if ( null != parentScrollRect )
+            {
+                parentScrollRect.OnBeginDrag ( InEventData );
+            }
 
             base.OnBeginDrag ( InEventData );
 
@@ -44,7 +47,10 @@ namespace Framework.Tools
         public override void OnDrag ( PointerEventData InEventData )
         {
 
-            parentScrollRect.OnDrag ( InEventData );
+            if ( null != parentScrollRect )
+            {
+                parentScrollRect.OnDrag ( InEventData );
+            }
 
             base.OnDrag ( InEventData );
 
@@ -53,7 +59,10 @@ namespace Framework.Tools
         public override void OnEndDrag ( PointerEventData InEventData )
         {
 
-            parentScrollRect.OnEndDrag ( InEventData );
+            if ( null != parentScrollRect )
+            {
+                parentScrollRect.OnEndDrag ( InEventData );
+            }
 
             base.OnEndDrag ( InEventData );
 

@@ -85,6 +85,11 @@ namespace Framework.Tools
 
         protected virtual void OnDisable ( )
         {
+            // A duplicate leaves the registered instance in place.
+            if ( MonoSingleton<T>.instance != this )
+            {
+                return;
+            }
             MonoSingleton<T>.IsInstanceUseful = false;
             // After this, Instance searches or creates again on its next use.
             MonoSingleton<T>.instance = null;

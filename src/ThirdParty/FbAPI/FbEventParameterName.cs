@@ -16,7 +16,7 @@ namespace ThirdParty.FbAPI
         public const string Player_Endurance_s = "Endurance";
         public const string Player_LeftHints_s = "LeftHints";
         public const string Player_LeftShuffle_s = "LeftShuffle";
-        public const string Player_LeftCoins_s = "LeftShuffle";
+        public const string Player_LeftCoins_s = "LeftCoins";
         public const string COIN_COUNT_S = "CoinCount";
         public const string PURCH_PRODUCTID = "ProductID";
         public const string PURCH_PRODUCTUSPRICE = "PayNum";

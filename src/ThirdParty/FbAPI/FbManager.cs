@@ -114,6 +114,10 @@ namespace ThirdParty.FbAPI
                     {
                         LoginFb(InLoginCallback);
                     }
+                    else
+                    {
+                        InLoginCallback(null);
+                    }
                 });
             }
         }
