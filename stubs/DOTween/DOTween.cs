@@ -31,7 +31,7 @@ namespace DG.Tweening
         }
 
         // Kills the live tweens on the target; their OnComplete is not called.
-        public static int Kill(object targetOrId)
+        internal static int Kill(object targetOrId)
         {
             List<Tweener> killed = tweens.FindAll(t => t.IsActive() && ReferenceEquals(t.Target, targetOrId));
             killed.ForEach(t => t.Kill());
@@ -110,7 +110,7 @@ namespace DG.Tweening
 
         internal UnityEngine.Object Target { get { return target; } }
 
-        public void Kill()
+        internal void Kill()
         {
             active = false;
         }
