@@ -116,88 +116,88 @@ namespace SQLite3TableDataTmp
             // This white is always overwritten, because TryParseHtmlString assigns its out
             // parameter even when parsing fails.
             Color tColor = Color.white;
-            string tHtmlSting = string.Empty;
+            string tHtmlString = string.Empty;
             switch (InThemeId)
             {
                 case 1:
-                    tHtmlSting = Theme1;
+                    tHtmlString = Theme1;
                     break;
 
                 case 2:
-                    tHtmlSting = Theme2;
+                    tHtmlString = Theme2;
                     break;
 
                 case 3:
-                    tHtmlSting = Theme3;
+                    tHtmlString = Theme3;
                     break;
 
                 case 4:
-                    tHtmlSting = Theme4;
+                    tHtmlString = Theme4;
                     break;
 
                 case 5:
-                    tHtmlSting = Theme5;
+                    tHtmlString = Theme5;
                     break;
 
                 case 6:
-                    tHtmlSting = Theme6;
+                    tHtmlString = Theme6;
                     break;
 
                 case 7:
-                    tHtmlSting = Theme7;
+                    tHtmlString = Theme7;
                     break;
 
                 case 8:
-                    tHtmlSting = Theme8;
+                    tHtmlString = Theme8;
                     break;
 
                 case 9:
-                    tHtmlSting = Theme9;
+                    tHtmlString = Theme9;
                     break;
 
                 case 10:
-                    tHtmlSting = Theme10;
+                    tHtmlString = Theme10;
                     break;
 
                 case 11:
-                    tHtmlSting = Theme11;
+                    tHtmlString = Theme11;
                     break;
 
                 case 12:
-                    tHtmlSting = Theme12;
+                    tHtmlString = Theme12;
                     break;
 
                 case 13:
-                    tHtmlSting = Theme13;
+                    tHtmlString = Theme13;
                     break;
 
                 case 14:
-                    tHtmlSting = Theme14;
+                    tHtmlString = Theme14;
                     break;
 
                 case 15:
-                    tHtmlSting = Theme15;
+                    tHtmlString = Theme15;
                     break;
 
                 case 16:
-                    tHtmlSting = Theme16;
+                    tHtmlString = Theme16;
                     break;
 
                 case 17:
-                    tHtmlSting = Theme17;
+                    tHtmlString = Theme17;
                     break;
 
                 case 18:
-                    tHtmlSting = Theme18;
+                    tHtmlString = Theme18;
                     break;
 
                 case 19:
-                    tHtmlSting = Theme19;
+                    tHtmlString = Theme19;
                     break;
             }
             // Accepts forms such as "#RRGGBB", "#RRGGBBAA" and Unity color names; the bool result
             // is ignored.
-            ColorUtility.TryParseHtmlString(tHtmlSting, out tColor);
+            ColorUtility.TryParseHtmlString(tHtmlString, out tColor);
 
             return tColor;
         }
