@@ -182,15 +182,14 @@ namespace WordTown.Core {
          int count = InMapData.MapEleList.Count;
          for (int i = 0; i < count; i++) {
             ElementData elementData = InMapData.MapEleList[i];
-            // The element's X picks a column position and its Y picks a row position. The local
-            // names are swapped relative to their meaning.
-            float y = this.mapSizeConfig.ColumnPosArray[elementData.X];
-            float x = this.mapSizeConfig.RowPosArray[elementData.Y];
+            // The element's X picks a column position and its Y picks a row position.
+            float x = this.mapSizeConfig.ColumnPosArray[elementData.X];
+            float y = this.mapSizeConfig.RowPosArray[elementData.Y];
             GameObject go = Singleton<ResourcesManager>.Instance.LoadPrefab("Game/Prefabs/Cell", null, true);
-            Cell component = go.GetComponent<Cell>();
-            component.Init(this, elementData);
-            this.cellArray[elementData.X, elementData.Y] = component;
-            UGUIUtility.SetCusParent(go.transform, this.cellRoot, new Vector3(y, x + this.oriPosY), localScale);
+            Cell cell = go.GetComponent<Cell>();
+            cell.Init(this, elementData);
+            this.cellArray[elementData.X, elementData.Y] = cell;
+            UGUIUtility.SetCusParent(go.transform, this.cellRoot, new Vector3(x, y + this.oriPosY), localScale);
          }
          for (int j = 0; j < this.cellArray.GetLength(0); j++) {
             for (int k = 0; k < this.cellArray.GetLength(1); k++) {
@@ -254,10 +253,10 @@ namespace WordTown.Core {
          for (int i = 0; i < this.cellArray.GetLength(0); i++) {
             if (!(null == this.cellArray[i, InRowIndex])) {
                cellCount++;
-               Transform transform = this.cellArray[i, InRowIndex].transform;
+               Transform cellTrans = this.cellArray[i, InRowIndex].transform;
                // Moves each cell down from its raised spawn position into its slot. A sound plays
                // as each cell lands.
-               transform.DOLocalMoveY(transform.localPosition.y - this.oriPosY, this.ANIM_TIME_F, false).SetEase(this.ANIM_EASE, this.EASE_AMPLITUDE_F, this.EASE_PERIOD_F).OnComplete(delegate {
+               cellTrans.DOLocalMoveY(cellTrans.localPosition.y - this.oriPosY, this.ANIM_TIME_F, false).SetEase(this.ANIM_EASE, this.EASE_AMPLITUDE_F, this.EASE_PERIOD_F).OnComplete(delegate {
                   MonoSingleton<AudioManager>.Instance.PlaySound(AudioName.word_down);
                });
                // Only the bottom row casts the column shadows.
@@ -947,9 +946,9 @@ namespace WordTown.Core {
          if (this.cellArray[InColumnIndex, 0] != null) {
             Cell cell = this.cellArray[InColumnIndex, 0];
             Image image = this.CellShadows[InColumnIndex];
-            float x = cell.RectTrans.localScale.x;
+            float scale = cell.RectTrans.localScale.x;
             image.transform.localPosition = new Vector3(cell.RectTrans.localPosition.x, image.transform.localPosition.y, 0f);
-            image.transform.localScale = new Vector3(x, x, 1f);
+            image.transform.localScale = new Vector3(scale, scale, 1f);
             // A duration of 0 shows the shadow instantly, and is used after eliminations.
             image.DOFade(1f, InIsPlayAnimation ? this.ANIM_TIME_F : 0f).SetEase(Ease.InQuart);
          }
