@@ -335,17 +335,17 @@ namespace WordTown.Core {
          }
          x = InX;
          for (int l = 0; l < count; l++) {
-            int length2 = candidates[l].Length;
-            bool matched2 = true;
+            int length = candidates[l].Length;
+            bool matched = true;
             y = InY;
-            for (int m = 0; m < length2; m++) {
+            for (int m = 0; m < length; m++) {
                if (y >= 12 || null == this.cellArray[x, y] || this.cellArray[x, y].Character != candidates[l][m]) {
-                  matched2 = false;
+                  matched = false;
                   break;
                }
                y++;
             }
-            if (matched2) {
+            if (matched) {
                wordAnswer.Orientation = WordOrientation.Up;
                wordAnswer.Answer = candidates[l];
                return wordAnswer;
@@ -353,17 +353,17 @@ namespace WordTown.Core {
          }
          y = InY;
          for (int n = 0; n < count; n++) {
-            int length3 = candidates[n].Length;
-            bool matched3 = true;
+            int length = candidates[n].Length;
+            bool matched = true;
             x = InX;
-            for (int o = 0; o < length3; o++) {
+            for (int o = 0; o < length; o++) {
                if (x < 0 || null == this.cellArray[x, y] || this.cellArray[x, y].Character != candidates[n][o]) {
-                  matched3 = false;
+                  matched = false;
                   break;
                }
                x--;
             }
-            if (matched3) {
+            if (matched) {
                wordAnswer.Orientation = WordOrientation.Left;
                wordAnswer.Answer = candidates[n];
                return wordAnswer;
@@ -371,19 +371,19 @@ namespace WordTown.Core {
          }
          x = InX;
          for (int p = 0; p < count; p++) {
-            int length4 = candidates[p].Length;
-            bool matched4 = true;
+            int length = candidates[p].Length;
+            bool matched = true;
             y = InY;
-            for (int q = 0; q < length4; q++) {
+            for (int q = 0; q < length; q++) {
                // When walking down from a packed column, every slot below the start is occupied,
                // so only the lower bound is checked.
                if (y < 0 || this.cellArray[x, y].Character != candidates[p][q]) {
-                  matched4 = false;
+                  matched = false;
                   break;
                }
                y--;
             }
-            if (matched4) {
+            if (matched) {
                wordAnswer.Orientation = WordOrientation.Down;
                wordAnswer.Answer = candidates[p];
                return wordAnswer;
@@ -518,8 +518,8 @@ namespace WordTown.Core {
          MonoSingleton<UiController>.Instance.SetTransparentShadowActive(true);
          UnityEngine.Object.DestroyImmediate(this.swapCellGameObj);
          InCell.SetHoverState(true);
-         Vector3 localPosition = this.swapCell.RectTrans.localPosition;
-         Vector3 localPosition2 = InCell.RectTrans.localPosition;
+         Vector3 swapCellPosition = this.swapCell.RectTrans.localPosition;
+         Vector3 clickedCellPosition = InCell.RectTrans.localPosition;
          // The array slots and the stored PosX/PosY are swapped together, so each cell's
          // coordinates keep matching its slot.
          this.cellArray[this.swapCell.PosX, this.swapCell.PosY] = InCell;
@@ -532,18 +532,18 @@ namespace WordTown.Core {
          InCell.PosY = posY;
          this.swapCell.CancelSelect();
          InCell.CancelSelect();
-         this.swapCell.RectTrans.DOLocalMove(localPosition2, 0.3f, false);
+         this.swapCell.RectTrans.DOLocalMove(clickedCellPosition, 0.3f, false);
          // The next answer is searched only after the move completes. The input blocker stays on
          // until that point.
-         InCell.RectTrans.DOLocalMove(localPosition, 0.3f, false).OnComplete(delegate {
+         InCell.RectTrans.DOLocalMove(swapCellPosition, 0.3f, false).OnComplete(delegate {
             this.FindNextAnswer();
-            GameObject original = Resources.Load<GameObject>("Effect/SwapWord");
-            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(original);
-            UGUIUtility.SetCusParent(gameObject.transform, this.swapCell.RectTrans, 0);
-            GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(original);
-            UGUIUtility.SetCusParent(gameObject2.transform, InCell.RectTrans, 0);
-            UnityEngine.Object.Destroy(gameObject, 0.8f);
-            UnityEngine.Object.Destroy(gameObject2, 0.8f);
+            GameObject swapEffectPrefab = Resources.Load<GameObject>("Effect/SwapWord");
+            GameObject swapCellEffect = UnityEngine.Object.Instantiate<GameObject>(swapEffectPrefab);
+            UGUIUtility.SetCusParent(swapCellEffect.transform, this.swapCell.RectTrans, 0);
+            GameObject clickedCellEffect = UnityEngine.Object.Instantiate<GameObject>(swapEffectPrefab);
+            UGUIUtility.SetCusParent(clickedCellEffect.transform, InCell.RectTrans, 0);
+            UnityEngine.Object.Destroy(swapCellEffect, 0.8f);
+            UnityEngine.Object.Destroy(clickedCellEffect, 0.8f);
             this.swapCell = null;
             this.IsSwapOff = true;
             this.uiGame.SwapFinished();
@@ -579,55 +579,55 @@ namespace WordTown.Core {
          }
          this.selectedList.Clear();
          this.selectChar.Remove(0, this.selectChar.Length);
-         int posX = this.originSelectCell.PosX;
-         int posY = this.originSelectCell.PosY;
-         int posX2 = InMapCell.PosX;
-         int posY2 = InMapCell.PosY;
+         int originX = this.originSelectCell.PosX;
+         int originY = this.originSelectCell.PosY;
+         int hoverX = InMapCell.PosX;
+         int hoverY = InMapCell.PosY;
          // Equal coordinates count as the -1 direction.
-         int dirX = (posX2 <= posX) ? -1 : 1;
-         int dirY = (posY2 <= posY) ? -1 : 1;
+         int dirX = (hoverX <= originX) ? -1 : 1;
+         int dirY = (hoverY <= originY) ? -1 : 1;
          // The drag is horizontal only when the column distance is strictly larger than the row
          // distance. A tie is treated as vertical.
-         this.isHorizontal = (dirX * (posX2 - posX) > dirY * (posY2 - posY));
+         this.isHorizontal = (dirX * (hoverX - originX) > dirY * (hoverY - originY));
          if (this.isHorizontal) {
             if (dirX == 1) {
-               for (int j = posX; j <= posX2; j++) {
+               for (int j = originX; j <= hoverX; j++) {
                   // The straight line stops at the first empty slot, so a selection never crosses
                   // a gap.
-                  if (null == this.cellArray[j, posY]) {
+                  if (null == this.cellArray[j, originY]) {
                      break;
                   }
-                  this.selectedList.Add(this.cellArray[j, posY]);
-                  this.selectChar.Append(this.cellArray[j, posY].Character);
-                  this.cellArray[j, posY].SetHoverState(true);
+                  this.selectedList.Add(this.cellArray[j, originY]);
+                  this.selectChar.Append(this.cellArray[j, originY].Character);
+                  this.cellArray[j, originY].SetHoverState(true);
                }
             } else if (dirX == -1) {
-               for (int k = posX; k >= posX2; k--) {
-                  if (null == this.cellArray[k, posY]) {
+               for (int k = originX; k >= hoverX; k--) {
+                  if (null == this.cellArray[k, originY]) {
                      break;
                   }
-                  this.selectedList.Add(this.cellArray[k, posY]);
-                  this.selectChar.Append(this.cellArray[k, posY].Character);
-                  this.cellArray[k, posY].SetHoverState(true);
+                  this.selectedList.Add(this.cellArray[k, originY]);
+                  this.selectChar.Append(this.cellArray[k, originY].Character);
+                  this.cellArray[k, originY].SetHoverState(true);
                }
             }
          } else if (dirY == 1) {
-            for (int l = posY; l <= posY2; l++) {
-               if (null == this.cellArray[posX, l]) {
+            for (int l = originY; l <= hoverY; l++) {
+               if (null == this.cellArray[originX, l]) {
                   break;
                }
-               this.selectedList.Add(this.cellArray[posX, l]);
-               this.selectChar.Append(this.cellArray[posX, l].Character);
-               this.cellArray[posX, l].SetHoverState(true);
+               this.selectedList.Add(this.cellArray[originX, l]);
+               this.selectChar.Append(this.cellArray[originX, l].Character);
+               this.cellArray[originX, l].SetHoverState(true);
             }
          } else if (dirY == -1) {
-            for (int m = posY; m >= posY2; m--) {
-               if (null == this.cellArray[posX, m]) {
+            for (int m = originY; m >= hoverY; m--) {
+               if (null == this.cellArray[originX, m]) {
                   break;
                }
-               this.selectedList.Add(this.cellArray[posX, m]);
-               this.selectChar.Append(this.cellArray[posX, m].Character);
-               this.cellArray[posX, m].SetHoverState(true);
+               this.selectedList.Add(this.cellArray[originX, m]);
+               this.selectChar.Append(this.cellArray[originX, m].Character);
+               this.cellArray[originX, m].SetHoverState(true);
             }
          }
          this.uiGame.OnSelectChar(this.selectChar.ToString(), false, false);
@@ -792,7 +792,7 @@ namespace WordTown.Core {
             }
          } else {
             int lastIndex = count - 1;
-            int posX2 = InAnswerCells[0].PosX;
+            int posX = InAnswerCells[0].PosX;
             // A vertical drag can run up or down, so the higher end is taken from either the first
             // or the last cell.
             int topY = (InAnswerCells[0].PosY <= InAnswerCells[lastIndex].PosY) ? InAnswerCells[lastIndex].PosY : InAnswerCells[0].PosY;
@@ -803,21 +803,21 @@ namespace WordTown.Core {
             float moveDistance = (float)count * this.mapSizeConfig.CellHeight;
             int k = topY + 1;
             for (; k < 12; k++) {
-               if (null == this.cellArray[posX2, k]) {
+               if (null == this.cellArray[posX, k]) {
                   break;
                }
                // For a vertical word, cells above it drop by the word length. For example, a
                // 3-letter word in rows 2-4 moves row 5 to row 2.
                int targetY = k - count;
-               this.cellArray[posX2, k].PosY -= count;
-               this.cellArray[posX2, k].MoveDown(moveDistance);
-               this.cellArray[posX2, targetY] = this.cellArray[posX2, k];
+               this.cellArray[posX, k].PosY -= count;
+               this.cellArray[posX, k].MoveDown(moveDistance);
+               this.cellArray[posX, targetY] = this.cellArray[posX, k];
             }
             // Clears the top slots left behind by the drop, starting just below the first empty
             // slot or the grid top.
             int clearY = k - 1;
             for (int l = 0; l < count; l++) {
-               this.cellArray[posX2, clearY] = null;
+               this.cellArray[posX, clearY] = null;
                clearY--;
             }
          }
