@@ -209,7 +209,7 @@ namespace WordTown.Core {
          this.FindNextAnswer();
       }
 
-      public IEnumerator PlayStartAnim(bool useShuffle) {
+      public IEnumerator PlayStartAnim(bool InIsShuffle) {
          MonoSingleton<UiController>.Instance.SetTransparentShadowActive(true);
          MonoSingleton<UiController>.Instance.CloseUI("OutOfWord", true);
          int firstCellIndex = 0;
@@ -242,7 +242,7 @@ namespace WordTown.Core {
          MonoSingleton<UiController>.Instance.SetTransparentShadowActive(false);
          // A shuffle reuses this animation, so the level-entry event is recorded only on the first
          // start.
-         if (!useShuffle) {
+         if (!InIsShuffle) {
             LevelData.AnalyzeData.EntryLevel();
          }
          yield break;
