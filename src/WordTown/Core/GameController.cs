@@ -230,14 +230,14 @@ namespace WordTown.Core {
             int indexDistance = nextFirstCellIndex - firstCellIndex;
             float waitTime = this.ROW_TIME_F;
             if (indexDistance > 0) {
-               waitTime += (float)(indexDistance / 2 + 1) * this.COLUMN_TIME_F;
+               waitTime += (indexDistance / 2 + 1) * this.COLUMN_TIME_F;
             }
             yield return new WaitForSeconds(waitTime);
             row++;
          }
          // Waits for the last row's drop to finish, plus its stagger, before showing the theme and
          // unblocking input.
-         yield return new WaitForSeconds(ConfigData.ANIM_TIME_F + (float)(firstCellIndex / 2 + 1) * this.COLUMN_TIME_F);
+         yield return new WaitForSeconds(ConfigData.ANIM_TIME_F + (firstCellIndex / 2 + 1) * this.COLUMN_TIME_F);
          this.uiGame.ShowTheme();
          MonoSingleton<UiController>.Instance.SetTransparentShadowActive(false);
          // A shuffle reuses this animation, so the level-entry event is recorded only on the first
@@ -251,7 +251,7 @@ namespace WordTown.Core {
       private IEnumerator PlayStartRowAnim(int InRowIndex) {
          int cellCount = 0;
          for (int i = 0; i < this.cellArray.GetLength(0); i++) {
-            if (!(null == this.cellArray[i, InRowIndex])) {
+            if (null != this.cellArray[i, InRowIndex]) {
                cellCount++;
                Transform cellTrans = this.cellArray[i, InRowIndex].transform;
                // Moves each cell down from its raised spawn position into its slot. A sound plays
@@ -455,7 +455,7 @@ namespace WordTown.Core {
                   // Each cell jumps to a random offset, then falls off screen and destroys itself
                   // when the fall ends.
                   rectTrans.DOLocalJump(new Vector3(rectTrans.localPosition.x + UnityEngine.Random.Range(ConfigData.JUMP_MIN_X_F, ConfigData.JUMP_MAX_X_F), rectTrans.localPosition.y + UnityEngine.Random.Range(ConfigData.JUMP_MIN_Y_F, ConfigData.JUMP_MAX_Y_F)), ConfigData.JUMP_POWER_F, 1, ConfigData.JUMP_TIME_F, false).SetEase(Ease.Linear).OnComplete(delegate {
-                     rectTrans.DOLocalMoveY(this.trans.localPosition.y - (float)GameManager.RealScreenHeight, ConfigData.DOWN_TIME_F, false).SetEase(Ease.Linear).OnComplete(delegate {
+                     rectTrans.DOLocalMoveY(this.trans.localPosition.y - GameManager.RealScreenHeight, ConfigData.DOWN_TIME_F, false).SetEase(Ease.Linear).OnComplete(delegate {
                         UnityEngine.Object.Destroy(rectTrans.gameObject);
                      });
                   });
@@ -730,13 +730,13 @@ namespace WordTown.Core {
          int count = InWordCells.Count;
          // Centres the letters on the target. For 4 letters with a gap of 10 at x = 0, startX is
          // -20 + 5 = -15, which gives -15, -5, 5 and 15.
-         float startX = InTarget.localPosition.x - InCharacterGap * (float)count / 2f + InCharacterGap * 0.5f;
+         float startX = InTarget.localPosition.x - InCharacterGap * count / 2f + InCharacterGap * 0.5f;
          for (int i = 0; i < count; i++) {
             GameObject item = Singleton<ResourcesManager>.Instance.LoadPrefab("Game/Prefabs/FlyCell", this.cellRoot, true);
             Transform itemTrans = item.transform;
             itemTrans.localPosition = InWordCells[i].RectTrans.localPosition;
             itemTrans.Find("Root/Character").GetComponent<Text>().text = InWordCells[i].Character.ToString();
-            itemTrans.DOLocalMoveX(startX + InCharacterGap * (float)i, InAnimTime, false).SetEase(InEase);
+            itemTrans.DOLocalMoveX(startX + InCharacterGap * i, InAnimTime, false).SetEase(InEase);
             itemTrans.DOMoveY(InTarget.position.y, InAnimTime, false).SetEase(InEase);
             CanvasGroup canvasGroup = itemTrans.GetComponent<CanvasGroup>();
             if (null != canvasGroup) {
@@ -800,7 +800,7 @@ namespace WordTown.Core {
                InAnswerCells[j].PlayAnim(Cell.CellAnim.Erase);
                UnityEngine.Object.Destroy(InAnswerCells[j].gameObject, 1f);
             }
-            float moveDistance = (float)count * this.mapSizeConfig.CellHeight;
+            float moveDistance = count * this.mapSizeConfig.CellHeight;
             int k = topY + 1;
             for (; k < 12; k++) {
                if (null == this.cellArray[posX, k]) {
@@ -854,14 +854,14 @@ namespace WordTown.Core {
                      break;
                   }
                   this.cellArray[i, j].PosX += emptyCount;
-                  this.cellArray[i, j].MoveRight(this.mapSizeConfig.CellWidth * (float)emptyCount);
+                  this.cellArray[i, j].MoveRight(this.mapSizeConfig.CellWidth * emptyCount);
                   // The cell is moved into its new slot before the old slot is cleared. The loop
                   // runs away from the centre, so the destination has already been vacated.
                   this.cellArray[i + emptyCount, j] = this.cellArray[i, j];
                   this.cellArray[i, j] = null;
                }
                if (this.CellShadows.Length > i) {
-                  this.MoveShadowRight(this.CellShadows[i].transform, this.mapSizeConfig.CellWidth * (float)emptyCount);
+                  this.MoveShadowRight(this.CellShadows[i].transform, this.mapSizeConfig.CellWidth * emptyCount);
                }
             }
          }
@@ -875,12 +875,12 @@ namespace WordTown.Core {
                      break;
                   }
                   this.cellArray[k, l].PosX -= emptyCount;
-                  this.cellArray[k, l].MoveLeft(this.mapSizeConfig.CellWidth * (float)emptyCount);
+                  this.cellArray[k, l].MoveLeft(this.mapSizeConfig.CellWidth * emptyCount);
                   this.cellArray[k - emptyCount, l] = this.cellArray[k, l];
                   this.cellArray[k, l] = null;
                }
                if (this.CellShadows.Length > k) {
-                  this.MoveShadowLeft(this.CellShadows[k].transform, this.mapSizeConfig.CellWidth * (float)emptyCount);
+                  this.MoveShadowLeft(this.CellShadows[k].transform, this.mapSizeConfig.CellWidth * emptyCount);
                }
             }
          }
