@@ -245,7 +245,6 @@ namespace WordTown.Core {
          if (!InIsShuffle) {
             LevelData.AnalyzeData.EntryLevel();
          }
-         yield break;
       }
 
       private IEnumerator PlayStartRowAnim(int InRowIndex) {
@@ -270,7 +269,6 @@ namespace WordTown.Core {
                }
             }
          }
-         yield break;
       }
 
       /// <summary>
@@ -492,7 +490,6 @@ namespace WordTown.Core {
          this.sceneController.Data.UpdateLevel(this.answerList);
          this.InitMap(this.sceneController.Data.MapCells.Map);
          this.StartCoroutine(this.PlayStartAnim(true));
-         yield break;
       }
 
       /// <summary>
