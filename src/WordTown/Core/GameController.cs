@@ -65,12 +65,12 @@ namespace WordTown.Core {
          // Twice the top anchor's height. Cells are spawned this far above their slots, and the
          // start animation drops them by the same amount.
          this.oriPosY = this.trans.Find("Anchor/Top").localPosition.y * 2f;
-         this.selectedList = new List<Cell>(12);
-         this.cellArray = new Cell[9, 12];
+         this.selectedList = new List<Cell>(ConfigData.MAX_ROW_CELL_COUNT_I);
+         this.cellArray = new Cell[ConfigData.MAX_COLUMN_CELL_COUNT_I, ConfigData.MAX_ROW_CELL_COUNT_I];
          this.answerList = new List<string>(12);
          this.foundExtraList = new List<string>(12);
          // Capacity 12 matches the longest possible straight line, which is a full column.
-         this.selectChar = new StringBuilder(12);
+         this.selectChar = new StringBuilder(ConfigData.MAX_ROW_CELL_COUNT_I);
       }
 
       private void Update() {
@@ -217,7 +217,7 @@ namespace WordTown.Core {
          int nextFirstCellIndex;
          // Rows are started in turn, from the bottom up. The loop stops at the first row that has
          // no cell at all.
-         while (row < 12) {
+         while (row < ConfigData.MAX_ROW_CELL_COUNT_I) {
             this.StartCoroutine(this.PlayStartRowAnim(row));
             firstCellIndex = this.GetFirstCellIndexInRow(row);
             nextFirstCellIndex = this.GetFirstCellIndexInRow(row + 1);
@@ -276,7 +276,7 @@ namespace WordTown.Core {
       /// top.
       /// </summary>
       private int GetFirstCellIndexInRow(int InRowIndex) {
-         if (InRowIndex >= 12) {
+         if (InRowIndex >= ConfigData.MAX_ROW_CELL_COUNT_I) {
             return -1;
          }
          for (int i = 0; i < this.cellArray.GetLength(0); i++) {
@@ -319,7 +319,7 @@ namespace WordTown.Core {
             x = InX;
             for (int k = 0; k < length; k++) {
                // The walk fails on the grid edge, an empty slot, or a letter mismatch.
-               if (x >= 9 || null == this.cellArray[x, y] || this.cellArray[x, y].Character != candidates[j][k]) {
+               if (x >= ConfigData.MAX_COLUMN_CELL_COUNT_I || null == this.cellArray[x, y] || this.cellArray[x, y].Character != candidates[j][k]) {
                   matched = false;
                   break;
                }
@@ -337,7 +337,7 @@ namespace WordTown.Core {
             bool matched = true;
             y = InY;
             for (int m = 0; m < length; m++) {
-               if (y >= 12 || null == this.cellArray[x, y] || this.cellArray[x, y].Character != candidates[l][m]) {
+               if (y >= ConfigData.MAX_ROW_CELL_COUNT_I || null == this.cellArray[x, y] || this.cellArray[x, y].Character != candidates[l][m]) {
                   matched = false;
                   break;
                }
@@ -771,7 +771,7 @@ namespace WordTown.Core {
                InAnswerCells[i].PlayAnim(Cell.CellAnim.Erase);
                UnityEngine.Object.Destroy(InAnswerCells[i].gameObject, 1f);
                int nextY = posY + 1;
-               for (; nextY < 12; nextY++) {
+               for (; nextY < ConfigData.MAX_ROW_CELL_COUNT_I; nextY++) {
                   if (null == this.cellArray[posX, nextY]) {
                      // The slot the top cell moved out of is cleared.
                      this.cellArray[posX, nextY - 1] = null;
@@ -783,7 +783,7 @@ namespace WordTown.Core {
                }
                // A column that was full to row 11 has no null to stop on, so its top slot is
                // cleared here.
-               if (nextY == 12) {
+               if (nextY == ConfigData.MAX_ROW_CELL_COUNT_I) {
                   this.cellArray[posX, 11] = null;
                }
             }
@@ -799,7 +799,7 @@ namespace WordTown.Core {
             }
             float moveDistance = count * this.mapSizeConfig.CellHeight;
             int k = topY + 1;
-            for (; k < 12; k++) {
+            for (; k < ConfigData.MAX_ROW_CELL_COUNT_I; k++) {
                if (null == this.cellArray[posX, k]) {
                   break;
                }
@@ -846,7 +846,7 @@ namespace WordTown.Core {
             if (this.cellArray[i, 0] == null) {
                emptyCount++;
             } else if (emptyCount != 0) {
-               for (int j = 0; j < 12; j++) {
+               for (int j = 0; j < ConfigData.MAX_ROW_CELL_COUNT_I; j++) {
                   if (null == this.cellArray[i, j]) {
                      break;
                   }
@@ -863,11 +863,11 @@ namespace WordTown.Core {
             }
          }
          emptyCount = 0;
-         for (int k = this.middleX + 1; k < 9; k++) {
+         for (int k = this.middleX + 1; k < ConfigData.MAX_COLUMN_CELL_COUNT_I; k++) {
             if (this.cellArray[k, 0] == null) {
                emptyCount++;
             } else if (emptyCount != 0) {
-               for (int l = 0; l < 12; l++) {
+               for (int l = 0; l < ConfigData.MAX_ROW_CELL_COUNT_I; l++) {
                   if (null == this.cellArray[k, l]) {
                      break;
                   }
