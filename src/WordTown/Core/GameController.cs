@@ -563,9 +563,9 @@ namespace WordTown.Core {
 
       public void OnMouseHover(Cell InMapCell) {
          int count = this.selectedList.Count;
-         // The hover sound rises with the selection length. Any value above 11 uses word_hover_8.
-         AudioName audioName = (AudioName)(3 + count);
-         if ((int)audioName > 11) {
+         // The hover sound rises with the selection length, up to word_hover_8.
+         AudioName audioName = AudioName.word_hover_0 + count;
+         if (audioName > AudioName.word_hover_8) {
             audioName = AudioName.word_hover_8;
          }
          MonoSingleton<AudioManager>.Instance.PlaySound(audioName);
