@@ -50,28 +50,28 @@ public sealed class MapData
     public MapSizeConfig GetMapConfig()
     {
         int wDiv = LastRow > 9 ? 9 : LastColumn < 7 ? 7 : LastColumn;
-        float wChance = 7f/wDiv;
+        float wScale = 7f/wDiv;
 
         MapSizeConfig wConfig = new MapSizeConfig()
         {
             RowCount = LastColumn,
-            CellWidth = 98f * wChance,
-            CellHeight = 92f * wChance,
+            CellWidth = 98f * wScale,
+            CellHeight = 92f * wScale,
             ColumnPosArray = new float[LastColumn],
         };
 
-        float wL = (DataManager.RealScreenWidth - LastColumn * wConfig.CellWidth) / 2;
+        float wMargin = (DataManager.RealScreenWidth - LastColumn * wConfig.CellWidth) / 2;
         wConfig.CellScale = wConfig.CellWidth / 98f;
-        float wTempXOffset = (-UnityEngine.Screen.width + wConfig.CellWidth) * 0.5f;
-        float wTempYOffset = (-800f + wConfig.CellHeight) * 0.5f;
+        float wXOffset = (-UnityEngine.Screen.width + wConfig.CellWidth) * 0.5f;
+        float wYOffset = (-800f + wConfig.CellHeight) * 0.5f;
 
         for (int wIndex = 0; wIndex < LastColumn; ++wIndex)
         {
-            wConfig.ColumnPosArray[wIndex] = wIndex * wConfig.CellWidth + wL + wTempXOffset;
+            wConfig.ColumnPosArray[wIndex] = wIndex * wConfig.CellWidth + wMargin + wXOffset;
         }
         wConfig.RowPosArray = new float[12];
         for (int wIndex = 0; wIndex < 12; ++wIndex) {
-            wConfig.RowPosArray[wIndex] = wIndex * wConfig.CellHeight + wTempYOffset;
+            wConfig.RowPosArray[wIndex] = wIndex * wConfig.CellHeight + wYOffset;
         }
 
         return wConfig;
