@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using WordTown;
 using WordTown.Manager;
 
 /// <summary>
@@ -49,19 +50,19 @@ public sealed class MapData
     /// </summary>
     public MapSizeConfig GetMapConfig()
     {
-        int wDiv = LastRow > 9 ? 9 : LastColumn < 7 ? 7 : LastColumn;
-        float wScale = 7f/wDiv;
+        int wDiv = LastRow > 9 ? 9 : LastColumn < ConfigData.ORIGINAL_CELL_COUNT_I ? ConfigData.ORIGINAL_CELL_COUNT_I : LastColumn;
+        float wScale = (float)ConfigData.ORIGINAL_CELL_COUNT_I/wDiv;
 
         MapSizeConfig wConfig = new MapSizeConfig()
         {
             RowCount = LastColumn,
-            CellWidth = 98f * wScale,
-            CellHeight = 92f * wScale,
+            CellWidth = ConfigData.ORIGINAL_CELL_WIDTH_I * wScale,
+            CellHeight = ConfigData.ORIGINAL_CELL_HEIGHT_I * wScale,
             ColumnPosArray = new float[LastColumn],
         };
 
         float wMargin = (DataManager.RealScreenWidth - LastColumn * wConfig.CellWidth) / 2;
-        wConfig.CellScale = wConfig.CellWidth / 98f;
+        wConfig.CellScale = wConfig.CellWidth / ConfigData.ORIGINAL_CELL_WIDTH_I;
         float wXOffset = (-UnityEngine.Screen.width + wConfig.CellWidth) * 0.5f;
         float wYOffset = (-800f + wConfig.CellHeight) * 0.5f;
 
@@ -69,8 +70,8 @@ public sealed class MapData
         {
             wConfig.ColumnPosArray[wIndex] = wIndex * wConfig.CellWidth + wMargin + wXOffset;
         }
-        wConfig.RowPosArray = new float[12];
-        for (int wIndex = 0; wIndex < 12; ++wIndex) {
+        wConfig.RowPosArray = new float[ConfigData.MAX_ROW_CELL_COUNT_I];
+        for (int wIndex = 0; wIndex < ConfigData.MAX_ROW_CELL_COUNT_I; ++wIndex) {
             wConfig.RowPosArray[wIndex] = wIndex * wConfig.CellHeight + wYOffset;
         }
 
