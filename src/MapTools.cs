@@ -74,16 +74,16 @@ public static class MapTools
         return RandomMapCell(wWords, InMapConfig.GetFlashbackProbArray(wWordNum), InMapConfig.GetOrientationProbArray(wWordNum));
     }
 
-    public static MapData CreateMap(LevelMapData InMapConfig, IList<string> InWord)
+    public static MapData CreateMap(LevelMapData InMapConfig, IList<string> InWords)
     {
-        if (null == InWord || InWord.Count == 0)
+        if (null == InWords || InWords.Count == 0)
         {
             return CreateMap(InMapConfig);
         }
 
         //生成地图数据
-        int wWordNum = InWord.Count;
-        return RandomMapCell(InWord, 
+        int wWordNum = InWords.Count;
+        return RandomMapCell(InWords, 
             InMapConfig.GetFlashbackProbArray(wWordNum),
             InMapConfig.GetOrientationProbArray(wWordNum));
     }
@@ -91,10 +91,10 @@ public static class MapTools
     /// <summary>
     /// Layout the content
     /// </summary>
-    /// <param name="InExhibition">Exhibition.</param>
+    /// <param name="InWords">Words to place.</param>
     /// <param name="InFlashbackProbability">是否回文的概率值</param>
     /// <param name="InOrientationProbability">是否横向的概率值</param>
-    public static MapData RandomMapCell(IList<string> InExhibition, IList<bool> InFlashbackProbability, IList<bool> InOrientationProbability)
+    public static MapData RandomMapCell(IList<string> InWords, IList<bool> InFlashbackProbability, IList<bool> InOrientationProbability)
     {
         const int XNum = 9;//The length of the X axis
         const int YNum = 12;//The length of the Y axis
@@ -104,12 +104,12 @@ public static class MapTools
             wCols[i] = new List<ElementData>(YNum);
         }
 
-        int wInLen = InExhibition.Count;
+        int wInLen = InWords.Count;
         List<string> wAnswers = new List<string>(wInLen);
 
         for (int i = 0; i < wInLen; ++i)
         {
-            int wStrLen = InExhibition[i].Length;
+            int wStrLen = InWords[i].Length;
 
             bool wFlashback = InFlashbackProbability[i]; //是否必须回文 true表示回文
 
@@ -143,7 +143,7 @@ public static class MapTools
                     int wStartY = wCols[wSpaceIndex].Count;
                     for (int j = 0; j < wStrLen; ++j)
                     {
-                        wCols[wSpaceIndex].Add(new ElementData(wSpaceIndex, wStartY + j, InExhibition[i][j]));
+                        wCols[wSpaceIndex].Add(new ElementData(wSpaceIndex, wStartY + j, InWords[i][j]));
                     }
                 }
                 else
@@ -151,7 +151,7 @@ public static class MapTools
                     int wStartY = wCols[wSpaceIndex].Count;
                     for (int j = wStrLen - 1; j > -1; --j)
                     {
-                        wCols[wSpaceIndex].Add(new ElementData(wSpaceIndex, wStartY + j, InExhibition[i][j]));
+                        wCols[wSpaceIndex].Add(new ElementData(wSpaceIndex, wStartY + j, InWords[i][j]));
                     }
                 }
             }
@@ -161,21 +161,21 @@ public static class MapTools
                 int wRepeat = 0;
                 while (wRepeat < 2)
                 {
-                    bool wStatus = false;
+                    bool wHorizontal = false;
                     switch (wMode)
                     {
                         case 0:
-                            wStatus = InOrientationProbability[i]; //是否横向
+                            wHorizontal = InOrientationProbability[i]; //是否横向
                             break;
                         case 2:
-                            wStatus = true; //改为横向
+                            wHorizontal = true; //改为横向
                             break;
                         default:
-                            wStatus = false;
+                            wHorizontal = false;
                             break;
                     }
 
-                    if (wStatus)
+                    if (wHorizontal)
                     {
                         List<int> wIndexs = new List<int>(XNum);
                         for (int j = 0; j < XNum; ++j)
@@ -210,7 +210,7 @@ public static class MapTools
                                 }
                                 else
                                 {
-                                    wCols[wX].Add(new ElementData(wX, wY, InExhibition[i][j]));
+                                    wCols[wX].Add(new ElementData(wX, wY, InWords[i][j]));
                                     ++wX;
                                 }
                             }
@@ -232,7 +232,7 @@ public static class MapTools
                                 }
                                 else
                                 {
-                                    wCols[wX].Add(new ElementData(wX, wY, InExhibition[i][j]));
+                                    wCols[wX].Add(new ElementData(wX, wY, InWords[i][j]));
                                     ++wX;
                                 }
                             }
@@ -264,7 +264,7 @@ public static class MapTools
                         {
                             for (int j = wStrLen - 1; j > -1; --j)
                             {
-                                wCols[wX].Add(new ElementData(wX, wY, InExhibition[i][j]));
+                                wCols[wX].Add(new ElementData(wX, wY, InWords[i][j]));
                                 ++wY;
                             }
                         }
@@ -272,7 +272,7 @@ public static class MapTools
                         {
                             for (int j = 0; j < wStrLen; ++j)
                             {
-                                wCols[wX].Add(new ElementData(wX, wY, InExhibition[i][j]));
+                                wCols[wX].Add(new ElementData(wX, wY, InWords[i][j]));
                                 ++wY;
                             }
                         }
@@ -287,7 +287,7 @@ public static class MapTools
                 }
             }
 
-            wAnswers.Add(InExhibition[i]);
+            wAnswers.Add(InWords[i]);
         }
 
         MapData wMap = new MapData() { Answer = wAnswers };
