@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Framework.Tools;
+using WordTown;
 using WordTown.Manager;
 
 public static class MapTools
@@ -96,8 +97,8 @@ public static class MapTools
     /// <param name="InOrientationProbability">是否横向的概率值</param>
     public static MapData RandomMapCell(IList<string> InWords, IList<bool> InFlashbackProbability, IList<bool> InOrientationProbability)
     {
-        const int XNum = 9;//The length of the X axis
-        const int YNum = 12;//The length of the Y axis
+        const int XNum = ConfigData.MAX_COLUMN_CELL_COUNT_I;//The length of the X axis
+        const int YNum = ConfigData.MAX_ROW_CELL_COUNT_I;//The length of the Y axis
         List<ElementData>[] wCols = new List<ElementData>[XNum];
         for (int i = 0; i < XNum; ++i)
         {
