@@ -110,14 +110,14 @@ public class LevelMapData : ScriptableObject
 
         if (wProbNum != 0)
         {
-            int wIndex = 0;
-            while (wIndex < wProbNum)
+            int wSetCount = 0;
+            while (wSetCount < wProbNum)
             {
-                int wInd = Random.Range(0, InNum);
-                if (wProbArray[wInd])
+                int wIndex = Random.Range(0, InNum);
+                if (wProbArray[wIndex])
                 {
-                    wProbArray[wInd] = false; //设置为回文
-                    ++wIndex;
+                    wProbArray[wIndex] = false; //设置为回文
+                    ++wSetCount;
                 }
             }
         }
