@@ -143,11 +143,11 @@ namespace WordTown.UI
             propDict = new Dictionary<int, UiPropItem>();
             // Only these two item ids are added. Any other id passed to the prop methods throws
             // KeyNotFoundException.
-            UiPropItem temove = new UiPropItem(this, trans, 10002, OnPromptBtnClicked);
-            propDict.Add(10002, temove);
+            UiPropItem temove = new UiPropItem(this, trans, ConfigData.HINT_ID, OnPromptBtnClicked);
+            propDict.Add(ConfigData.HINT_ID, temove);
 
-            UiPropItem torder = new UiPropItem(this, trans, 10003, OnShuffleBtnClicked);
-            propDict.Add(10003, torder);
+            UiPropItem torder = new UiPropItem(this, trans, ConfigData.SHUFFLE_ID, OnShuffleBtnClicked);
+            propDict.Add(ConfigData.SHUFFLE_ID, torder);
             DataManager.Player.RegisterPropertyChanged("ExtraRewardId", OnExtraRewardIdChanged);
             ExtraWordCfg = GetExtraWordConfig(DataManager.Player.ExtraRewardId);
             extraWordCount = DataManager.Player.ExtraWordCount;
@@ -298,9 +298,9 @@ namespace WordTown.UI
             hintBG.SetActive(false);
             // The wide background needs both items visible. The hint-only background needs just
             // 10002. If 10002 is hidden, neither background shows.
-            if (propDict[10002].IsActive())
+            if (propDict[ConfigData.HINT_ID].IsActive())
             {
-                if (propDict[10003].IsActive())
+                if (propDict[ConfigData.SHUFFLE_ID].IsActive())
                     propBG.SetActive(true);
                 else
                     hintBG.SetActive(true);
@@ -370,7 +370,7 @@ namespace WordTown.UI
                 curAnswerIndex = 0;
                 curAnswer = controller.NextAnswer;
                 if (promptList == null)
-                    promptList = new List<Cell>(12);
+                    promptList = new List<Cell>(ConfigData.MAX_ROW_CELL_COUNT_I);
                 else
                     promptList.Clear();
             }
@@ -408,7 +408,7 @@ namespace WordTown.UI
 
            
             GameObject promptEffect = ResourcesManager.Instance.LoadPrefab("Effect/PromptTrail", null, true);
-            UGUIUtility.SetCusParent(promptEffect.transform, GetPropItem(10002).RectTrans, false, false, false);
+            UGUIUtility.SetCusParent(promptEffect.transform, GetPropItem(ConfigData.HINT_ID).RectTrans, false, false, false);
             promptEffect.transform.localPosition += new Vector3(0f, 65f, 0f);
             promptEffect.transform.DOMove(controller.GetCellPosition(promptPosX, promptPosY), 0.3f);
             yield return new WaitForSeconds(0.3f);
@@ -696,7 +696,7 @@ namespace WordTown.UI
         public void UseSwapProp()
         {
             Log.Info("use prop");
-            propDict[10003].UseProp();
+            propDict[ConfigData.SHUFFLE_ID].UseProp();
         }
 
         public void GameSucceed()
