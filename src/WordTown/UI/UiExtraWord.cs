@@ -76,7 +76,7 @@ namespace WordTown.UI
         }
         public void Close()
         {
-            MonoSingleton<UiController>.Instance.CloseUI("ExtraWord", true);
+            MonoSingleton<UiController>.Instance.CloseUI(UiName.UI_EXTRA_WORD_S, true);
         }
     }
 }

@@ -116,7 +116,7 @@ namespace WordTown.UI
             //额外奖励
             extraBtn.onClick.AddListener(() =>
             {
-                ((UiExtraWord)UiController.Instance.OpenUI("ExtraWord")).Init(this, 
+                ((UiExtraWord)UiController.Instance.OpenUI(UiName.UI_EXTRA_WORD_S)).Init(this, 
                     (extraWordCount - ExtraWordCfg.MinWordNum) / ExtraWordCfg.WordNum);
             });
 
@@ -205,7 +205,7 @@ namespace WordTown.UI
             // no next answer.
             if (!controller.IsShufflePlaying && controller.NextAnswer == null)
             {
-                UiController.Instance.OpenUI("OutOfWord");
+                UiController.Instance.OpenUI(UiName.UI_OUT_OF_WORD_S);
             }
         }
 
@@ -342,10 +342,10 @@ namespace WordTown.UI
 
             InvokeOnUseProp();
             // The swap guide is shown only the first time. The flag defaults to true.
-            if (DataManager.Instance.GetBool("GuideSwapWordHelp", true))
+            if (DataManager.Instance.GetBool(PrefsKey.GUIDE_SWAP_WORD_HELP_S, true))
             {
-                ((UiSwapGuide)UiController.Instance.OpenUI("SwapGuide")).Init(20037);
-                DataManager.Instance.SetBool("GuideSwapWordHelp", false);
+                ((UiSwapGuide)UiController.Instance.OpenUI(UiName.UI_SWAP_GUIDE_S)).Init(20037);
+                DataManager.Instance.SetBool(PrefsKey.GUIDE_SWAP_WORD_HELP_S, false);
             }      
         }
 
@@ -690,7 +690,7 @@ namespace WordTown.UI
         {
             Log.Info("Restart level");
             sceneController.RestartLevel();
-            UiController.Instance.CloseUI("OutOfWord",true);
+            UiController.Instance.CloseUI(UiName.UI_OUT_OF_WORD_S,true);
         }
 
         public void UseSwapProp()

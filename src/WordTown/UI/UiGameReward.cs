@@ -44,7 +44,7 @@ namespace WordTown.UI
             {
                 DataManager.Player.AddProp(propId, count, from);
             }
-            MonoSingleton<UiController>.Instance.CloseUI("GameReward", true);
+            MonoSingleton<UiController>.Instance.CloseUI(UiName.UI_GAME_REWARD_S, true);
         }
     }
 }
