@@ -120,14 +120,14 @@ namespace WordTown.UI
                     (extraWordCount - ExtraWordCfg.MinWordNum) / ExtraWordCfg.WordNum);
             });
 
-            Transform temp = trans.Find("Interjection");
+            Transform interjectionRoot = trans.Find("Interjection");
             interjection = new GameObject[6];
-            interjection[0] = temp.Find("Good").gameObject;
-            interjection[1] = temp.Find("Wonderful").gameObject;
-            interjection[2] = temp.Find("Awesome").gameObject;
-            interjection[3] = temp.Find("Perfect").gameObject;
-            interjection[4] = temp.Find("Amazing").gameObject;
-            interjection[5] = temp.Find("Incredible").gameObject;
+            interjection[0] = interjectionRoot.Find("Good").gameObject;
+            interjection[1] = interjectionRoot.Find("Wonderful").gameObject;
+            interjection[2] = interjectionRoot.Find("Awesome").gameObject;
+            interjection[3] = interjectionRoot.Find("Perfect").gameObject;
+            interjection[4] = interjectionRoot.Find("Amazing").gameObject;
+            interjection[5] = interjectionRoot.Find("Incredible").gameObject;
 
             toastCanvas = trans.Find("Toast").GetComponent<CanvasGroup>();
             toastText = trans.Find("Toast/Text").GetComponent<ThemeText>();
@@ -143,11 +143,11 @@ namespace WordTown.UI
             propDict = new Dictionary<int, UiPropItem>();
             // Only these two item ids are added. Any other id passed to the prop methods throws
             // KeyNotFoundException.
-            UiPropItem temove = new UiPropItem(this, trans, ConfigData.HINT_ID, OnPromptBtnClicked);
-            propDict.Add(ConfigData.HINT_ID, temove);
+            UiPropItem hintItem = new UiPropItem(this, trans, ConfigData.HINT_ID, OnPromptBtnClicked);
+            propDict.Add(ConfigData.HINT_ID, hintItem);
 
-            UiPropItem torder = new UiPropItem(this, trans, ConfigData.SHUFFLE_ID, OnShuffleBtnClicked);
-            propDict.Add(ConfigData.SHUFFLE_ID, torder);
+            UiPropItem shuffleItem = new UiPropItem(this, trans, ConfigData.SHUFFLE_ID, OnShuffleBtnClicked);
+            propDict.Add(ConfigData.SHUFFLE_ID, shuffleItem);
             DataManager.Player.RegisterPropertyChanged("ExtraRewardId", OnExtraRewardIdChanged);
             ExtraWordCfg = GetExtraWordConfig(DataManager.Player.ExtraRewardId);
             extraWordCount = DataManager.Player.ExtraWordCount;
@@ -276,7 +276,7 @@ namespace WordTown.UI
 
         public void HideProp(params int[] InPropId)
         {
-            for (int i = 0, InPropIdLen = InPropId.Length; i < InPropIdLen; i++)
+            for (int i = 0, length = InPropId.Length; i < length; i++)
             {
                 propDict[InPropId[i]].SetActive(false);
             }
@@ -284,7 +284,7 @@ namespace WordTown.UI
 
         public void ShowProp(params int[] InPropId)
         {
-            for (int i = 0, InPropIdLen = InPropId.Length; i < InPropIdLen; i++)
+            for (int i = 0, length = InPropId.Length; i < length; i++)
             {
                 propDict[InPropId[i]].SetActive(true);
             }
@@ -319,7 +319,7 @@ namespace WordTown.UI
         /// <param name="InPropId">道具ID</param>
         public void SetPropEnabled(bool InEnabled, params int[] InPropId)
         {
-            for (int i = 0, InPropIdLen = InPropId.Length; i < InPropIdLen; i++)
+            for (int i = 0, length = InPropId.Length; i < length; i++)
             {
                 propDict[InPropId[i]].SetEnabled(InEnabled);
             }
