@@ -274,19 +274,19 @@ namespace WordTown.UI
             themeText.DOFade(1f, 0.3f);
         }
 
-        public void HideProp(params int[] InPropId)
+        public void HideProp(params int[] InPropIds)
         {
-            for (int i = 0, length = InPropId.Length; i < length; i++)
+            for (int i = 0, length = InPropIds.Length; i < length; i++)
             {
-                propDict[InPropId[i]].SetActive(false);
+                propDict[InPropIds[i]].SetActive(false);
             }
         }
 
-        public void ShowProp(params int[] InPropId)
+        public void ShowProp(params int[] InPropIds)
         {
-            for (int i = 0, length = InPropId.Length; i < length; i++)
+            for (int i = 0, length = InPropIds.Length; i < length; i++)
             {
-                propDict[InPropId[i]].SetActive(true);
+                propDict[InPropIds[i]].SetActive(true);
             }
 
             SetPropBackground();
@@ -316,12 +316,12 @@ namespace WordTown.UI
         /// 设置道具的可用性
         /// </summary>
         /// <param name="InEnabled">是否可用</param>
-        /// <param name="InPropId">道具ID</param>
-        public void SetPropEnabled(bool InEnabled, params int[] InPropId)
+        /// <param name="InPropIds">道具ID</param>
+        public void SetPropEnabled(bool InEnabled, params int[] InPropIds)
         {
-            for (int i = 0, length = InPropId.Length; i < length; i++)
+            for (int i = 0, length = InPropIds.Length; i < length; i++)
             {
-                propDict[InPropId[i]].SetEnabled(InEnabled);
+                propDict[InPropIds[i]].SetEnabled(InEnabled);
             }
         }
 
@@ -590,7 +590,7 @@ namespace WordTown.UI
 
 
 
-        public void UpdateExtraWordImg(bool playAnim = false)
+        public void UpdateExtraWordImg(bool InPlayAnim = false)
         {
             // Skips updates while a reward payout is pending, so the same reward is not claimed
             // twice.
@@ -602,12 +602,12 @@ namespace WordTown.UI
             bool canGetExtraReward = extraWordCount - ExtraWordCfg.MinWordNum >= ExtraWordCfg.WordNum;
             // With animation, the fill waits 0.5 s, which lines up with the extra-word fly time.
             // The value of canGetExtraReward is read before the timer is set.
-            new TimerTrigger(playAnim ? 0.5f : 0f, () =>
+            new TimerTrigger(InPlayAnim ? 0.5f : 0f, () =>
             {
                 if (canGetExtraReward)
                 {
                     extraImg.fillAmount = 1f;
-                    if(playAnim)
+                    if(InPlayAnim)
                         extraAnim.SetTrigger("full");
                 }
                 else
@@ -617,7 +617,7 @@ namespace WordTown.UI
                     // threshold. If they are floats, a count of 12 with MinWordNum 10 and WordNum
                     // 5 gives 0.4.
                     extraImg.fillAmount = (extraWordCount - ExtraWordCfg.MinWordNum) / ExtraWordCfg.WordNum;
-                    if (playAnim)
+                    if (InPlayAnim)
                         extraAnim.SetTrigger("add");
                 }
             }, null).Run();
@@ -675,9 +675,9 @@ namespace WordTown.UI
                 toastTweener.Complete();
 
             toastText.UpdateText(InId, new string[] { InParams });
-            toastTweener = DOTween.To((InX) =>
+            toastTweener = DOTween.To((InAlpha) =>
             {
-                toastCanvas.alpha = InX;
+                toastCanvas.alpha = InAlpha;
             }, 1f, 0f, 2.2f);
         }
 
