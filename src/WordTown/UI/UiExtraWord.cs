@@ -36,13 +36,13 @@ namespace WordTown.UI
             goldCount.text = uiGame.ExtraWordCfg.Gold.ToString();
             slider.value = InProgress;
             buttonSlider.fillAmount = InProgress;
-            SetExtraWorlds();
+            SetExtraWords();
         }
-        void SetExtraWorlds()
+        void SetExtraWords()
         {
-            string[] extraWorlds = DataManager.Player.GetExtraWord();
+            string[] extraWords = DataManager.Player.GetExtraWord();
             // A null word list counts as empty, so every pooled item is hidden.
-            int totalLength = (extraWorlds == null) ? 0 : (extraWorlds.Length);
+            int totalLength = (extraWords == null) ? 0 : (extraWords.Length);
             // Items are only ever added, never destroyed; surplus items are hidden below and
             // reused on the next open.
             while(mExtraWordItems.Count < totalLength)
@@ -54,7 +54,7 @@ namespace WordTown.UI
                 if(i < totalLength)
                 {
                     mExtraWordItems[i].gameObject.SetActive(true);
-                    mExtraWordItems[i].text = extraWorlds[i];
+                    mExtraWordItems[i].text = extraWords[i];
                 }else
                 {
                     mExtraWordItems[i].gameObject.SetActive(false);
