@@ -12,7 +12,7 @@ namespace WordTown.UI
     /// </summary>
     public class UiAnswer : MonoBehaviour
     {
-        const int ANSWER_ROOT_LENGHT = 680;
+        const int ANSWER_ROOT_LENGTH = 680;
         const int DEFAULT_FONT_SIZE = 26;
         RectTransform answerUpRoot;
         RectTransform answerMiddleRoot;
@@ -49,7 +49,7 @@ namespace WordTown.UI
                 answerTexts.Add(answerText);
             }
             ResetAnswerTexts();
-            AdapteAnswers();
+            AdaptAnswers();
 
             LayoutRebuilder.ForceRebuildLayoutImmediate(answerUpRoot);
             LayoutRebuilder.ForceRebuildLayoutImmediate(answerMiddleRoot);
@@ -71,7 +71,7 @@ namespace WordTown.UI
         /// curLength runs through all three rows as one line: 0 to 680 is the first row, up to 1360
         /// the second, up to 2040 the third.
         /// </summary>
-        void AdapteAnswers()
+        void AdaptAnswers()
         {
             int curLength = 0;
             for(int i = 0; i < foundAnswers.Count; ++i)
@@ -81,9 +81,9 @@ namespace WordTown.UI
                 int addLength = answerText.SetString(foundAnswers[i], currentFontSize) + 10;
                 // An answer that would cross a row boundary is moved to start the next row. For
                 // example, at 650 with a width of 60, it becomes 740 and goes in the middle row.
-                if(curLength <= ANSWER_ROOT_LENGHT && curLength + addLength > ANSWER_ROOT_LENGHT)
+                if(curLength <= ANSWER_ROOT_LENGTH && curLength + addLength > ANSWER_ROOT_LENGTH)
                 {
-                    curLength = ANSWER_ROOT_LENGHT + addLength;
+                    curLength = ANSWER_ROOT_LENGTH + addLength;
                 }
                 else if(curLength <= 1360 && curLength + addLength > 1360)
                 {
@@ -98,10 +98,10 @@ namespace WordTown.UI
                 if(curLength > 2040)
                 {
                     --currentFontSize;
-                    AdapteAnswers();
+                    AdaptAnswers();
                     return;
                 }
-                RectTransform root = curLength <= ANSWER_ROOT_LENGHT ? answerUpRoot : (curLength <= 1360 ? answerMiddleRoot : answerDownRoot);
+                RectTransform root = curLength <= ANSWER_ROOT_LENGTH ? answerUpRoot : (curLength <= 1360 ? answerMiddleRoot : answerDownRoot);
                 UGUIUtility.SetCusParent(answerText.transform, root, false, false, false);
                 answerText.Show();
             }
