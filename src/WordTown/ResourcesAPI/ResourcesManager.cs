@@ -36,9 +36,9 @@ namespace WordTown.ResourcesAPI
             // Theme bundles sit at StreamingAssets/Prop/<themeId>.
             themeAbPath = Path.Combine(Application.streamingAssetsPath, "Prop");
 
-            var tempLevelCfg = Singleton<DataManager>.Instance.SelectConfigById<SQLite3TableDataTmp.LevelConfig>(DataManager.Player.CurrentLevel, true);
-            var tempChapterCfg = Singleton<DataManager>.Instance.SelectConfigById<SQLite3TableDataTmp.ChapterConfig>(tempLevelCfg.ChapterId, true);
-            LoadTheme(tempChapterCfg.ThemeId);
+            var levelCfg = Singleton<DataManager>.Instance.SelectConfigById<SQLite3TableDataTmp.LevelConfig>(DataManager.Player.CurrentLevel, true);
+            var chapterCfg = Singleton<DataManager>.Instance.SelectConfigById<SQLite3TableDataTmp.ChapterConfig>(levelCfg.ChapterId, true);
+            LoadTheme(chapterCfg.ThemeId);
         }
 
         /// <summary>
@@ -163,36 +163,36 @@ namespace WordTown.ResourcesAPI
         /// <returns></returns>
         public GameObject LoadPrefab(string InPrefabPath, Transform InParent = null, bool InStoreToPool = true)
         {
-            GameObject tempPrefab;
+            GameObject prefab;
 
             // The pooled path caches a null result too, so a missing path warns on every call
             // without reloading. The unpooled path calls Resources.Load each time.
             if (InStoreToPool)
             {
-                if (!prefabPool.TryGetValue(InPrefabPath, out tempPrefab))
+                if (!prefabPool.TryGetValue(InPrefabPath, out prefab))
                 {
-                    tempPrefab = Resources.Load<GameObject>(InPrefabPath);
-                    prefabPool.Add(InPrefabPath, tempPrefab);
+                    prefab = Resources.Load<GameObject>(InPrefabPath);
+                    prefabPool.Add(InPrefabPath, prefab);
                 }
 
-                if (null == tempPrefab)
+                if (null == prefab)
                 {
                     Log.Warning(InPrefabPath + " Not Found!");
                     return null;
                 }
 
-                return null == InParent ? GameObject.Instantiate(tempPrefab) : GameObject.Instantiate(tempPrefab, InParent);
+                return null == InParent ? GameObject.Instantiate(prefab) : GameObject.Instantiate(prefab, InParent);
             }
 
-            tempPrefab = Resources.Load<GameObject>(InPrefabPath);
+            prefab = Resources.Load<GameObject>(InPrefabPath);
 
-            if (null == tempPrefab)
+            if (null == prefab)
             {
                 Log.Warning(InPrefabPath + " Not Found!");
                 return null;
             }
 
-            return null == InParent ? GameObject.Instantiate(tempPrefab) : GameObject.Instantiate(tempPrefab, InParent);
+            return null == InParent ? GameObject.Instantiate(prefab) : GameObject.Instantiate(prefab, InParent);
         }
 
         /// <summary>
@@ -206,15 +206,15 @@ namespace WordTown.ResourcesAPI
         {
             AssetBundle ab = AssetBundle.LoadFromFile(InAbPath);
 
-            T t = ab.LoadAsset<T>(InAbName);
+            T asset = ab.LoadAsset<T>(InAbName);
 
-            if (null == t)
+            if (null == asset)
             {
                 Debug.LogError(InAbPath + " Not found!");
             }
             else
             {
-                InLoadAction(t);
+                InLoadAction(asset);
             }
 
             // The callback has already run. The bundle is released a frame later, and
