@@ -602,7 +602,7 @@ namespace WordTown.UI
             bool canGetExtraReward = extraWordCount - ExtraWordCfg.MinWordNum >= ExtraWordCfg.WordNum;
             // With animation, the fill waits 0.5 s, which lines up with the extra-word fly time.
             // The value of canGetExtraReward is read before the timer is set.
-            new TimerTrigger(InPlayAnim ? 0.5f : 0f, () =>
+            new TimerTrigger(InPlayAnim ? EXTRA_FLY_ANIM_TIME : 0f, () =>
             {
                 if (canGetExtraReward)
                 {
