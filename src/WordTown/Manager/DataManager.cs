@@ -157,7 +157,7 @@ namespace WordTown.Manager
 		{
 			// A missing key returns the default and does not create a row.
 			return LocalSQLite3Operate.ValueExists<PlayerPrefsData>(InKey)
-					? (int)LocalSQLite3Operate.SelectTbyId<PlayerPrefsData>(InKey).GetInt() : InDefaultValue;
+					? LocalSQLite3Operate.SelectTbyId<PlayerPrefsData>(InKey).GetInt() : InDefaultValue;
 		}
 
 		/// <summary>
