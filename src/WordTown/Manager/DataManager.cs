@@ -124,18 +124,18 @@ namespace WordTown.Manager
 
 			// Declared before it is assigned so the lambda can unregister itself after the first
 			// change.
-			SyncBase.DlgtPropertyChanged OnPropertyChanged = null;
-			OnPropertyChanged = (InOldValue, InCurValue) =>
+			SyncBase.DlgtPropertyChanged onExtraWordCountChanged = null;
+			onExtraWordCountChanged = (InOldValue, InCurValue) =>
 			{
 				// Runs on the first ExtraWordCount change, so a UiGame must be present by then.
 				UnityEngine.Object.FindObjectOfType<UiGame>().SetExtraActive(true);
-				Player.UnRegisterPropertyChanged("ExtraWordCount", OnPropertyChanged);
+				Player.UnRegisterPropertyChanged("ExtraWordCount", onExtraWordCountChanged);
 				((UiGuideCommon)MonoSingleton<UiController>.Instance.OpenUI("GuideCommon")).Init(20033, -1, null);
 
 				// Persisting false stops the handler from being registered on the next launch.
 				SetBool("GuideExtra", false);
 			};
-			Player.RegisterPropertyChanged("ExtraWordCount", OnPropertyChanged);
+			Player.RegisterPropertyChanged("ExtraWordCount", onExtraWordCountChanged);
 		}
 
 		#endregion
@@ -217,14 +217,14 @@ namespace WordTown.Manager
 			// Cached path: check the pool first and load from the database only on a miss.
 			if (InIsStoreToPool)
 			{
-				T InSyncBase = configPool.SelectConfigById<T>(InId);
-				if (InSyncBase == null)
+				T config = configPool.SelectConfigById<T>(InId);
+				if (config == null)
 				{
 					//从数据库加载
-					InSyncBase = ConfigSQLite3Operate.SelectTbyId<T>(InId);
-					configPool.InsertConfig(InId, InSyncBase);
+					config = ConfigSQLite3Operate.SelectTbyId<T>(InId);
+					configPool.InsertConfig(InId, config);
 				}
-				return InSyncBase;
+				return config;
 			}
 
 			// Uncached path: always reads the database and leaves the pool unchanged.
@@ -247,10 +247,10 @@ namespace WordTown.Manager
 		/// </summary>
 		public string SelectDescribeById(int InId)
 		{
-			SQLite3TableDataTmp.DescribeConfigEN InSyncBase = ConfigSQLite3Operate
+			SQLite3TableDataTmp.DescribeConfigEN describeConfig = ConfigSQLite3Operate
 						.SelectTbyId<SQLite3TableDataTmp.DescribeConfigEN>(InId);
 			// A missing description gives an empty string, never null.
-			return InSyncBase == null ? string.Empty : InSyncBase.Describe;
+			return describeConfig == null ? string.Empty : describeConfig.Describe;
 		}
 
 		#region 动态数据更新操作

@@ -107,21 +107,21 @@ namespace WordTown.Manager
 			FbManager.Instance.InitFb(this);
 
             NativeBridge.Init();
-			GameManager.OnGameSceneChanged onGameSceneChanged = null;
-			onGameSceneChanged = (InPrevScene, InCurScene) =>
+			GameManager.OnGameSceneChanged onFirstSceneChanged = null;
+			onFirstSceneChanged = (InPrevScene, InCurScene) =>
 			{
 				if (InCurScene > 0)
 				{
 					// Creates the UiController once, on the first change to a scene whose index is
 					// above 0.
-					GameObject InGameObject = Instantiate(
+					GameObject uiControllerObject = Instantiate(
 						Singleton<ResourcesManager>.Instance.Load<GameObject>("UI/UiController/UiController"));
-					InGameObject.name = "UiController";
+					uiControllerObject.name = "UiController";
 
-					UnRegisterGameSceneChanged(onGameSceneChanged);
+					UnRegisterGameSceneChanged(onFirstSceneChanged);
 				}
 			};
-			RegisterGameSceneChanged(onGameSceneChanged);
+			RegisterGameSceneChanged(onFirstSceneChanged);
 			GameManager.OnGameSceneChanged onEverySceneChanged = (InPrevScene, InCurScene) =>
 			{
 				// Runs on every scene change: game music in the Game scene, main music everywhere
@@ -193,10 +193,10 @@ namespace WordTown.Manager
 		{
 			// Activation is held back. The caller must set allowSceneActivation to true, or
 			// completed never fires and CurScene is not updated.
-			AsyncOperation InLoadingSceneAsync = SceneManager.LoadSceneAsync((int)InGameScene, LoadSceneMode.Additive);
-			InLoadingSceneAsync.allowSceneActivation = false;
+			AsyncOperation loadingSceneAsync = SceneManager.LoadSceneAsync((int)InGameScene, LoadSceneMode.Additive);
+			loadingSceneAsync.allowSceneActivation = false;
 
-			InLoadingSceneAsync.completed += (InScene) =>
+			loadingSceneAsync.completed += (InOperation) =>
 			{
 				PrevScene = CurScene;
 				CurScene = InGameScene;
@@ -205,7 +205,7 @@ namespace WordTown.Manager
 				if (onGameSceneChanged != null) onGameSceneChanged(PrevScene, CurScene);
 			};
 
-			return InLoadingSceneAsync;
+			return loadingSceneAsync;
 		}
 
 		/// <summary>
@@ -214,11 +214,11 @@ namespace WordTown.Manager
 		public AsyncOperation LoadNextScene()
 		{
 			// Relies on the next scene sitting at the next build index.
-			AsyncOperation InLoadingSceneAsync = SceneManager.LoadSceneAsync((int)CurScene + 1
+			AsyncOperation loadingSceneAsync = SceneManager.LoadSceneAsync((int)CurScene + 1
 																			, LoadSceneMode.Additive);
-			InLoadingSceneAsync.allowSceneActivation = false;
+			loadingSceneAsync.allowSceneActivation = false;
 
-			InLoadingSceneAsync.completed += (InScene) =>
+			loadingSceneAsync.completed += (InOperation) =>
 			{
 				PrevScene = CurScene;
 				CurScene = CurScene + 1;
@@ -227,7 +227,7 @@ namespace WordTown.Manager
 				if (onGameSceneChanged != null) onGameSceneChanged(PrevScene, CurScene);
 			};
 
-			return InLoadingSceneAsync;
+			return loadingSceneAsync;
 		}
 
 		/// <summary>
