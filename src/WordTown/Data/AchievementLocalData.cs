@@ -84,9 +84,9 @@ namespace WordTown.Data
             {
                 // Old daily rows are deleted before new ones are inserted, so earlier days'
                 // entries do not stay in the database.
-                foreach (var mTodayQuest in mTodayQuests.Values)
+                foreach (var lTodayQuest in mTodayQuests.Values)
                 {
-                    this.mDataManager.LocalSQLite3Operate.DeleteT(mTodayQuest);
+                    this.mDataManager.LocalSQLite3Operate.DeleteT(lTodayQuest);
                 }
                 this.SetNewTodayQuests();
             }
@@ -121,8 +121,8 @@ namespace WordTown.Data
 
             for (int i = 0; i < lSaveDailyAchievementConfigs.Length; i++)
             {
-                SQLite3TableDataTmp.AchievementConfig lTemp = lSaveDailyAchievementConfigs[i];
-                AchievementItemLocalData lLocalData = new AchievementItemLocalData(lTemp.Id, true, 0, false);
+                SQLite3TableDataTmp.AchievementConfig lConfig = lSaveDailyAchievementConfigs[i];
+                AchievementItemLocalData lLocalData = new AchievementItemLocalData(lConfig.Id, true, 0, false);
                 this.mTodayQuests.Add(lLocalData.Id, lLocalData);
                 this.mDataManager.LocalSQLite3Operate.InsertT(lLocalData);
             }
@@ -146,8 +146,8 @@ namespace WordTown.Data
 
             for (int i = 0; i < lAchievementConfigArray.Length; i++)
             {
-                SQLite3TableDataTmp.AchievementConfig lTemp = lAchievementConfigArray[i];
-                AchievementItemLocalData lLocalData = new AchievementItemLocalData(lTemp.Id, false, 0, false);
+                SQLite3TableDataTmp.AchievementConfig lConfig = lAchievementConfigArray[i];
+                AchievementItemLocalData lLocalData = new AchievementItemLocalData(lConfig.Id, false, 0, false);
                 // Dictionary.Add throws if two config rows share an Id.
                 this.mQuests.Add(lLocalData.Id, lLocalData);
                 this.mDataManager.LocalSQLite3Operate.InsertT(lLocalData);
@@ -163,9 +163,9 @@ namespace WordTown.Data
             // Returns a new list on every call. Changing the list leaves the dictionary alone, but
             // the items are the same objects.
             List<AchievementItemLocalData> lAchievementItemLocalDatas = new List<AchievementItemLocalData>();
-            foreach (var lTemp in this.mTodayQuests.Values)
+            foreach (var lQuest in this.mTodayQuests.Values)
             {
-                lAchievementItemLocalDatas.Add(lTemp);
+                lAchievementItemLocalDatas.Add(lQuest);
             }
             return lAchievementItemLocalDatas;
         }
@@ -177,9 +177,9 @@ namespace WordTown.Data
         public List<AchievementItemLocalData> GetQuests()
         {
             List<AchievementItemLocalData> lAchievementItemLocalDatas = new List<AchievementItemLocalData>();
-            foreach (var lTemp in this.mQuests.Values)
+            foreach (var lQuest in this.mQuests.Values)
             {
-                lAchievementItemLocalDatas.Add(lTemp);
+                lAchievementItemLocalDatas.Add(lQuest);
             }
             return lAchievementItemLocalDatas;
         }
