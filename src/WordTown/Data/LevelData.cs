@@ -137,7 +137,7 @@ namespace WordTown.Data
             if (InLeftAnswerList.Count == 0)
             {
                 // No answers left clears the saved board.
-                dataMgr.SetString("WordLocalLevelData", string.Empty);
+                dataMgr.SetString(PrefsKey.WORD_LOCAL_LEVEL_DATA, string.Empty);
             }
             else
             {
@@ -169,7 +169,7 @@ namespace WordTown.Data
                 }
                 json["Map"] = MapData;
                 
-                dataMgr.SetString("WordLocalLevelData", json.ToJson());
+                dataMgr.SetString(PrefsKey.WORD_LOCAL_LEVEL_DATA, json.ToJson());
             }
         }
     }

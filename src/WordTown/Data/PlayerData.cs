@@ -139,14 +139,14 @@ namespace WordTown.Data
 			else
 			{
 				//记录走出第一笔金币不够
-				if (DataMgr.GetBool ("GuideGoldNotEnough", true))
+				if (DataMgr.GetBool (PrefsKey.GUIDE_GOLD_NOT_ENOUGH_S, true))
 				{
 					UiGuideCommon guideWindow = MonoSingleton<UiController>.Instance.OpenUI ("GuideCommon") as UiGuideCommon;
 					guideWindow.Init (20035, -1, () =>
 					{
 						MonoSingleton<UiController>.Instance.OpenUI ("Shop");
 					});
-					DataMgr.SetBool ("GuideGoldNotEnough", false);
+					DataMgr.SetBool (PrefsKey.GUIDE_GOLD_NOT_ENOUGH_S, false);
 				}
 				else
 				{

@@ -98,11 +98,11 @@ namespace WordTown.Manager
 				//建立 PlayerPrefsData 表。
 				LocalSQLite3Operate.CreateTable<PlayerPrefsData>();
 				// Seed prefs that later code reads, so they exist before the first lookup.
-				LocalSQLite3Operate.InsertT(new PlayerPrefsData("IsFirstPlay").SetBool(true));
+				LocalSQLite3Operate.InsertT(new PlayerPrefsData(PrefsKey.IS_FIRST_PLAY_S).SetBool(true));
 				LocalSQLite3Operate.Insert("INSERT INTO PlayerPrefsData VALUES('WordLocalMapData',0, '')");
 				LocalSQLite3Operate.Insert("INSERT INTO PlayerPrefsData VALUES('WordLocalLevelData',0, '')");
 				// Install time uses device local time in "yyyy-MM-dd HH:mm:ss" format.
-				LocalSQLite3Operate.InsertT(new PlayerPrefsData("InstallApkTime").SetString(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
+				LocalSQLite3Operate.InsertT(new PlayerPrefsData(PrefsKey.INSTALL_APK_TIME_S).SetString(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
 				//建立 LevelLocalData 表。
 				LocalSQLite3Operate.CreateTable<LevelLocalData>();
 				//建立 DiscountLocalData 表
@@ -112,7 +112,7 @@ namespace WordTown.Manager
 			configPool = new ConfigPool(100);
 
 			// Defaults to true, so a fresh install registers the guide until it is marked done.
-			if (GetBool("GuideExtra", true))
+			if (GetBool(PrefsKey.GUIDE_EXTRA_S, true))
 			{
 				ExtraGuide();
 			}
@@ -133,7 +133,7 @@ namespace WordTown.Manager
 				((UiGuideCommon)MonoSingleton<UiController>.Instance.OpenUI("GuideCommon")).Init(20033, -1, null);
 
 				// Persisting false stops the handler from being registered on the next launch.
-				SetBool("GuideExtra", false);
+				SetBool(PrefsKey.GUIDE_EXTRA_S, false);
 			};
 			Player.RegisterPropertyChanged("ExtraWordCount", onExtraWordCountChanged);
 		}
