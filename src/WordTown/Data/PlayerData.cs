@@ -141,16 +141,16 @@ namespace WordTown.Data
 				//记录走出第一笔金币不够
 				if (DataMgr.GetBool (PrefsKey.GUIDE_GOLD_NOT_ENOUGH_S, true))
 				{
-					UiGuideCommon guideWindow = MonoSingleton<UiController>.Instance.OpenUI ("GuideCommon") as UiGuideCommon;
+					UiGuideCommon guideWindow = MonoSingleton<UiController>.Instance.OpenUI (UiName.UI_GUIDE_COMMON_S) as UiGuideCommon;
 					guideWindow.Init (20035, -1, () =>
 					{
-						MonoSingleton<UiController>.Instance.OpenUI ("Shop");
+						MonoSingleton<UiController>.Instance.OpenUI (UiName.UI_SHOP_S);
 					});
 					DataMgr.SetBool (PrefsKey.GUIDE_GOLD_NOT_ENOUGH_S, false);
 				}
 				else
 				{
-					MonoSingleton<UiController>.Instance.OpenUI ("Shop");
+					MonoSingleton<UiController>.Instance.OpenUI (UiName.UI_SHOP_S);
 				}
 
 				//财务分析

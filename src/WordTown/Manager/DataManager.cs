@@ -130,7 +130,7 @@ namespace WordTown.Manager
 				// Runs on the first ExtraWordCount change, so a UiGame must be present by then.
 				UnityEngine.Object.FindObjectOfType<UiGame>().SetExtraActive(true);
 				Player.UnRegisterPropertyChanged("ExtraWordCount", onExtraWordCountChanged);
-				((UiGuideCommon)MonoSingleton<UiController>.Instance.OpenUI("GuideCommon")).Init(20033, -1, null);
+				((UiGuideCommon)MonoSingleton<UiController>.Instance.OpenUI(UiName.UI_GUIDE_COMMON_S)).Init(20033, -1, null);
 
 				// Persisting false stops the handler from being registered on the next launch.
 				SetBool(PrefsKey.GUIDE_EXTRA_S, false);

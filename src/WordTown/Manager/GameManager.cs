@@ -159,7 +159,7 @@ namespace WordTown.Manager
                     // The popup appears only after the daily reward guide is done and the gift is
                     // not yet taken.
                     if (Singleton<DataManager>.Instance.GetBool(PrefsKey.GUIDE_DAILY_REWARD_S, true) == false && Singleton<DataManager>.Instance.GetInt("GiftIsGet") == 0)
-                        MonoSingleton<UiController>.Instance.OpenUI("DailyReward");
+                        MonoSingleton<UiController>.Instance.OpenUI(UiName.UI_DailyReward);
                 }
 				
             };

@@ -31,7 +31,7 @@ namespace WordTown.Manager
 		
 		private void ShowGiftHandler(int giftId)
 		{
-			((UIGiftNotify) MonoSingleton<UiController>.Instance.OpenUI("UIGiftNotify")).Init(giftId);
+			((UIGiftNotify) MonoSingleton<UiController>.Instance.OpenUI(UiName.UI_GiftNotify)).Init(giftId);
 		}
 		
 		private void OnDestroy()
