@@ -113,7 +113,7 @@ namespace WordTown.Data
 		{
 			// The balance is kept as the count of prop 10010, so it goes through the same events
 			// and saving as other props.
-			return GetPropCount (10010);
+			return GetPropCount (ConfigData.GOLD_ID);
 		}
 
 		/// <summary>
@@ -121,7 +121,7 @@ namespace WordTown.Data
 		/// </summary>
 		public void CreditBalance (int InValue, PropFrom InPropFrom)
 		{
-			AddProp (10010, InValue, InPropFrom);
+			AddProp (ConfigData.GOLD_ID, InValue, InPropFrom);
 		}
 
 		/// <summary>
@@ -130,7 +130,7 @@ namespace WordTown.Data
 		public bool DebitBalance (int InValue)
 		{
 			// A failed debit changes nothing; it only shows the guide or the shop.
-			bool isSuc = UseProp (10010, InValue);
+			bool isSuc = UseProp (ConfigData.GOLD_ID, InValue);
 
 			if (isSuc)
 			{

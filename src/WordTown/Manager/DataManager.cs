@@ -56,12 +56,12 @@ namespace WordTown.Manager
 			Log.Info("DataManager init.");
 
 			// 获取真实屏幕高度
-			float scale = (float)UnityEngine.Screen.width / 720;
+			float scale = (float)UnityEngine.Screen.width / ConfigData.ORIGINAL_SCREEN_WIDTH_I;
 
 			// With a 1080 pixel wide screen, scale is 1.5, giving 1920 high and 1080 wide. Both
 			// values are truncated to int.
-			RealScreenHeight = (int)(1280 * scale);
-			RealScreenWidth = (int)(720 * scale);
+			RealScreenHeight = (int)(ConfigData.ORIGINAL_SCREEN_HEIGHT_I * scale);
+			RealScreenWidth = (int)(ConfigData.ORIGINAL_SCREEN_WIDTH_I * scale);
 
 			//脚本解析静态数据
 			ConfigSQLite3Operate = SQLite3Factory.OpenToRead("Static.db");
@@ -102,7 +102,7 @@ namespace WordTown.Manager
 				LocalSQLite3Operate.Insert("INSERT INTO PlayerPrefsData VALUES('WordLocalMapData',0, '')");
 				LocalSQLite3Operate.Insert("INSERT INTO PlayerPrefsData VALUES('WordLocalLevelData',0, '')");
 				// Install time uses device local time in "yyyy-MM-dd HH:mm:ss" format.
-				LocalSQLite3Operate.InsertT(new PlayerPrefsData(PrefsKey.INSTALL_APK_TIME_S).SetString(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
+				LocalSQLite3Operate.InsertT(new PlayerPrefsData(PrefsKey.INSTALL_APK_TIME_S).SetString(DateTime.Now.ToString(ConfigData.TIME_TYPE_S)));
 				//建立 LevelLocalData 表。
 				LocalSQLite3Operate.CreateTable<LevelLocalData>();
 				//建立 DiscountLocalData 表
