@@ -210,7 +210,7 @@ namespace WordTown.Data
 			{
 				// Index 1 is Count's Sync slot, so this sets the count and raises its change
 				// event.
-				propSync.OnSyncOne (1, propSync.Count + InAddValue);
+				propSync.OnSyncOne ((int)PropLocalDataEnum.Count, propSync.Count + InAddValue);
 				propDataDict [InPropId] = propSync;
 			}
 			else
@@ -233,7 +233,7 @@ namespace WordTown.Data
 			// A missing prop or too few returns false with no change and no reporting.
 			if (propDataDict.TryGetValue (InPropId, out var propSync) && propSync.Count >= InUseValue)
 			{
-				propSync.OnSyncOne (1, propSync.Count - InUseValue);
+				propSync.OnSyncOne ((int)PropLocalDataEnum.Count, propSync.Count - InUseValue);
 				DataMgr.UpdatePropData (propDataDict);
 				FbManager.Instance.OnUseProp (InPropId, InUseValue);
 				
@@ -349,7 +349,7 @@ namespace WordTown.Data
 			{
 				RecordData tempData = new RecordData ();
 				tempData.GetDifferenceValue (levelStartRecordData);
-				OnSyncOne (1, PlayLevel);
+				OnSyncOne ((int)PlayerDataEnum.CurrentLevel, PlayLevel);
 			}
 		}
 		/*-----------硬币统计分析结束------------*/

@@ -40,8 +40,7 @@ namespace WordTown.Manager
             LocalData.InitByRecordData(dataMgr, localOperate.SelectDictT<AchievementItemLocalData>());
             if (isNewDay)
             {
-                // Index 1 is RecordTime's Sync slot.
-                LocalData.OnSyncOne(1, DateTime.Today.ToShortDateString());
+                LocalData.OnSyncOne((int)AchievementLocalDataEnum.RecordTime, DateTime.Today.ToShortDateString());
                 localOperate.UpdateT(LocalData);
             }
         }
