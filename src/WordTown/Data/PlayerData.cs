@@ -171,7 +171,7 @@ namespace WordTown.Data
 		/// <summary>
 		/// 监听道具数量变化
 		/// </summary>
-		public void RegisterPropCountChanged (int InPropId, DlgtPropertyChanged InPropertyChangedFuc)
+		public void RegisterPropCountChanged (int InPropId, DlgtPropertyChanged InPropertyChangedFunc)
 		{
 			// Creates a zero-count entry so a listener can attach before the prop is ever earned;
 			// later adds then update this same object.
@@ -180,17 +180,17 @@ namespace WordTown.Data
 				propSync = new PropLocalData (InPropId, 0);
 				propDataDict.Add (InPropId, propSync);
 			}
-			propSync.RegisterPropertyChanged (nameof (PropLocalData.Count), InPropertyChangedFuc);
+			propSync.RegisterPropertyChanged (nameof (PropLocalData.Count), InPropertyChangedFunc);
 		}
 
 		/// <summary>
 		/// 卸载道具数量监听
 		/// </summary>
-		public void UnRegisterPropCountChanged (int InPropId, DlgtPropertyChanged InPropertyChangedFuc)
+		public void UnRegisterPropCountChanged (int InPropId, DlgtPropertyChanged InPropertyChangedFunc)
 		{
 			if (propDataDict.TryGetValue (InPropId, out var propSync))
 			{
-				propSync.UnRegisterPropertyChanged (nameof (PropLocalData.Count), InPropertyChangedFuc);
+				propSync.UnRegisterPropertyChanged (nameof (PropLocalData.Count), InPropertyChangedFunc);
 			}
 		}
 
