@@ -13,9 +13,9 @@ public class UIProp : MonoBehaviour
     private SQLite3TableDataTmp.PropConfig mPropConfig;
     private GameObject mIcon;
 
-    public void Show(PropLocalData InPPropLocalData)
+    public void Show(PropLocalData InPropLocalData)
     {
-        mPropLocalData = InPPropLocalData;
+        mPropLocalData = InPropLocalData;
         if (mPropLocalData == null)
         {
             ThirdParty.Debug.Log.Error("Param is Null!");
@@ -72,13 +72,13 @@ public class UIProp : MonoBehaviour
 	{
         if (propName != null)
         {
-            var imgconfig = WordTown.Manager.DataManager.Instance.SelectConfigById<SQLite3TableDataTmp.DescribeConfigEN>(mPropConfig.NameId, true);
-            if (imgconfig == null)
+            var nameConfig = WordTown.Manager.DataManager.Instance.SelectConfigById<SQLite3TableDataTmp.DescribeConfigEN>(mPropConfig.NameId, true);
+            if (nameConfig == null)
             {
                 ThirdParty.Debug.Log.Error("DataManager.Instance.SelectById<DescribeConfigEN> return null! ID: " + mPropConfig.NameId);
                 return;
             }
-            propName.text = imgconfig.Describe;
+            propName.text = nameConfig.Describe;
         }
     }
 
