@@ -22,15 +22,15 @@ public class ComboBGEffect : MonoBehaviour
         bgComboMaxGameObj = BG_Combo_max.gameObject;
         // Height ratio against a 720x1280 layout; e.g. 1080x2400 gives width factor 1.5 and y
         // scale 2400/1920 = 1.25.
-        float bgWidth = Screen.width / 720f;
-        float bgHeight = Screen.height / (1280f * bgWidth);
+        float widthScale = Screen.width / 720f;
+        float heightScale = Screen.height / (1280f * widthScale);
 
         Vector3 tmpScale = BG_Combo.localScale;
-        tmpScale.y = bgHeight;
+        tmpScale.y = heightScale;
         BG_Combo.localScale = tmpScale;
 
         tmpScale = BG_Combo_max.localScale;
-        tmpScale.y = bgHeight;
+        tmpScale.y = heightScale;
         BG_Combo_max.localScale = tmpScale;
 
         originLocalScale = BG_Combo.localScale;

@@ -16,9 +16,9 @@ public static class FileUtility {
         DirectoryInfo directoryInfo = new DirectoryInfo(InDirectory);
         List<FileInfo> fileInfoList = new List<FileInfo>();
         fileInfoList.AddRange(directoryInfo.GetFiles());
-        DirectoryInfo[] subDirectorys = directoryInfo.GetDirectories();
-        for (int index = 0; index < subDirectorys.Length; index++) {
-            fileInfoList.AddRange(GetAllFileInfoFromTheDirectory(subDirectorys[index]));
+        DirectoryInfo[] subDirectories = directoryInfo.GetDirectories();
+        for (int index = 0; index < subDirectories.Length; index++) {
+            fileInfoList.AddRange(GetAllFileInfoFromTheDirectory(subDirectories[index]));
         }
         return fileInfoList;
     }
@@ -36,11 +36,11 @@ public static class FileUtility {
         // Files in this folder are listed before those of its subfolders, which follow depth-first
         // in GetDirectories order.
         fileInfoList.AddRange(InDirectoryInfo.GetFiles());
-        DirectoryInfo[] subDirectorys = InDirectoryInfo.GetDirectories();
-        for (int index = 0; index < subDirectorys.Length; index++) {
+        DirectoryInfo[] subDirectories = InDirectoryInfo.GetDirectories();
+        for (int index = 0; index < subDirectories.Length; index++) {
             // Recursion depth equals folder nesting depth, so very deep trees use stack in
             // proportion.
-            fileInfoList.AddRange(GetAllFileInfoFromTheDirectory(subDirectorys[index]));
+            fileInfoList.AddRange(GetAllFileInfoFromTheDirectory(subDirectories[index]));
         }
         return fileInfoList;
     }

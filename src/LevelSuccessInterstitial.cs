@@ -8,7 +8,7 @@ using WordTown.Manager;
 /// </summary>
 public class LevelSuccessInterstitial: Singleton<LevelSuccessInterstitial>
 {
-    private const string LAST_SHOW_INTERSITIAL_LEVEL_KEY = "LastShowInterstitialLevel";
+    private const string LAST_SHOW_INTERSTITIAL_LEVEL_KEY = "LastShowInterstitialLevel";
 
 	private InterstitialConfig[] mConfigData;
 	private int mLastShowInterstitialLevel;
@@ -22,7 +22,7 @@ public class LevelSuccessInterstitial: Singleton<LevelSuccessInterstitial>
 			return;
 		}
 
-        mLastShowInterstitialLevel = Singleton<DataManager>.Instance.GetInt(LAST_SHOW_INTERSITIAL_LEVEL_KEY, 0); 
+        mLastShowInterstitialLevel = Singleton<DataManager>.Instance.GetInt(LAST_SHOW_INTERSTITIAL_LEVEL_KEY, 0); 
 		// Raises the start point so no ad comes before startLevel + interval; startLevel 10 and
 		// interval 3 give the first ad at level 13.
 		if (mLastShowInterstitialLevel < mConfigData[0].startLevel)
@@ -67,7 +67,7 @@ public class LevelSuccessInterstitial: Singleton<LevelSuccessInterstitial>
             ADManager.Instance.ShowInterstitial();
 
             mLastShowInterstitialLevel = pLevel;
-            Singleton<DataManager>.Instance.SetInt(LAST_SHOW_INTERSITIAL_LEVEL_KEY, mLastShowInterstitialLevel);
+            Singleton<DataManager>.Instance.SetInt(LAST_SHOW_INTERSTITIAL_LEVEL_KEY, mLastShowInterstitialLevel);
         }
     }
 

@@ -174,15 +174,15 @@ public class UISet : UiBase
     /// </summary>
     public static void OpenMail()
     {
-        AndroidJavaClass intentObj = new AndroidJavaClass("android.content.Intent");
+        AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent");
 
-        intent.Call<AndroidJavaObject>("setAction", intentObj.GetStatic<string>("ACTION_SENDTO"));
+        intent.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SENDTO"));
         AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
         AndroidJavaObject uri = uriClass.CallStatic<AndroidJavaObject>("parse", EMAIL_ADDRESS);
 
         intent.Call<AndroidJavaObject>("setData", uri);
-        intent.Call<AndroidJavaObject>("putExtra", intentObj.GetStatic<string>("EXTRA_SUBJECT"), "Word Popy_Andorid_" + Application.version);
+        intent.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "Word Popy_Andorid_" + Application.version);
         AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
 

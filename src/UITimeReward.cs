@@ -97,8 +97,8 @@ public class UITimeReward : MonoBehaviour
     {
         HideReward();
         // Half the clicks give nothing; the other half fly 1 gold.
-        int randam = UnityEngine.Random.Range(0, 2);
-        if (randam == 0)
+        int random = UnityEngine.Random.Range(0, 2);
+        if (random == 0)
         {
             UiController.Instance.FlyGold(mCurrentShowButton.position, GOLD_REWARD_COUNT, PropFrom.Hallowmas, false);
         }
