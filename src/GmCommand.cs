@@ -28,7 +28,7 @@ public class GmCommand : MonoBehaviour
         if (isShow)
         {
             GUI.skin = guiSkin;
-            dragRect = GUI.Window(0, dragRect, id =>
+            dragRect = GUI.Window(0, dragRect, InWindowId =>
             {
                 GUI.DragWindow(new Rect(0, 0, contentWidth, 48));
                 GUILayout.BeginHorizontal();

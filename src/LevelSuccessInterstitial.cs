@@ -52,21 +52,21 @@ public class LevelSuccessInterstitial: Singleton<LevelSuccessInterstitial>
         return config;
     }
 
-    private void OnLevelSuccess(int pLevel)
+    private void OnLevelSuccess(int InLevel)
     {
         // Replaying a level at or below the last one that showed an ad never shows another.
-        if (pLevel <= mLastShowInterstitialLevel)
+        if (InLevel <= mLastShowInterstitialLevel)
         {
             return;
         }
 
-		int interval = GetLevelInterval(pLevel);
+		int interval = GetLevelInterval(InLevel);
         // Last shown at 20 with interval 5 means the next ad comes at level 25 or later.
-        if (pLevel - mLastShowInterstitialLevel >= interval)
+        if (InLevel - mLastShowInterstitialLevel >= interval)
         {
             ADManager.Instance.ShowInterstitial();
 
-            mLastShowInterstitialLevel = pLevel;
+            mLastShowInterstitialLevel = InLevel;
             Singleton<DataManager>.Instance.SetInt(LAST_SHOW_INTERSTITIAL_LEVEL_KEY, mLastShowInterstitialLevel);
         }
     }
@@ -75,13 +75,13 @@ public class LevelSuccessInterstitial: Singleton<LevelSuccessInterstitial>
     /// Rows must be in ascending startLevel order. A level below the first start, or at or past the
     /// last, gets the last row's interval.
     /// </summary>
-    private int GetLevelInterval(int pCurrentLevel)
+    private int GetLevelInterval(int InCurrentLevel)
     {
         // 递增配置，依次遍历判断
         for (int i = 0; i < mConfigData.Length - 1; i++)
         {
             InterstitialConfig cfg = mConfigData[i];
-            if (pCurrentLevel >= cfg.startLevel && pCurrentLevel < mConfigData[i + 1].startLevel)
+            if (InCurrentLevel >= cfg.startLevel && InCurrentLevel < mConfigData[i + 1].startLevel)
             {
                 return cfg.levelInterval;
             }

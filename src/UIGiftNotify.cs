@@ -13,7 +13,7 @@ public class UIGiftNotify : UiBase
     {
     }
 
-    public void Init(int giftID)
+    public void Init(int InGiftId)
     {
     }
 

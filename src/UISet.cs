@@ -140,22 +140,22 @@ public class UISet : UiBase
     /// <summary>
     /// Exactly one of the on/off buttons is active, so the pair behaves as a single toggle.
     /// </summary>
-    private void SetMusicSwitchState(bool pOpen)
+    private void SetMusicSwitchState(bool InOpen)
     {
-        musicOnButton.SetActive(pOpen);
-        musicOffButton.SetActive(!pOpen);
+        musicOnButton.SetActive(InOpen);
+        musicOffButton.SetActive(!InOpen);
     }
 
-    private void SetSoundSwitchState(bool pOpen)
+    private void SetSoundSwitchState(bool InOpen)
     {
-        soundOnButton.SetActive(pOpen);
-        soundOffButton.SetActive(!pOpen);
+        soundOnButton.SetActive(InOpen);
+        soundOffButton.SetActive(!InOpen);
     }
 
-    private void SetNoticeSwitchState(bool pOpen)
+    private void SetNoticeSwitchState(bool InOpen)
     {
-        noticeOnButton.SetActive(pOpen);
-        noticeOffButton.SetActive(!pOpen);
+        noticeOnButton.SetActive(InOpen);
+        noticeOffButton.SetActive(!InOpen);
     }
 
     public void OnClickRate()
@@ -197,21 +197,21 @@ public class UISet : UiBase
     /// <summary>
     /// Writes the setting first and then updates the buttons so the view matches the stored value.
     /// </summary>
-    public void SwitchMusic(bool pOpen)
+    public void SwitchMusic(bool InOpen)
     {
-        AudioManager.Instance.MusicSwitch = pOpen;
-        SetMusicSwitchState(pOpen);
+        AudioManager.Instance.MusicSwitch = InOpen;
+        SetMusicSwitchState(InOpen);
     }
 
-    public void SwitchSound(bool pOpen)
+    public void SwitchSound(bool InOpen)
     {
-        AudioManager.Instance.SoundSwitch = pOpen;
-        SetSoundSwitchState(pOpen);
+        AudioManager.Instance.SoundSwitch = InOpen;
+        SetSoundSwitchState(InOpen);
     }
 
-    public void SwitchNotice(bool pOpen)
+    public void SwitchNotice(bool InOpen)
     {
-        SetNoticeSwitchState(pOpen);
+        SetNoticeSwitchState(InOpen);
     }
 
     public void OnPrivacyPolicyBtnClicked()

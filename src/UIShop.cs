@@ -153,26 +153,26 @@ public class UIShop : UiBase
     /// Template choice: more than 2 props uses the four-prop layout, 1 or 2 the two-prop layout,
     /// gold only the plain layout, otherwise the ad-removal layout.
     /// </summary>
-    private UIShopItem GetUIShopItem(UIShopItemData pItemData)
+    private UIShopItem GetUIShopItem(UIShopItemData InItemData)
     {
-        if (pItemData.propDatas.Count > 2)
+        if (InItemData.propDatas.Count > 2)
         {
             return InstantiateUIShopItem(fourPropItemAsset, scrollViewContent);
         }
-        if (pItemData.propDatas.Count > 0)
+        if (InItemData.propDatas.Count > 0)
         {
             return InstantiateUIShopItem(twoPropItemAsset, scrollViewContent);
         }
-        if (pItemData.goldCount > 0)
+        if (InItemData.goldCount > 0)
         {
             return InstantiateUIShopItem(noPropItemAsset, scrollViewContent);
         }
         return InstantiateUIShopItem(removeAdsItemAsset, scrollViewContent);
     }
 
-    private UIShopItem InstantiateUIShopItem(UIShopItem pAsset, Transform pParent)
+    private UIShopItem InstantiateUIShopItem(UIShopItem InAsset, Transform InParent)
     {
-        GameObject gObj = UnityEngine.Object.Instantiate(pAsset.gameObject, pParent);
+        GameObject gObj = UnityEngine.Object.Instantiate(InAsset.gameObject, InParent);
         gObj.SetActive(true);
         return gObj.GetComponent<UIShopItem>();
     }
@@ -274,16 +274,16 @@ public class UIShopData
 
     private List<UIShopItemData> LoadAndBuildData()
     {
-        SQLite3TableDataTmp.IapConfig[] pConfigDatas = DataManager.Instance.SelectConfigArrayT<SQLite3TableDataTmp.IapConfig>(new string[]{"id"}, new string[]{">"}, new object[]{ 0});
-        if(pConfigDatas == null)
+        SQLite3TableDataTmp.IapConfig[] configDatas = DataManager.Instance.SelectConfigArrayT<SQLite3TableDataTmp.IapConfig>(new string[]{"id"}, new string[]{">"}, new object[]{ 0});
+        if(configDatas == null)
         {
             Log.Error("Not find config!");
             return new List<UIShopItemData>();
         }
-        List<UIShopItemData> datas = new List<UIShopItemData>(pConfigDatas.Length);
-        for (int i = 0; i < pConfigDatas.Length; i++)
+        List<UIShopItemData> datas = new List<UIShopItemData>(configDatas.Length);
+        for (int i = 0; i < configDatas.Length; i++)
         {
-            UIShopItemData shopItemData = new UIShopItemData(pConfigDatas[i]);
+            UIShopItemData shopItemData = new UIShopItemData(configDatas[i]);
             // An entry with no props and no gold is the ad-removal pack and is skipped once the
             // player owns it.
             if (shopItemData.propDatas.Count == 0 && shopItemData.goldCount == 0 && ADManager.HaveRemoveAdsProp())
@@ -302,23 +302,23 @@ public class UIShopData
     /// <summary>
     /// Entries with zero gold go last, then more props first, then lower price first.
     /// </summary>
-    private int SortShopItemData(UIShopItemData pLeft, UIShopItemData pRight)
+    private int SortShopItemData(UIShopItemData InLeft, UIShopItemData InRight)
     {
-        if (pLeft.goldCount == 0 && pRight.goldCount != 0)
+        if (InLeft.goldCount == 0 && InRight.goldCount != 0)
         {
             return 1;
         }
-        if (pRight.goldCount == 0 && pLeft.goldCount != 0)
+        if (InRight.goldCount == 0 && InLeft.goldCount != 0)
         {
             return -1;
         }
 
-        int result = -pLeft.propDatas.Count.CompareTo(pRight.propDatas.Count);
+        int result = -InLeft.propDatas.Count.CompareTo(InRight.propDatas.Count);
         if (result != 0)
         {
             return result;
         }
-        return pLeft.price.CompareTo(pRight.price);
+        return InLeft.price.CompareTo(InRight.price);
     }
 }
 
@@ -339,10 +339,10 @@ public class UIShopItem : MonoBehaviour
     private UIShopItemData mItemData;
     private Action<int> mBuyButtonCallback;
 
-    public void SetItem(UIShopItemData pItemData, Action<int> pBuyButtonCallback)
+    public void SetItem(UIShopItemData InItemData, Action<int> InBuyButtonCallback)
     {
-        mItemData = pItemData;
-        mBuyButtonCallback = pBuyButtonCallback;
+        mItemData = InItemData;
+        mBuyButtonCallback = InBuyButtonCallback;
         SetGold();
         SetProps();
         removeADRoot.SetActive(mItemData.removeAD);
@@ -460,16 +460,16 @@ public class UIShopItemData
     public int descriptionID;
     public int descriptionBG;
 
-    public UIShopItemData(SQLite3TableDataTmp.IapConfig pConfigData, long pTimeRemain = 0)
+    public UIShopItemData(SQLite3TableDataTmp.IapConfig InConfigData, long InTimeRemain = 0)
     {
-        id = pConfigData.id;
-        USDPrice = pConfigData.price;
+        id = InConfigData.id;
+        USDPrice = InConfigData.price;
         // Uses the store's localized price once IAP is ready, else the USD price from config.
-        price = IAPManager.Instance.Initialized ? IAPManager.Instance.GetProductPrice(id) : pConfigData.price;
-        originalPrice = GetOriginalPrice(price, pConfigData.originalPrice);
-        GetPropDatas(pConfigData.porpid, pConfigData.number);
-        descriptionID = pConfigData.DescribeID;
-        descriptionBG = pConfigData.textBG;
+        price = IAPManager.Instance.Initialized ? IAPManager.Instance.GetProductPrice(id) : InConfigData.price;
+        originalPrice = GetOriginalPrice(price, InConfigData.originalPrice);
+        GetPropDatas(InConfigData.porpid, InConfigData.number);
+        descriptionID = InConfigData.DescribeID;
+        descriptionBG = InConfigData.textBG;
     }
 
     /// <summary>

@@ -6,24 +6,24 @@ namespace Game.Extensions
 {
     public static class GameExtensions
     {
-        public static void AddListener(this Toggle toggle, UnityAction<bool> call)
+        public static void AddListener(this Toggle InToggle, UnityAction<bool> InCall)
         {
-            toggle.onValueChanged.AddListener(b =>
+            InToggle.onValueChanged.AddListener(InIsOn =>
             {
-                if (call != null)
+                if (InCall != null)
                 {
-                    call(b);
+                    InCall(InIsOn);
                 }
             });
         }
 
-        public static void AddListener(this Button btn, UnityAction call)
+        public static void AddListener(this Button InButton, UnityAction InCall)
         {
-            btn.onClick.AddListener(() =>
+            InButton.onClick.AddListener(() =>
                                     {
-                                        if (call != null)
+                                        if (InCall != null)
                                         {
-                                            call();
+                                            InCall();
                                         }
                                     });
         }
