@@ -11,6 +11,7 @@ using WordTown.UI;
 using WordTown.UIController;
 using ThirdParty.FbAPI;
 using System.IO;
+using WordTown;
 
 /// <summary>
 /// Settings panel: audio switches, help, rating, support mail, privacy links and the one-time
@@ -66,18 +67,18 @@ public class UISet : UiBase
             {
                 // The texture size here is replaced by LoadImage; the sprite rect assumes the
                 // stored picture is at least 128x128.
-                Texture2D tex = new Texture2D(128, 128);
+                Texture2D tex = new Texture2D(ConfigData.FB_AVATAR_WIDTH_I, ConfigData.FB_AVATAR_HEIGHT_I);
                 tex.LoadImage(File.ReadAllBytes(filePath));
-                fbImg.sprite = Sprite.Create(tex, new Rect(0, 0, 128, 128), Vector2.zero);
+                fbImg.sprite = Sprite.Create(tex, new Rect(0, 0, ConfigData.FB_AVATAR_WIDTH_I, ConfigData.FB_AVATAR_HEIGHT_I), Vector2.zero);
                 fbBtn.enabled = false;
             }
             else
             {
                 // No cached file yet: fetch the picture once and write it out so later openings
                 // read it from disk.
-                FbManager.Instance.GetFbPicture(128, 128, (InTexture) =>
+                FbManager.Instance.GetFbPicture(ConfigData.FB_AVATAR_WIDTH_I, ConfigData.FB_AVATAR_HEIGHT_I, (InTexture) =>
                 {
-                    fbImg.sprite = Sprite.Create(InTexture, new Rect(0, 0, 128, 128), Vector2.zero);
+                    fbImg.sprite = Sprite.Create(InTexture, new Rect(0, 0, ConfigData.FB_AVATAR_WIDTH_I, ConfigData.FB_AVATAR_HEIGHT_I), Vector2.zero);
                     // The bytes are PNG even though the file name ends in .jpg; LoadImage reads
                     // either format.
                     File.WriteAllBytes(Application.persistentDataPath + "/FbPic.jpg", InTexture.EncodeToPNG());
@@ -104,14 +105,14 @@ public class UISet : UiBase
                     if (DataManager.Instance.GetBool("IsFbReward", true))
                     {
                         UiGameReward rewardUI = UiController.Instance.OpenUI("GameReward") as UiGameReward;
-                        rewardUI.Init(10010,300, PropFrom.FbLogin);
+                        rewardUI.Init(ConfigData.GOLD_ID,300, PropFrom.FbLogin);
                         DataManager.Instance.SetBool("IsFbReward", false);
                     }
                     
 
-                    FbManager.Instance.GetFbPicture(128, 128, (InTexture) =>
+                    FbManager.Instance.GetFbPicture(ConfigData.FB_AVATAR_WIDTH_I, ConfigData.FB_AVATAR_HEIGHT_I, (InTexture) =>
                     {
-                        fbImg.sprite = Sprite.Create(InTexture, new Rect(0, 0, 128, 128), Vector2.zero);
+                        fbImg.sprite = Sprite.Create(InTexture, new Rect(0, 0, ConfigData.FB_AVATAR_WIDTH_I, ConfigData.FB_AVATAR_HEIGHT_I), Vector2.zero);
                         File.WriteAllBytes(Application.persistentDataPath + "/FbPic.jpg", InTexture.EncodeToPNG());
                         fbBtn.enabled = false;
                     });

@@ -2,6 +2,7 @@ using WordTown.UIController;
 using WordTown.UI;
 using Framework.Tools;
 using ThirdParty.FbAPI;
+using WordTown;
 
 /// <summary>
 /// Offers a rewarded video; the coin reward is granted only from the ad callback, never on click.
@@ -37,7 +38,7 @@ public class UIWatchAds : UiBase
         UIShop.AddWatchAdRecordedTimes();
         BQAnalyReport.PutRewardVideo(3);
         FbManager.Instance.RewardVideo(3);
-        ((UiGameReward)MonoSingleton<UiController>.Instance.OpenUI("GameReward")).Init(10010, SHOP_WATCH_AD_REWARD_COUNT, PropFrom.WatchAds);
+        ((UiGameReward)MonoSingleton<UiController>.Instance.OpenUI("GameReward")).Init(ConfigData.GOLD_ID, SHOP_WATCH_AD_REWARD_COUNT, PropFrom.WatchAds);
     }
     public void Close()
     {
