@@ -45,7 +45,7 @@ public class UISet : UiBase
         HowToPlayBtn = transform.Find("Panel/Middle/HowToPlay").GetComponent<Button>();
         HowToPlayBtn.onClick.AddListener(() =>
         {
-            UiController.Instance.OpenUI("HowToPlay");
+            UiController.Instance.OpenUI(UiName.UI_HowToPlay_S);
         });
 
     }
@@ -61,7 +61,7 @@ public class UISet : UiBase
         string filePath = Application.persistentDataPath + "/FbPic.jpg";
         // Flag false means the reward was already given, so the button only shows the picture and
         // is disabled.
-        if (!DataManager.Instance.GetBool("IsFbReward", true))
+        if (!DataManager.Instance.GetBool(PrefsKey.IS_FB_REWARD_S, true))
         {
             if (File.Exists(filePath))
             {
@@ -102,11 +102,11 @@ public class UISet : UiBase
                     }
                     // Checked again inside the callback so that only the first successful login
                     // opens the reward of 300 of prop 10010.
-                    if (DataManager.Instance.GetBool("IsFbReward", true))
+                    if (DataManager.Instance.GetBool(PrefsKey.IS_FB_REWARD_S, true))
                     {
-                        UiGameReward rewardUI = UiController.Instance.OpenUI("GameReward") as UiGameReward;
+                        UiGameReward rewardUI = UiController.Instance.OpenUI(UiName.UI_GAME_REWARD_S) as UiGameReward;
                         rewardUI.Init(ConfigData.GOLD_ID,300, PropFrom.FbLogin);
-                        DataManager.Instance.SetBool("IsFbReward", false);
+                        DataManager.Instance.SetBool(PrefsKey.IS_FB_REWARD_S, false);
                     }
                     
 
@@ -161,7 +161,7 @@ public class UISet : UiBase
 
     public void OnClickRate()
     {
-        UiController.Instance.OpenUI("Rate");
+        UiController.Instance.OpenUI(UiName.UI_RATE_S);
     }
 
     public void OnClickTalkToUs()
@@ -227,6 +227,6 @@ public class UISet : UiBase
 
     public void OnCloseBtnClicked()
     {
-        UiController.Instance.CloseUI("Set", true);
+        UiController.Instance.CloseUI(UiName.UI_SET_S, true);
     }
 }

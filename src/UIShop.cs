@@ -75,7 +75,7 @@ public class UIShop : UiBase
     {
         if (CanShowShopAd())
         {
-            UiController.Instance.OpenUI("WatchAds");
+            UiController.Instance.OpenUI(UiName.UI_WATCH_ADS_S);
         }
     }
 
@@ -115,7 +115,7 @@ public class UIShop : UiBase
 
     public void Close()
     {
-        UiController.Instance.CloseUI("Shop", true);
+        UiController.Instance.CloseUI(UiName.UI_SHOP_S, true);
     }
 
     /// <summary>

@@ -38,10 +38,10 @@ public class UIWatchAds : UiBase
         UIShop.AddWatchAdRecordedTimes();
         BQAnalyReport.PutRewardVideo(3);
         FbManager.Instance.RewardVideo(3);
-        ((UiGameReward)MonoSingleton<UiController>.Instance.OpenUI("GameReward")).Init(ConfigData.GOLD_ID, SHOP_WATCH_AD_REWARD_COUNT, PropFrom.WatchAds);
+        ((UiGameReward)MonoSingleton<UiController>.Instance.OpenUI(UiName.UI_GAME_REWARD_S)).Init(ConfigData.GOLD_ID, SHOP_WATCH_AD_REWARD_COUNT, PropFrom.WatchAds);
     }
     public void Close()
     {
-        MonoSingleton<UiController>.Instance.CloseUI("WatchAds", true);
+        MonoSingleton<UiController>.Instance.CloseUI(UiName.UI_WATCH_ADS_S, true);
     }
 }
