@@ -10,10 +10,10 @@ namespace Framework.DataStruct
         public string ClassName;
         public PropertyInfo[] Infos;
 
-        public ClassProperty(string InClassName, PropertyInfo[] inInfos)
+        public ClassProperty(string InClassName, PropertyInfo[] InInfos)
         {
             ClassName = InClassName;
-            Infos = inInfos;
+            Infos = InInfos;
         }
     }
 }

@@ -10,13 +10,13 @@ namespace Framework.Reflection.Sync
         /// Holds one class's reflected properties both as an array and by name. InfosLength is
         /// stored as given and is not checked against Infos.
         /// </summary>
-        public SyncProperty(Type InClassType, string InClassName, PropertyInfo[] InInfos, Dictionary<string, PropertyInfo> InFoDict, int InInfosLength)
+        public SyncProperty(Type InClassType, string InClassName, PropertyInfo[] InInfos, Dictionary<string, PropertyInfo> InInfoDict, int InInfosLength)
         {
             ClassType = InClassType;
             ClassName = InClassName;
             Infos = InInfos;
             InfosLength = InInfosLength;
-            InfoDict = InFoDict;
+            InfoDict = InInfoDict;
         }
 
         public Type ClassType { get; private set; }
