@@ -14,11 +14,11 @@ public class CALBETECHttpCallback : AndroidJavaProxy {
 	/// Called by name from Java; request and response go through their toString, and tag is
 	/// ignored.
 	/// </summary>
-	private void onResponse(int code , AndroidJavaObject request , AndroidJavaObject mResponse , AndroidJavaObject tag) {
+	private void onResponse(int code , AndroidJavaObject request , AndroidJavaObject response , AndroidJavaObject tag) {
 		if (ftHttpCallback != null) {
-			string request_requestStr = request.Call<string> ("toString");
-			string response_result = mResponse.Call<string> ("toString", new object[0]);
-			ftHttpCallback.onReponse(code, request_requestStr, response_result);
+			string requestText = request.Call<string> ("toString");
+			string responseText = response.Call<string> ("toString", new object[0]);
+			ftHttpCallback.onReponse(code, requestText, responseText);
 		}
 	}
 }
