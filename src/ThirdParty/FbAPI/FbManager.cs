@@ -270,28 +270,28 @@ namespace ThirdParty.FbAPI
             );
         }
 
-        public void DailyReward(int Show, int Action, string Days)
+        public void DailyReward(int InShow, int InAction, string InDays)
         {
 
             LogAppEvent("DailyReward",
        new Dictionary<string, string>()
        {
-                    { "Show",       Show.ToString()     },
-                    { "Action",   Action.ToString()     },
-                     { "Days",   Days.ToString()     }
+                    { "Show",       InShow.ToString()     },
+                    { "Action",   InAction.ToString()     },
+                     { "Days",   InDays.ToString()     }
 
        }
    );
         }
 
-        public void Exception(string AppEventName,string exceptionDes)
+        public void Exception(string InErrorLine,string InErrorType)
         {
 
             LogAppEvent("onlinecollect",
                              new Dictionary<string, string>()
                              {
-                    { "info",       AppEventName     },
-                    { "name",   exceptionDes     }
+                    { "info",       InErrorLine     },
+                    { "name",   InErrorType     }
 
                              }
                          );
@@ -371,13 +371,13 @@ namespace ThirdParty.FbAPI
 
 
 
-        public void OnGetProp(int InItemId, int InCount, string From)
+        public void OnGetProp(int InItemId, int InCount, string InFrom)
         {
             LogAppEvent("ItemReceived",
                 new Dictionary<string, string>() {
                     { "Name",           InItemId.ToString()                 },
                     { "Levels",         DataManager.Player.PlayLevel.ToString() },
-                    {"From",        From },
+                    {"From",        InFrom },
                     { "PropCount",      InCount.ToString() }
                 }
             );
