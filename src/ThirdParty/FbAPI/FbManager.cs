@@ -208,10 +208,10 @@ namespace ThirdParty.FbAPI
         public void LogAppEvent(string InLogEvent, Dictionary<string, string> InParameters = null)
         {
             // biBehaviour must have been set by InitFb with a non-null behaviour, or this throws.
-            biBehaviour.StartCoroutine(Sy_LogAppEvent(InLogEvent, InParameters));
+            biBehaviour.StartCoroutine(LogAppEventTask(InLogEvent, InParameters));
         }
 
-       private IEnumerator Sy_LogAppEvent(string InLogEvent, Dictionary<string, string> InParameters = null)
+       private IEnumerator LogAppEventTask(string InLogEvent, Dictionary<string, string> InParameters = null)
         {
             // StartCoroutine runs the body up to the first yield at once, so the event is sent
             // during the LogAppEvent call. The yield only makes this an iterator.
@@ -233,7 +233,7 @@ namespace ThirdParty.FbAPI
             yield return null;
         }
 
-        private IEnumerator Sy_LogAppEvent(string InLogEvent)
+        private IEnumerator LogAppEventTask(string InLogEvent)
         {
             NativeBridge.Android_LogEventWithParameters(InLogEvent);
             yield return null;
@@ -248,7 +248,7 @@ namespace ThirdParty.FbAPI
         /// </summary>
         public void LogAppEvent(string InLogEvent)
         {
-            biBehaviour.StartCoroutine(Sy_LogAppEvent(InLogEvent));
+            biBehaviour.StartCoroutine(LogAppEventTask(InLogEvent));
         }
 
         public void UserPayment(float InPrice, string productID, int InItemId)
