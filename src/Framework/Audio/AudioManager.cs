@@ -144,10 +144,10 @@ namespace Framework.Audio
                 soundAsList.Add(tempAs);
             }
 
-            GameObject tempSoundGameObj = new GameObject("MusicAudioSource");
-            tempSoundGameObj.transform.SetCusParent(transform, false);
+            GameObject musicGameObj = new GameObject("MusicAudioSource");
+            musicGameObj.transform.SetCusParent(transform, false);
 
-            musicAudioSource = tempSoundGameObj.AddComponent<AudioSource>();
+            musicAudioSource = musicGameObj.AddComponent<AudioSource>();
             musicAudioSource.volume = 0.5f;
             musicAudioSource.playOnAwake = false;
             musicAudioSource.loop = true;
