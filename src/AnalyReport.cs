@@ -153,11 +153,9 @@ public static class BQAnalyReport
 
     public static void PutUseProp(int InItemId, int InCount = 1)
     {
-        string table = "ItemConsumed";
-
         JsonData jd = new JsonData()
         {
-            ["table"] = table,
+            ["table"] = "ItemConsumed",
             ["Userid"] = userid,
             ["Time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
             ["Version"] = appVersion,
@@ -177,11 +175,9 @@ public static class BQAnalyReport
 
     public static void PutGetProp(int InItemId, int InCount, PropFrom InFrom)
     {
-        string table = "ItemReceived";
-
         JsonData jd = new JsonData()
         {
-            ["table"] = table,
+            ["table"] = "ItemReceived",
             ["UserID"] = userid,
             ["Version"] = appVersion,
             ["Time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),

@@ -52,8 +52,7 @@ public class AppsflyerManager : MonoBehaviour
 
     void DeserializeConversionData(string conversion)
     {
-        AFConversionEntity afEntity;
-        afEntity = JsonConvert.DeserializeObject<AFConversionEntity>(conversion);
+        AFConversionEntity afEntity = JsonConvert.DeserializeObject<AFConversionEntity>(conversion);
         // A missing or empty campaign is stored as the literal "campaign", so the channel is never
         // blank.
         if (string.IsNullOrEmpty(afEntity.campaign))
