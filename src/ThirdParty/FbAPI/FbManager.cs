@@ -468,7 +468,7 @@ namespace ThirdParty.FbAPI
         {
             LogAppEvent("fb_mobile_rate", new Dictionary<string, string>() {
                     { "fb_level",               DataManager.Player.CurrentLevel.ToString() },
-                    { "fb_max_rating_value",    "5"+string.Empty },
+                    { "fb_max_rating_value",    "5" },
                     { "fb_content_type",        "google play" }
                 }
             );
