@@ -51,8 +51,6 @@ namespace ThirdParty.FbAPI
             }
         }
 
-        private static HideUnityDelegate gm;
-
         public void InitFb(MonoBehaviour biBehaviour, Action<bool> InInitCallback = null)
         {
             // A null argument keeps the earlier behaviour. This lets Login re-run init with null
