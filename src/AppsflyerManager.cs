@@ -6,10 +6,6 @@ public class AppsflyerManager : MonoBehaviour
     private const string appsflyerDevkey = "APPSFLYER_DEV_KEY";
     private const string appsId = "APP_STORE_APP_ID";
 
-    public AppsflyerManager()
-    {
-    }
-
     void Start()
     {
         // Subscribed before Init so no conversion callback raised by loadConversionData is missed.

@@ -346,10 +346,6 @@ namespace Framework.Audio
 
     public class AudioNameComparer : IEqualityComparer<AudioName>
     {
-        public AudioNameComparer()
-        {
-        }
-
         public bool Equals(AudioName InX, AudioName InY)
         {
             return InX == InY;
@@ -363,10 +359,6 @@ namespace Framework.Audio
 
     public class MusicNameComparer : IEqualityComparer<MusicName>
     {
-        public MusicNameComparer()
-        {
-        }
-
         public bool Equals(MusicName InX, MusicName InY)
         {
             return InX == InY;
