@@ -87,8 +87,8 @@ public class ADManager : MonoSingleton<ADManager>
 
             // Running count of rewarded videos shown. An unset value reads as 0, so the first show
             // stores 1.
-            int count = Singleton<DataManager>.Instance.GetInt("ItVideo", 0) + 1;
-            Singleton<DataManager>.Instance.SetInt("ItVideo", count);
+            int count = Singleton<DataManager>.Instance.GetInt(PrefsKey.IT_VIDEO_TIME_S, 0) + 1;
+            Singleton<DataManager>.Instance.SetInt(PrefsKey.IT_VIDEO_TIME_S, count);
 
             // Stored before the native call so the reward notice can find it. Only the latest
             // callback is kept; an earlier unpaid one is dropped.

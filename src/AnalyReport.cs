@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using ThirdParty;
 using ThirdParty.Debug;
 using Framework.Tools;
+using WordTown;
 using WordTown.Manager;
 using UnityEngine;
 using Newtonsoft.Json.Linq;
@@ -48,17 +49,17 @@ public static class BQAnalyReport
     /// </summary>
     public static void LoadData()
     {
-        country = DataManager.Instance.GetString("UserCountry");
-        installTime = DataManager.Instance.GetString("InstallApkTime");
+        country = DataManager.Instance.GetString(PrefsKey.USER_COUNTRY_S);
+        installTime = DataManager.Instance.GetString(PrefsKey.INSTALL_APK_TIME_S);
         appVersion = Application.version;
-        screenSize = DataManager.Instance.GetString("ScreenSize");
-        brand = DataManager.Instance.GetString("DeviceBrand");
-        model = DataManager.Instance.GetString("DeviceModel");
-        version = DataManager.Instance.GetString("AppVersion");
-        language = DataManager.Instance.GetString("UserLanguage");
-        userid = DataManager.Instance.GetString("User_ID");
+        screenSize = DataManager.Instance.GetString(PrefsKey.SCREEN_SIZE_S);
+        brand = DataManager.Instance.GetString(PrefsKey.DEVICE_BRAND_S);
+        model = DataManager.Instance.GetString(PrefsKey.DEVICE_MODEL_S);
+        version = DataManager.Instance.GetString(PrefsKey.APP_VERSION_S);
+        language = DataManager.Instance.GetString(PrefsKey.USER_LANGUAGE_S);
+        userid = DataManager.Instance.GetString(PrefsKey.USER_ID_S);
 
-        string lastTime = DataManager.Instance.GetString("LoginDay");
+        string lastTime = DataManager.Instance.GetString(PrefsKey.LOGIN_DAY_S);
         if (string.IsNullOrEmpty(lastTime))
             lastTime = DateTime.MinValue.ToString("yyyy-MM-dd HH:mm:ss");
         // Whole days between the stored login time and now. When no login time is stored, it falls
@@ -67,7 +68,7 @@ public static class BQAnalyReport
         // LoginDay is only rewritten, with now, once at least one full day has passed. Any shorter
         // gap leaves the stored value unchanged.
         if (span.Days > 0)
-            DataManager.Instance.SetString("LoginDay", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+            DataManager.Instance.SetString(PrefsKey.LOGIN_DAY_S, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 
         // This runs last because the activity row reads the fields loaded above.
         PutUserActiveNew();
@@ -78,7 +79,7 @@ public static class BQAnalyReport
         JsonData jd = new JsonData()
         {
             ["table"] = "BaseData",
-            ["Userid"] = DataManager.Instance.GetString("User_ID"),
+            ["Userid"] = DataManager.Instance.GetString(PrefsKey.USER_ID_S),
             ["Region"] = country,
             ["FirstVersion"] = appVersion,
             ["PhoneModel"] = model,
@@ -103,7 +104,7 @@ public static class BQAnalyReport
             ["Version"] = Application.version,
             ["UserType"] = UserType.instance.PlayerTag,
             ["NormalLevel"] = DataManager.Player.CurrentLevel,
-            ["FbLogin"] = UPlayerPrefs.GetBool("IsFbLogin") ? "Login" : "NotLogin"
+            ["FbLogin"] = UPlayerPrefs.GetBool(PrefsKey.IS_FB_LOGIN) ? "Login" : "NotLogin"
         };
         Put(jd);
     }
@@ -161,7 +162,7 @@ public static class BQAnalyReport
             ["Version"] = appVersion,
             ["LevelNumber"] = DataManager.Player.PlayLevel,
             ["Usertype"] = UserType.instance.PlayerTag, 
-            ["Language"] = DataManager.Instance.GetString("UserLanguage", string.Empty),
+            ["Language"] = DataManager.Instance.GetString(PrefsKey.USER_LANGUAGE_S, string.Empty),
             ["Region"] = country,
             ["LeftCoins"] = DataManager.Player.GetPropCount(10010),
             ["LeftHint"] = DataManager.Player.GetPropCount(10002),
@@ -293,9 +294,9 @@ public static class BQAnalyReport
             ["Userid"] = userid,
             ["Version"] = appVersion,
             ["Time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
-            ["DailyRewardAction"] = DataManager.Instance.GetInt("DailyRewardCount", 0) + 1
+            ["DailyRewardAction"] = DataManager.Instance.GetInt(PrefsKey.DAILY_REWARD_S, 0) + 1
         };
-        DataManager.Instance.AddInt("DailyRewardCount", 1);
+        DataManager.Instance.AddInt(PrefsKey.DAILY_REWARD_S, 1);
         // On the first claim the default is now, so DailyRewardDays is 0. The stored time is read
         // before line 280 overwrites it.
         string lastTime = UPlayerPrefs.GetString("DailyRewardDays", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
@@ -305,9 +306,9 @@ public static class BQAnalyReport
 
         // PlayerReward starts at 1 and goes up by one on every claim. The value sent is the one
         // from before the increment.
-        int playerReward = UPlayerPrefs.GetInt("PlayerReward", 1);
+        int playerReward = UPlayerPrefs.GetInt(PrefsKey.PlayerReward, 1);
         FbManager.Instance.DailyReward(playerReward, playerReward, jd["DailyRewardDays"].ToString());
-        UPlayerPrefs.SetInt("PlayerReward", playerReward + 1);
+        UPlayerPrefs.SetInt(PrefsKey.PlayerReward, playerReward + 1);
 
         Put(jd);
     }
@@ -340,11 +341,11 @@ public static class BQAnalyReport
             ["Usertype"] = UserType.instance.PlayerTag,
             ["InterstitialResult"] = InResult ? "Success" : "Fail"
         };
-        string lastValue = DataManager.Instance.GetString("PayTime");
+        string lastValue = DataManager.Instance.GetString(PrefsKey.PAY_TIME_S);
         if (string.IsNullOrEmpty(lastValue))
         {
             lastValue = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            DataManager.Instance.SetString("PayTime", lastValue);
+            DataManager.Instance.SetString(PrefsKey.PAY_TIME_S, lastValue);
         }
         // Whole days since PayTime. If no payment time is stored yet, it is seeded with now and
         // the result is 0.

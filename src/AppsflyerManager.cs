@@ -1,5 +1,6 @@
 using UnityEngine;
 using Newtonsoft.Json;
+using WordTown;
 
 public class AppsflyerManager : MonoBehaviour
 {
@@ -62,11 +63,11 @@ public class AppsflyerManager : MonoBehaviour
 
         if (string.IsNullOrEmpty(afEntity.af_status))
         {
-            Framework.Tools.Singleton<WordTown.Manager.DataManager>.Instance.SetString("Tag_ChannelGroupID", string.Empty);
+            Framework.Tools.Singleton<WordTown.Manager.DataManager>.Instance.SetString(PrefsKey.Tag_ChannelGroupID, string.Empty);
         }
         else
         {
-            Framework.Tools.Singleton<WordTown.Manager.DataManager>.Instance.SetString("Tag_ChannelGroupID", afEntity.af_status);
+            Framework.Tools.Singleton<WordTown.Manager.DataManager>.Instance.SetString(PrefsKey.Tag_ChannelGroupID, afEntity.af_status);
         }
 
         // Runs after channel and group are stored, so tagging sees both values.

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using ThirdParty.Debug;
 using System;
 using Framework.Tools;
+using WordTown;
 using WordTown.Manager;
 using WordTown.Sdk;
 
@@ -39,7 +40,7 @@ namespace ThirdParty.FbAPI
         {
             get
             {
-                return DataManager.Instance.GetString("FbToken", null);
+                return DataManager.Instance.GetString(PrefsKey.FB_TOKEN_S, null);
             }
         }
 
@@ -47,7 +48,7 @@ namespace ThirdParty.FbAPI
         {
             get
             {
-                return DataManager.Instance.GetString("FbId", null);
+                return DataManager.Instance.GetString(PrefsKey.FB_ID_S, null);
             }
         }
 
@@ -126,15 +127,15 @@ namespace ThirdParty.FbAPI
             // The callback must not be null: it is invoked on both branches without a check.
             FB.LogInWithReadPermissions(permissions, (InLoginResult) => {
                 // The login's own result, sent in every UserActiveNew row.
-                UPlayerPrefs.SetBool("IsFbLogin", FB.IsLoggedIn);
+                UPlayerPrefs.SetBool(PrefsKey.IS_FB_LOGIN, FB.IsLoggedIn);
                 if (FB.IsLoggedIn)
                 {
                     var accessToken = AccessToken.CurrentAccessToken.TokenString;
                     var userId = AccessToken.CurrentAccessToken.UserId;
                     // Token and id are stored before the callback runs, so the callback can read
                     // FbToken and FbId.
-                    DataManager.Instance.SetString("FbToken", accessToken);
-                    DataManager.Instance.SetString("FbId", userId);
+                    DataManager.Instance.SetString(PrefsKey.FB_TOKEN_S, accessToken);
+                    DataManager.Instance.SetString(PrefsKey.FB_ID_S, userId);
 
                     // Sends the registration event on every successful login, not only the first.
                     OnCompleteRegistration();
@@ -169,9 +170,9 @@ namespace ThirdParty.FbAPI
                     Utilities.TryGetValue(InGraphResult.ResultDictionary, "email", out userEmail);
 
                     // This overwrites the id saved at login with the one the Graph API returns.
-                    DataManager.Instance.SetString("FbId", userId);
-                    DataManager.Instance.SetString("FbName", userName);
-                    DataManager.Instance.SetString("FbEmail", userEmail);
+                    DataManager.Instance.SetString(PrefsKey.FB_ID_S, userId);
+                    DataManager.Instance.SetString(PrefsKey.FB_NAME_S, userName);
+                    DataManager.Instance.SetString(PrefsKey.FB_EMAIL_S, userEmail);
 
                     InFbInfoCallback(true);
 
@@ -304,16 +305,16 @@ namespace ThirdParty.FbAPI
 
             // The flag is not cleared here, so FirstAdVideoLevel is overwritten on every call
             // while it stays true.
-            if (DataManager.Instance.GetBool("FirstAdVideo", false))
+            if (DataManager.Instance.GetBool(PrefsKey.First_AD_Video, false))
             {
-                DataManager.Instance.SetInt("FirstAdVideoLevel", DataManager.Player.PlayLevel);
+                DataManager.Instance.SetInt(PrefsKey.First_AD_Video_Level, DataManager.Player.PlayLevel);
             }
 
             var parameters = new Dictionary<string, string>()
                                     {
                     { "fb_level",       DataManager.Player.PlayLevel.ToString()     },
                     { "UserType",   UserType.instance.PlayerTag     },
-                     {"FirstVideoLevel",         DataManager.Instance.GetInt("FirstAdVideoLevel",0).ToString()},
+                     {"FirstVideoLevel",         DataManager.Instance.GetInt(PrefsKey.First_AD_Video_Level,0).ToString()},
                      {"Video_Type",  videoType.ToString() }
 
                                     };
@@ -348,8 +349,8 @@ namespace ThirdParty.FbAPI
                 // This gives the levels since the last successful show. For example, level 12 with
                 // 7 stored gives "5". The first time, nothing is stored yet, so it gives the
                 // current level.
-                parameters.Add("Video_Interval", (DataManager.Player.PlayLevel - DataManager.Instance.GetInt("Video_Interval", 0)).ToString());
-                DataManager.Instance.SetInt("Video_Interval", DataManager.Player.PlayLevel);
+                parameters.Add("Video_Interval", (DataManager.Player.PlayLevel - DataManager.Instance.GetInt(PrefsKey.Video_Interval, 0)).ToString());
+                DataManager.Instance.SetInt(PrefsKey.Video_Interval, DataManager.Player.PlayLevel);
             }
 
             LogAppEvent("RewardVideo",
@@ -415,7 +416,7 @@ namespace ThirdParty.FbAPI
                 new Dictionary<string, string>() {
                     { "fb_level",       DataManager.Player.PlayLevel.ToString() },
 
-                    { "InstallAppTime", DataManager.Instance.GetString("InstallApkTime",null) },
+                    { "InstallAppTime", DataManager.Instance.GetString(PrefsKey.INSTALL_APK_TIME_S,null) },
                     { "HintsNum",       hintCount.ToString() },
                     { "ShuffleNum",     shuffCount.ToString() },
                     { "SlideRightWords",InRightWords.ToString() },
