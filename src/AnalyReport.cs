@@ -61,14 +61,14 @@ public static class BQAnalyReport
 
         string lastTime = DataManager.Instance.GetString(PrefsKey.LOGIN_DAY_S);
         if (string.IsNullOrEmpty(lastTime))
-            lastTime = DateTime.MinValue.ToString("yyyy-MM-dd HH:mm:ss");
+            lastTime = DateTime.MinValue.ToString(ConfigData.TIME_TYPE_S);
         // Whole days between the stored login time and now. When no login time is stored, it falls
         // back to the earliest date, so now is written.
         var span = DateTime.Now.Subtract(Convert.ToDateTime(lastTime));
         // LoginDay is only rewritten, with now, once at least one full day has passed. Any shorter
         // gap leaves the stored value unchanged.
         if (span.Days > 0)
-            DataManager.Instance.SetString(PrefsKey.LOGIN_DAY_S, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+            DataManager.Instance.SetString(PrefsKey.LOGIN_DAY_S, DateTime.Now.ToString(ConfigData.TIME_TYPE_S));
 
         // This runs last because the activity row reads the fields loaded above.
         PutUserActiveNew();
@@ -85,7 +85,7 @@ public static class BQAnalyReport
             ["PhoneModel"] = model,
             ["SystemLanguage"] = language,
             ["PhoneSystem"] = brand,
-            ["InstallTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+            ["InstallTime"] = DateTime.Now.ToString(ConfigData.TIME_TYPE_S),
             ["Screen"] = screenSize
         };
         Put(jd);
@@ -97,7 +97,7 @@ public static class BQAnalyReport
         {
             ["table"] = "UserActiveNew",
             ["Userid"] = userid,
-            ["Time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+            ["Time"] = DateTime.Now.ToString(ConfigData.TIME_TYPE_S),
             ["IntsallTime"] = installTime,
             ["ActiveTime"] = DateTime.Now.Subtract(DateTime.Parse(installTime)).Days,
             ["Region"] = country,
@@ -118,11 +118,11 @@ public static class BQAnalyReport
             ["LevelNumber"] = DataManager.Player.PlayLevel,
             ["Region"] = country,
             ["Version"] = appVersion,
-            ["Time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+            ["Time"] = DateTime.Now.ToString(ConfigData.TIME_TYPE_S),
             ["Usertype"] = UserType.instance.PlayerTag,
             ["LeftCoins"] = DataManager.Player.GetBalance(),
-            ["LeftHint"] = DataManager.Player.GetPropCount(10002),
-            ["LeftShuffle"] = DataManager.Player.GetPropCount(10003),
+            ["LeftHint"] = DataManager.Player.GetPropCount(ConfigData.HINT_ID),
+            ["LeftShuffle"] = DataManager.Player.GetPropCount(ConfigData.SHUFFLE_ID),
         };
         Put(jd);
     }
@@ -136,11 +136,11 @@ public static class BQAnalyReport
             ["LevelNumber"] = DataManager.Player.PlayLevel,
             ["Region"] = country,
             ["Version"] = appVersion,
-            ["Time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+            ["Time"] = DateTime.Now.ToString(ConfigData.TIME_TYPE_S),
             ["Usertype"] = UserType.instance.PlayerTag,
             ["LeftCoins"] = DataManager.Player.GetBalance(),
-            ["LeftHint"] = DataManager.Player.GetPropCount(10002),
-            ["LeftShuffle"] = DataManager.Player.GetPropCount(10003),
+            ["LeftHint"] = DataManager.Player.GetPropCount(ConfigData.HINT_ID),
+            ["LeftShuffle"] = DataManager.Player.GetPropCount(ConfigData.SHUFFLE_ID),
             ["CustomsState"] = InResult ? "Success" : "Fail",
             ["PlayTimes"] = InPlayTime,
             ["BonusWord"] = InExtraWord,
@@ -158,15 +158,15 @@ public static class BQAnalyReport
         {
             ["table"] = "ItemConsumed",
             ["Userid"] = userid,
-            ["Time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+            ["Time"] = DateTime.Now.ToString(ConfigData.TIME_TYPE_S),
             ["Version"] = appVersion,
             ["LevelNumber"] = DataManager.Player.PlayLevel,
             ["Usertype"] = UserType.instance.PlayerTag, 
             ["Language"] = DataManager.Instance.GetString(PrefsKey.USER_LANGUAGE_S, string.Empty),
             ["Region"] = country,
-            ["LeftCoins"] = DataManager.Player.GetPropCount(10010),
-            ["LeftHint"] = DataManager.Player.GetPropCount(10002),
-            ["LeftShuffle"] = DataManager.Player.GetPropCount(10003),
+            ["LeftCoins"] = DataManager.Player.GetPropCount(ConfigData.GOLD_ID),
+            ["LeftHint"] = DataManager.Player.GetPropCount(ConfigData.HINT_ID),
+            ["LeftShuffle"] = DataManager.Player.GetPropCount(ConfigData.SHUFFLE_ID),
             ["Endurance"] = AnalyzeData.GetSlideWrongWordsInter(),
             ["Itemsid"] = InItemId,
             ["ItemCount"] = InCount,
@@ -181,7 +181,7 @@ public static class BQAnalyReport
             ["table"] = "ItemReceived",
             ["UserID"] = userid,
             ["Version"] = appVersion,
-            ["Time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+            ["Time"] = DateTime.Now.ToString(ConfigData.TIME_TYPE_S),
             ["Itemsid"] = InItemId,
             ["SceneName"] = GameManager.Instance.CurScene.ToString(),
             ["LevelNumber"] = DataManager.Player.CurrentLevel,
@@ -267,7 +267,7 @@ public static class BQAnalyReport
             ["UserID"] = userid,
             ["Version"] = appVersion,
             ["Country"] = country,
-            ["Time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+            ["Time"] = DateTime.Now.ToString(ConfigData.TIME_TYPE_S),
             ["FirWord1"] = InFirWord1,
             ["FirWord2"] = InFirWord2,
             ["FirFin"] = InFirFin,
@@ -293,16 +293,16 @@ public static class BQAnalyReport
             ["table"] = "DailyReward",
             ["Userid"] = userid,
             ["Version"] = appVersion,
-            ["Time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+            ["Time"] = DateTime.Now.ToString(ConfigData.TIME_TYPE_S),
             ["DailyRewardAction"] = DataManager.Instance.GetInt(PrefsKey.DAILY_REWARD_S, 0) + 1
         };
         DataManager.Instance.AddInt(PrefsKey.DAILY_REWARD_S, 1);
         // On the first claim the default is now, so DailyRewardDays is 0. The stored time is read
         // before line 280 overwrites it.
-        string lastTime = UPlayerPrefs.GetString("DailyRewardDays", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+        string lastTime = UPlayerPrefs.GetString("DailyRewardDays", DateTime.Now.ToString(ConfigData.TIME_TYPE_S));
         DateTime lastDate = DateTime.Parse(lastTime);
         jd["DailyRewardDays"] = DateTime.Now.Subtract(lastDate).Days;
-        UPlayerPrefs.SetString("DailyRewardDays", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+        UPlayerPrefs.SetString("DailyRewardDays", DateTime.Now.ToString(ConfigData.TIME_TYPE_S));
 
         // PlayerReward starts at 1 and goes up by one on every claim. The value sent is the one
         // from before the increment.
@@ -321,7 +321,7 @@ public static class BQAnalyReport
             ["Userid"] = userid,
             ["Version"] = Application.version,
             ["Usertype"] = UserType.instance.PlayerTag,
-            ["Time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+            ["Time"] = DateTime.Now.ToString(ConfigData.TIME_TYPE_S),
             ["LevelNumber"] = DataManager.Player.CurrentLevel,
             ["Step"] = InStep
         };
@@ -336,7 +336,7 @@ public static class BQAnalyReport
             ["Userid"] = userid,
             ["Version"] = appVersion,
             ["Region"] = country,
-            ["Time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+            ["Time"] = DateTime.Now.ToString(ConfigData.TIME_TYPE_S),
             ["LevelNumber"] = DataManager.Player.CurrentLevel,
             ["Usertype"] = UserType.instance.PlayerTag,
             ["InterstitialResult"] = InResult ? "Success" : "Fail"
@@ -344,7 +344,7 @@ public static class BQAnalyReport
         string lastValue = DataManager.Instance.GetString(PrefsKey.PAY_TIME_S);
         if (string.IsNullOrEmpty(lastValue))
         {
-            lastValue = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            lastValue = DateTime.Now.ToString(ConfigData.TIME_TYPE_S);
             DataManager.Instance.SetString(PrefsKey.PAY_TIME_S, lastValue);
         }
         // Whole days since PayTime. If no payment time is stored yet, it is seeded with now and
