@@ -108,7 +108,7 @@ namespace ThirdParty.FbAPI
             {
                 // FbLogin is logged only on this path, not when the SDK was already initialized.
                 InitFb(null, (InInitResult) => {
-                    LogAppEvent("FbLogin");
+                    LogAppEvent(FbEventName.FB_LOGIN_S);
                     if (InInitResult)
                     {
                         LoginFb(InLoginCallback);
@@ -353,14 +353,14 @@ namespace ThirdParty.FbAPI
                 DataManager.Instance.SetInt(PrefsKey.Video_Interval, DataManager.Player.PlayLevel);
             }
 
-            LogAppEvent("RewardVideo",
+            LogAppEvent(FbEventName.FB_REWARD_VIDEO_S,
                 parameters
             );
         }
 
         public void Interstitial()
         {
-            LogAppEvent("FbInterstitial",
+            LogAppEvent(FbEventName.FB_INTERSTITIAL_S,
                 new Dictionary<string, string>() {
                     { "fb_level",   DataManager.Player.PlayLevel.ToString() },
                     { "UserType" ,  UserType.instance.PlayerTag  }
@@ -372,7 +372,7 @@ namespace ThirdParty.FbAPI
 
         public void OnGetProp(int InItemId, int InCount, string InFrom)
         {
-            LogAppEvent("ItemReceived",
+            LogAppEvent(FbEventName.FB_GET_PROP_S,
                 new Dictionary<string, string>() {
                     { "Name",           InItemId.ToString()                 },
                     { "Levels",         DataManager.Player.PlayLevel.ToString() },
@@ -384,7 +384,7 @@ namespace ThirdParty.FbAPI
 
         public void OnUseProp(int InItemId, int InCount)
         {
-            LogAppEvent("ItemConsumed",
+            LogAppEvent(FbEventName.FB_USE_PROP_S,
                 new Dictionary<string, string>() {
                     { "Name",           InItemId.ToString()                 },
                     { "Levels",         DataManager.Player.PlayLevel.ToString() },
