@@ -313,9 +313,9 @@ namespace ThirdParty.FbAPI
             var parameters = new Dictionary<string, string>()
                                     {
                     { "fb_level",       DataManager.Player.PlayLevel.ToString()     },
-                    { "UserType",   UserType.instance.PlayerTag     },
-                     {"FirstVideoLevel",         DataManager.Instance.GetInt(PrefsKey.First_AD_Video_Level,0).ToString()},
-                     {"Video_Type",  videoType.ToString() }
+                    { FbEventParameterName.UserType,   UserType.instance.PlayerTag     },
+                     {FbEventParameterName.User_FirstVideoLevel,         DataManager.Instance.GetInt(PrefsKey.First_AD_Video_Level,0).ToString()},
+                     {FbEventParameterName.Video_Type,  videoType.ToString() }
 
                                     };
 
@@ -349,7 +349,7 @@ namespace ThirdParty.FbAPI
                 // This gives the levels since the last successful show. For example, level 12 with
                 // 7 stored gives "5". The first time, nothing is stored yet, so it gives the
                 // current level.
-                parameters.Add("Video_Interval", (DataManager.Player.PlayLevel - DataManager.Instance.GetInt(PrefsKey.Video_Interval, 0)).ToString());
+                parameters.Add(FbEventParameterName.Video_Interval, (DataManager.Player.PlayLevel - DataManager.Instance.GetInt(PrefsKey.Video_Interval, 0)).ToString());
                 DataManager.Instance.SetInt(PrefsKey.Video_Interval, DataManager.Player.PlayLevel);
             }
 
@@ -363,7 +363,7 @@ namespace ThirdParty.FbAPI
             LogAppEvent(FbEventName.FB_INTERSTITIAL_S,
                 new Dictionary<string, string>() {
                     { "fb_level",   DataManager.Player.PlayLevel.ToString() },
-                    { "UserType" ,  UserType.instance.PlayerTag  }
+                    { FbEventParameterName.UserType ,  UserType.instance.PlayerTag  }
                 }
             );
         }
@@ -374,10 +374,10 @@ namespace ThirdParty.FbAPI
         {
             LogAppEvent(FbEventName.FB_GET_PROP_S,
                 new Dictionary<string, string>() {
-                    { "Name",           InItemId.ToString()                 },
-                    { "Levels",         DataManager.Player.PlayLevel.ToString() },
-                    {"From",        InFrom },
-                    { "PropCount",      InCount.ToString() }
+                    { FbEventParameterName.Item_Name_s,           InItemId.ToString()                 },
+                    { FbEventParameterName.Player_Level_s,         DataManager.Player.PlayLevel.ToString() },
+                    {FbEventParameterName.Item_Prop_From,        InFrom },
+                    { FbEventParameterName.PROP_COUNT_S,      InCount.ToString() }
                 }
             );
         }
@@ -386,9 +386,9 @@ namespace ThirdParty.FbAPI
         {
             LogAppEvent(FbEventName.FB_USE_PROP_S,
                 new Dictionary<string, string>() {
-                    { "Name",           InItemId.ToString()                 },
-                    { "Levels",         DataManager.Player.PlayLevel.ToString() },
-                    { "PropCount",      InCount.ToString() }
+                    { FbEventParameterName.Item_Name_s,           InItemId.ToString()                 },
+                    { FbEventParameterName.Player_Level_s,         DataManager.Player.PlayLevel.ToString() },
+                    { FbEventParameterName.PROP_COUNT_S,      InCount.ToString() }
                 }
             );
         }
@@ -416,11 +416,11 @@ namespace ThirdParty.FbAPI
                 new Dictionary<string, string>() {
                     { "fb_level",       DataManager.Player.PlayLevel.ToString() },
 
-                    { "InstallAppTime", DataManager.Instance.GetString(PrefsKey.INSTALL_APK_TIME_S,null) },
+                    { FbEventParameterName.INSTALL_TIME_S, DataManager.Instance.GetString(PrefsKey.INSTALL_APK_TIME_S,null) },
                     { "HintsNum",       hintCount.ToString() },
                     { "ShuffleNum",     shuffCount.ToString() },
-                    { "SlideRightWords",InRightWords.ToString() },
-                    { "SlideWrongWords",InWrongWords.ToString() }
+                    { FbEventParameterName.SLIDE_RIGHT_WORDS_S,InRightWords.ToString() },
+                    { FbEventParameterName.SLIDE_WRONG_WORDS_S,InWrongWords.ToString() }
                 }
             );
             Log.Info(" <color=red>OnCompleteLevel </color>");
@@ -449,7 +449,7 @@ namespace ThirdParty.FbAPI
             par["FirstWord"] = (InFirWord1 + InNinWord1 > 0 ? "0" : "1");
             par["SecondWord"] = (InFirWord2 + InNinWord2 > 0 ? "0" : "1");
             // This uses CurrentLevel, whereas most other events use PlayLevel.
-            par["Levels"] = DataManager.Player.CurrentLevel.ToString();
+            par[FbEventParameterName.Player_Level_s] = DataManager.Player.CurrentLevel.ToString();
             par["LevelFinished"] = InFirFin + InSecFin + InThiFin + InForFin + InFifFin + InNinFin > 0 ? "0" : "1";
             par["ClickGotIt"] = InThiGot + InThiOk > 0 ? "0" : "1";
 
