@@ -109,7 +109,7 @@ namespace Framework.Audio
             soundSwitch = Singleton<DataManager>.Instance.GetInt(SoundSwitchKey, 1) == 1 ? true : false;
             // The comparers compare and hash by the enum's integer value. The capacities only set
             // the starting sizes.
-            audioPools = new Dictionary<AudioName, AudioClip>(28, new AudioNameComparer());
+            audioPools = new Dictionary<AudioName, AudioClip>((int)AudioName.Max, new AudioNameComparer());
             musicPools = new Dictionary<MusicName, AudioClip>(2, new MusicNameComparer());
 
             AudioPath = Application.streamingAssetsPath + "/Audio/";
