@@ -298,7 +298,7 @@ public static class BQAnalyReport
         };
         DataManager.Instance.AddInt(PrefsKey.DAILY_REWARD_S, 1);
         // On the first claim the default is now, so DailyRewardDays is 0. The stored time is read
-        // before line 280 overwrites it.
+        // before the SetString below overwrites it.
         string lastTime = UPlayerPrefs.GetString("DailyRewardDays", DateTime.Now.ToString(ConfigData.TIME_TYPE_S));
         DateTime lastDate = DateTime.Parse(lastTime);
         jd["DailyRewardDays"] = DateTime.Now.Subtract(lastDate).Days;
