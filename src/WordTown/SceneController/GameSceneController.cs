@@ -45,7 +45,7 @@ namespace WordTown.SceneController
             // UiController outlives the scene, so the screen's all-closed handler is dropped here.
             if (!ReferenceEquals(uiGame, null))
             {
-                uiGame.UnRegisterAllUiCLosedEvent();
+                uiGame.UnRegisterAllUiClosedEvent();
             }
         }
 

@@ -209,7 +209,7 @@ namespace WordTown.UI
             }
         }
 
-        public void UnRegisterAllUiCLosedEvent()
+        public void UnRegisterAllUiClosedEvent()
         {
             if (UiController.IsInstanceUseful)
             {
