@@ -97,7 +97,7 @@ namespace WordTown
         /// <summary>
         /// Zero intervals make all cells shuffle at once.
         /// </summary>
-        public static float SHUFFLE_COLUMN_T_IME_F = 0f;		// 打乱列间隔时间
+        public static float SHUFFLE_COLUMN_TIME_F = 0f;		// 打乱列间隔时间
         public static float SHUFFLE_ROW_TIME_F = 0f;			// 打乱行间隔时间
     }
 }

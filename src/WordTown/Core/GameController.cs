@@ -460,8 +460,8 @@ namespace WordTown.Core {
                   rectTrans.DOLocalRotate(ConfigData.SHUFFLE_ROTATE, ConfigData.JUMP_TIME_F + ConfigData.DOWN_TIME_F, RotateMode.FastBeyond360);
                   // A zero stagger skips the yield entirely, so all cells in a row launch in the
                   // same frame.
-                  if (ConfigData.SHUFFLE_COLUMN_T_IME_F > float.Epsilon) {
-                     yield return new WaitForSeconds(ConfigData.SHUFFLE_COLUMN_T_IME_F);
+                  if (ConfigData.SHUFFLE_COLUMN_TIME_F > float.Epsilon) {
+                     yield return new WaitForSeconds(ConfigData.SHUFFLE_COLUMN_TIME_F);
                   }
                }
             }
