@@ -23,8 +23,8 @@ public class ComboBGEffect : MonoBehaviour
         bgComboMaxGameObj = BG_Combo_max.gameObject;
         // Height ratio against a 720x1280 layout; e.g. 1080x2400 gives width factor 1.5 and y
         // scale 2400/1920 = 1.25.
-        float widthScale = Screen.width / Config.ORIGINAL_SCENE_WIDTH_I;
-        float heightScale = Screen.height / (Config.ORIGINAL_SCENE_HEIGHT_I * widthScale);
+        float widthScale = Screen.width / Config.ORIGINAL_SCENE_WIDTH_F;
+        float heightScale = Screen.height / (Config.ORIGINAL_SCENE_HEIGHT_F * widthScale);
 
         Vector3 tmpScale = BG_Combo.localScale;
         tmpScale.y = heightScale;

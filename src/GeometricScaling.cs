@@ -21,7 +21,7 @@ public class GeometricScaling : MonoBehaviour
         if (0 == scaler.matchWidthOrHeight)
         {
             var height = rectTrans.sizeDelta.y;
-            var ratio = GameManager.RealScreenWidth / Config.ORIGINAL_SCENE_WIDTH_I;
+            var ratio = GameManager.RealScreenWidth / Config.ORIGINAL_SCENE_WIDTH_F;
             if (ratio < float.Epsilon) return;
 
             // With a screen width of 1440, the ratio is 2. A height of 800 becomes 1600, and a
@@ -36,7 +36,7 @@ public class GeometricScaling : MonoBehaviour
         else if (1 == scaler.matchWidthOrHeight)
         {
             var width = rectTrans.sizeDelta.x;
-            var ratio = GameManager.RealScreenHeight / Config.ORIGINAL_SCENE_HEIGHT_I;
+            var ratio = GameManager.RealScreenHeight / Config.ORIGINAL_SCENE_HEIGHT_F;
             if (ratio < float.Epsilon) return;
 
             var screenWidth = width * ratio;

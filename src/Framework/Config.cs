@@ -9,11 +9,11 @@ namespace Framework
         /// <summary>
         /// 定义一个原始设备的宽度比
         /// </summary>
-        public const float ORIGINAL_SCENE_WIDTH_I = 720f;
+        public const float ORIGINAL_SCENE_WIDTH_F = 720f;
 
         /// <summary>
         /// 同理
         /// </summary>
-        public const float ORIGINAL_SCENE_HEIGHT_I = 1280f;
+        public const float ORIGINAL_SCENE_HEIGHT_F = 1280f;
     }
 }

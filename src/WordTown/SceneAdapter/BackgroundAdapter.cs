@@ -31,7 +31,7 @@ namespace WordTown.SceneAdapter
         {
             float sceneHeightDelta = rectTrans.sizeDelta.y;
 
-            float widthScale = GameManager.RealScreenWidth / Config.ORIGINAL_SCENE_WIDTH_I;
+            float widthScale = GameManager.RealScreenWidth / Config.ORIGINAL_SCENE_WIDTH_F;
 
             if (widthScale < float.Epsilon)
             {
